@@ -1,0 +1,8 @@
+namespace Common
+{
+    using System;
+
+    public class MarkerAttribute : Attribute
+    {
+    }
+}

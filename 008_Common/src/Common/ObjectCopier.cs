@@ -1,0 +1,119 @@
+namespace Common
+{
+    using System;
+    using System.Reflection;
+
+    public class ObjectCopier
+    {
+        public ObjectCopier()
+            : base()
+        {
+        }
+
+        /// <summary>
+        /// Objects of a type without a public parameterless constructor are returned as is and
+        /// shared with the source, not copied.
+        /// </summary>
+        public object Copy(object source)
+        {
+            object target = this.CreateInstance(source.GetType());
+            if (target == null)
+            {
+                return source;
+            }
+            this.CopyFields(target, source);
+            return target;
+        }
+        /// <summary>
+        /// Incremented on each nested copy and never reset or read here.
+        /// </summary>
+        private int depth = 1;
+        private object CreateInstance(Type type)
+        {
+            ConstructorInfo constructor = type.GetConstructor(new Type[0]);
+            if (constructor == null)
+            {
+                return null;
+            }
+            return constructor.Invoke(new object[0]);
+        }
+
+        private bool NeedsDeepCopy(PropertyInfo property)
+        {
+            bool deep = true;
+            // Tests the type of the PropertyInfo itself, not the property's type, so this never
+            // matches and every property counts as needing a deep copy.
+            if (((property.GetType() == typeof(uint)) || (property.GetType() == typeof(bool))) || (property.GetType() == typeof(double)))
+            {
+                deep = false;
+            }
+            return deep;
+        }
+
+        private bool NeedsDeepCopy(FieldInfo field)
+        {
+            bool deep = true;
+            Type fieldType = field.FieldType;
+            // Strings are immutable and shared by reference; the listed value types are copied by
+            // assignment.
+            if (fieldType == typeof(string))
+            {
+                deep = false;
+            }
+            // Other value types such as enums still go through Copy, which boxes and rebuilds
+            // them.
+            if ((((fieldType == typeof(int)) || (fieldType == typeof(uint))) || (fieldType == typeof(bool))) || ((fieldType == typeof(long)) || (fieldType == typeof(double))))
+            {
+                deep = false;
+            }
+            return deep;
+        }
+
+        private void CopyFields(object target, object source)
+        {
+            object obj3;
+            object obj4;
+            this.depth++;
+            // Copies public and private instance fields, but only those declared on or visible
+            // through the runtime type; a cyclic object graph recurses without end.
+            foreach (FieldInfo info in source.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (this.NeedsDeepCopy(info))
+                {
+                    obj3 = info.GetValue(source);
+                    // Null references stay at the target's constructor default rather than being
+                    // set to null.
+                    if (obj3 != null)
+                    {
+                        obj4 = this.Copy(obj3);
+                        info.SetValue(target, obj4);
+                    }
+                }
+                else
+                {
+                    info.SetValue(target, info.GetValue(source));
+                }
+            }
+        }
+
+        private void CopyProperties(object target, object source)
+        {
+            object obj3;
+            object obj4;
+            foreach (PropertyInfo info in source.GetType().GetProperties())
+            {
+                if (this.NeedsDeepCopy(info))
+                {
+                    obj3 = info.GetValue(source, null);
+                    // Unlike the field path, null values are passed to Copy here and would throw.
+                    obj4 = this.Copy(obj3);
+                    info.SetValue(target, obj4, null);
+                }
+                else
+                {
+                    info.SetValue(target, info.GetValue(source, null), null);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+namespace ProjectStorage
+{
+    using System;
+    using System.IO;
+    using System.Windows.Forms;
+
+    public class StoragePaths
+    {
+        public StoragePaths()
+        {
+        }
+
+        public static string ConfigDefaultDir
+        {
+            get
+            {
+                // Folder holding the running executable.
+                string directoryName = Path.GetDirectoryName(Application.ExecutablePath);
+                return directoryName;
+            }
+        }
+        public static string ConfigDir
+        {
+            get
+            {
+                string root = StorageDirectoryRoot;
+                // Each folder getter creates its directory on first access, so callers get a path
+                // that exists.
+                string path = Path.Combine(root, @"Config\");
+                if (!Directory.Exists(path))
+                {
+                    Directory.CreateDirectory(path);
+                }
+                return path;
+            }
+        }
+        public static string OutputDir
+        {
+            get
+            {
+                // A non-empty SPEEDTRACE_OUTPUT_ROOT overrides the default Outputs folder under
+                // the storage root.
+                string path = Environment.GetEnvironmentVariable("SPEEDTRACE_OUTPUT_ROOT");
+                if (path == string.Empty || path == null)
+                    path = Path.Combine(StorageDirectoryRoot, @"Outputs\");
+                if (!Directory.Exists(path))
+                    Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+        public static string ProjectDir
+        {
+            get
+            {
+                // Projects live under the Config folder, e.g. root\Config\Projects\.
+                string path = Path.Combine(ConfigDir, @"Projects\");
+                if (!Directory.Exists(path))
+                {
+                    Directory.CreateDirectory(path);
+                }
+                return path;
+            }
+        }
+        /// <summary>
+        /// Only a getter with no initializer, so the value stays null; Path.Combine with a null
+        /// root throws.
+        /// </summary>
+        public static string StorageDirectoryRoot
+        {
+            get;
+        }
+        public static string TemporaryOutputDir
+        {
+            get
+            {
+                // Temp sits under the output folder, so it follows the environment override too.
+                string path = Path.Combine(OutputDir, @"Temp\");
+                if (!Directory.Exists(path))
+                {
+                    Directory.CreateDirectory(path);
+                }
+                return path;
+            }
+        }
+    }
+}
