@@ -72,7 +72,8 @@ namespace App.Udp
 				ReleaseWaits();
 				if (gs != null)
 				{
-					gs.Shutdown(SocketShutdown.Both);
+					// Linux refuses the shutdown of an unconnected udp socket; the close still follows.
+					try { gs.Shutdown(SocketShutdown.Both); } catch (SocketException) { }
 					gs.Close();
 				}
 			}
