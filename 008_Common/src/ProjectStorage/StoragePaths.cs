@@ -62,13 +62,13 @@ namespace ProjectStorage
             }
         }
         /// <summary>
-        /// Only a getter with no initializer, so the value stays null; Path.Combine with a null
-        /// root throws.
+        /// The folder under which Config and Outputs lie; the executable's folder unless set.
         /// </summary>
         public static string StorageDirectoryRoot
         {
             get;
-        }
+            set;
+        } = ConfigDefaultDir;
         public static string TemporaryOutputDir
         {
             get
