@@ -19,15 +19,17 @@ namespace ComInterop
 
         public MethodSignatureExporter()
         {
-            // Creates an instance only to obtain the internal System.RuntimeType type from the
-            // core library.
-            System.Type o = typeof(string).Assembly.CreateInstance("System.RuntimeType",
-                    true, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new object[] { }, System.Globalization.CultureInfo.CurrentCulture, new object[] { }).GetType();
+            // The internal System.RuntimeType type from the core library is the type of any Type.
+            System.Type o = typeof(string).GetType();
 
             // Non-public static RuntimeType.GetMethodBase(RuntimeMethodHandle), used when
             // GetMethodFromHandle rejects a handle.
             getMethodBase = o.GetMethod("GetMethodBase", System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.FlattenHierarchy,
                 null, new Type[] { typeof(System.RuntimeMethodHandle) }, new ParameterModifier[] { });
+            // Mono offers the same lookup as RuntimeMethodInfo.GetMethodFromHandleNoGenericCheck.
+            if (getMethodBase == null)
+                getMethodBase = typeof(string).Assembly.GetType("System.Reflection.RuntimeMethodInfo").GetMethod("GetMethodFromHandleNoGenericCheck",
+                    System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic, null, new Type[] { typeof(System.RuntimeMethodHandle) }, null);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Model
         {
             get { return children; }
         }
-        string ComInterop.ITreeNode.DisplayText { get; }
+        string ComInterop.ITreeNode.DisplayText { get { return displayText; } }
         /// <summary>
         /// Returns the module/type path given at construction, not the display text.
         /// </summary>

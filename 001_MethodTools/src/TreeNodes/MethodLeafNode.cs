@@ -23,7 +23,7 @@ namespace TreeNodes
         {
             get { return children; }
         }
-        string ComInterop.ITreeNode.DisplayText { get; }
+        string ComInterop.ITreeNode.DisplayText { get { return method.AsDisplayText; } }
         string ComInterop.ITreeNode.TriggerText
         {
             // Recomputed from the record on each read, with constructor names rewritten by
