@@ -131,10 +131,9 @@ namespace DocumentationIds {
 							state = 2;
 							continue;
 						}
-						// Text after the digits and before '[' is appended to the whole original
-						// name, but the Substring below cuts it off again whenever the arity
-						// parses.
-						result = result + c;
+						// Text after the digits and before '[' (a nested type such as
+						// "+KeyCollection") is kept as part of the suffix.
+						subType = subType+c;
 					}
 					if (state == 2 && c == ']') {
 						state = 3;
@@ -145,8 +144,7 @@ namespace DocumentationIds {
 				}
 				
 				uint nMeta = 0;
-				// With no digits, meta stays null and TryParse fails, so the name is kept as it is
-				// and only the suffix is added.
+				// With no digits, meta stays null and TryParse fails, so the name is kept as it is.
 				if (uint.TryParse(meta,out nMeta)) {
 					// Everything from the backtick on is replaced. "Dictionary`2" becomes
 					// "Dictionary<TYPE, TYPE>".
@@ -158,9 +156,8 @@ namespace DocumentationIds {
 						}
 					}
 					result+=">";
+					result = result+subType;
 				}
-				
-				result = result+subType;
 			}
 			
 			return result;	

@@ -32,7 +32,7 @@ namespace Logging {
 		///		TracerFlag=true
 		/// </summary>
 		private String ApplicationConfig {
-			get {return Root+"\\Config.ini" ;}
+			get {return System.IO.Path.Combine(Root,"Config.ini") ;}
 		}
 		
 		// Test ob Datei geaendert
@@ -218,7 +218,7 @@ namespace Logging {
 			// The file name is built from the current time, so with the default format a new file
 			// starts every hour. For example, App at 14:37 on 2024-03-05 writes to
 			// App_20240305-1400.TXT.
-			get { return Root + "\\" + Application + "_" + DateTime.Now.ToString(FileFormat); }
+			get { return System.IO.Path.Combine(Root, Application + "_" + DateTime.Now.ToString(FileFormat)); }
 		}
 		///<summary>
 		///	Das Verzeichnis der Datei.
