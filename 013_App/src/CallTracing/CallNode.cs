@@ -41,8 +41,8 @@ namespace CallTracing
         private static uint nodeCount;
         public static ulong ReservedFlags;
      
-        public static event LoadProgressEventHandler LoadProgress;  
-        public static event global::NameUtilities.CancelHandler WasCanceled;
+        public static event ProgressEventHandler LoadProgress;  
+        public static event global::NameUtilities.CancelCheckEventHandler WasCanceled;
         /// <summary>
         /// Bookmarking adjusts HitCount on every ancestor by one so each ancestor counts bookmarked
         /// nodes below it; the node's own HitCount is left alone.
@@ -114,11 +114,11 @@ namespace CallTracing
         {
             set
             {
-                global::Keys.MethodKey key = new global::Keys.MethodKey(Data.b, Data.cn);
+                global::Keys.MethodKey key = new global::Keys.MethodKey(Data.ThreadKey, Data.FunctionId);
                 if ((Parent !=null))
                 if (Parent != value)
                 {
-                  // The key comes from this node's own data, so changing Data.b or Data.cn before
+                  // The key comes from this node's own data, so changing Data.ThreadKey or Data.FunctionId before
                   // re-parenting would leave a stale entry under the old key.
                   Parent.Children.Remove(key); 
                 }
@@ -161,7 +161,7 @@ namespace CallTracing
                 if (!(bat == this))
                 {
 
-                    if (bat.Data.b == Data.b)
+                    if (bat.Data.ThreadKey == Data.ThreadKey)
                     {
                         bat.Parent = dblub;
                     }
@@ -211,7 +211,7 @@ namespace CallTracing
         /// </summary>
         public bool MergeNode(CallNode comreeard)
         {
-            global::Keys.MethodKey key = new global::Keys.MethodKey(comreeard.Data.b, comreeard.Data.cn);
+            global::Keys.MethodKey key = new global::Keys.MethodKey(comreeard.Data.ThreadKey, comreeard.Data.FunctionId);
             CallNode ga = Children[key] as CallNode;
             if (ga != null)
             {
@@ -259,7 +259,7 @@ namespace CallTracing
         public bool SubtractNode(CallNode tt)
         {
 
-            global::Keys.MethodKey key = new global::Keys.MethodKey(tt.Data.b, tt.Data.cn);
+            global::Keys.MethodKey key = new global::Keys.MethodKey(tt.Data.ThreadKey, tt.Data.FunctionId);
 
             CallNode ga = Children[key] as CallNode;
             if (ga != null)
@@ -315,7 +315,7 @@ namespace CallTracing
         {
             get
             {
-                string Name = global::CallTreeModel.CallTreeNode.nameCache.hr(Data.cn);
+                string Name = global::CallTreeModel.CallTreeNode.nameCache.GetName(Data.FunctionId);
                 return Name;
             }
         }
@@ -327,7 +327,7 @@ namespace CallTracing
         {
             get
             {
-                string Name = global::CallTreeModel.CallTreeNode.nameCache.hr(Data.cn);
+                string Name = global::CallTreeModel.CallTreeNode.nameCache.GetName(Data.FunctionId);
                 return ParentPath + "{" + Name + "}";
             }
         }
@@ -356,12 +356,12 @@ namespace CallTracing
             }
         }
 
-        private static global::App.Sorting.FilterList<global::App.Filters.FilterRule> filter = new global::App.Sorting.FilterList<global::App.Filters.FilterRule>();
+        private static global::App.Sorting.FilterList<global::App.Filters.FilterEntry> filter = new global::App.Sorting.FilterList<global::App.Filters.FilterEntry>();
         /// <summary>
         /// Assigning the filter, even the same instance, stamps FilterTimestamp and so makes every
         /// node's cached visible children stale.
         /// </summary>
-        public static global::App.Sorting.FilterList<global::App.Filters.FilterRule> Filter
+        public static global::App.Sorting.FilterList<global::App.Filters.FilterEntry> Filter
         {
             set
             {
@@ -430,21 +430,21 @@ namespace CallTracing
         {
             get
             {
-                long overhead = OverheadCountB * global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.a;
-                overhead += OverheadCountA * global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.A;
+                long overhead = OverheadCountB * global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.TimeOverhead;
+                overhead += OverheadCountA * global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.CountOverhead;
                 return overhead;
             }
         }
 
          public long GetMethodTime(ref bool ub)
         {
-            ub = Data.cs;
+            ub = Data.IsFinished;
             return Data.MethodTime.Value;
         }
 
          public long GetOwnTime(ref bool ub)
         {
-            ub = Data.cs;
+            ub = Data.IsFinished;
             return Data.OwnTime.Value;
         }
 
@@ -472,8 +472,8 @@ namespace CallTracing
 
             // Always sends a final progress of 1.0, even after an empty search.
             global::CallTreeModel.ProgressEventArgs args = new global::CallTreeModel.ProgressEventArgs();
-            args.ci = String.Format("Searching (Hits:{0}) ...",hits.Count);
-            args.cj = 1.0;
+            args.Message = String.Format("Searching (Hits:{0}) ...",hits.Count);
+            args.Progress = 1.0;
             if (LoadProgress != null)
                 LoadProgress(this, args);
 
@@ -508,15 +508,15 @@ namespace CallTracing
                 bool nh = true;
                 bool y;
                 if (nameOnly == false)
-                    y = D.A(pattern, parentPath + "{" + atg + "}",ref nh);
+                    y = global::CallTracing.PatternMatcher.Match(pattern, parentPath + "{" + atg + "}",ref nh);
                 else
-                    y = D.A(pattern, atg,ref nh);
+                    y = global::CallTracing.PatternMatcher.Match(pattern, atg,ref nh);
 
                 if (y)
                     hits.Add(this);
                 else if (nameOnly == false)
                 {
-                    // In path mode a miss with nh cleared by D.A stops descent, so a whole branch
+                    // In path mode a miss with nh cleared by PatternMatcher.Match stops descent, so a whole branch
                     // is skipped once its prefix can no longer match.
                     if (nh == false)
                         return;
@@ -529,8 +529,8 @@ namespace CallTracing
                 if (((esa) % iyt) == 0)
                 {
                     global::CallTreeModel.ProgressEventArgs args = new global::CallTreeModel.ProgressEventArgs();
-                    args.ci = String.Format("Searching (Hits:{0}) ...", hits.Count);
-                    args.cj = ((double)esa) / ((double)nri);
+                    args.Message = String.Format("Searching (Hits:{0}) ...", hits.Count);
+                    args.Progress = ((double)esa) / ((double)nri);
                     if (LoadProgress != null)
                         LoadProgress(this, args);
 
@@ -587,8 +587,8 @@ namespace CallTracing
                         double cur = ((double)(potrDos.ExclusiveTicks)) / ((double)(potrDos.SampleCount));
                         potrDos.InclusiveTicks = potrDos.ExclusiveTicks;
                         global::CallTreeModel.ProgressEventArgs args = new global::CallTreeModel.ProgressEventArgs();
-                        args.ci = "Postprocessing trace data (trace branch info) ...";
-                        args.cj = cur;
+                        args.Message = "Postprocessing trace data (trace branch info) ...";
+                        args.Progress = cur;
                         if (LoadProgress != null)
                             LoadProgress(this, args);
 
@@ -623,20 +623,20 @@ namespace CallTracing
                 actHit = false;
                 for (int i = 0; i < Filter.ActiveCount; i++)
                 {
-                    global::App.Filters.FilterRule cvF = Filter.GetActiveEntry(i);
-                    if ((cvF.IsHighlighted || cvF.IsIncluded))
+                    global::App.Filters.FilterEntry cvF = Filter.GetActiveEntry(i);
+                    if ((cvF.ExcludeMatches || cvF.IncludeMatches))
                     {
                         // Children of the root are matched against an empty path, whatever the
                         // caller passed.
                         if (this == Root)
                             clientStackName = "";
 
-                        bool neh = (cvF.TextFilter.IndexOf("{") < 0);
+                        bool neh = (cvF.NameFilter.IndexOf("{") < 0);
                         if (t == false)
                         {
                             if (edz.MatchRule(cvF, clientStackName, neh) == false) continue;
 
-                            if (cvF.IsIncluded == false)
+                            if (cvF.IncludeMatches == false)
                             {
                                 break;
                             }
@@ -652,7 +652,7 @@ namespace CallTracing
                             bool scnvtr = edz.MatchRecursive(cvF, clientStackName, neh, ref potrDos);
                             if (scnvtr)
                             {
-                                if (cvF.IsIncluded == false)
+                                if (cvF.IncludeMatches == false)
                                 {
                                     break;
                                 }
@@ -727,7 +727,7 @@ namespace CallTracing
 
             for (int i = 0; i < Filter.ActiveCount; i++)
             {
-               global::App.Filters.FilterRule rule = Filter.GetActiveEntry(i);
+               global::App.Filters.FilterEntry rule = Filter.GetActiveEntry(i);
                 if (rule.IsActive)
                 {
                     if (this == Root)
@@ -735,13 +735,13 @@ namespace CallTracing
 
                     bool ad = (rule.IsComplexType == false);
 
-                    if (rule.IsHighlighted)
+                    if (rule.ExcludeMatches)
                     {
                         if (!jon.MatchRule(rule, atd, ad)) continue;
 
                         break;
                     }
-                    else if (rule.IsIncluded)
+                    else if (rule.IncludeMatches)
                     {
                         if(jon.MatchRule(rule,atd,ad))
                         { 
@@ -760,7 +760,7 @@ namespace CallTracing
         /// Matches this node and, for highlight rules, any descendant, stopping at the first hit;
         /// each visit adds one progress tick.
         /// </summary>
-        internal bool MatchRecursive(global::App.Filters.FilterRule host, string clientPath, bool stripSignature, ref global::App.Filters.TimingCounters potrDos)
+        internal bool MatchRecursive(global::App.Filters.FilterEntry host, string clientPath, bool stripSignature, ref global::App.Filters.TimingCounters potrDos)
         {
 
             bool dzs = true;
@@ -782,8 +782,8 @@ namespace CallTracing
                     double cur = ((double)(potrDos.ExclusiveTicks)) / ((double)(potrDos.SampleCount));
                     potrDos.InclusiveTicks = potrDos.ExclusiveTicks;
                     global::CallTreeModel.ProgressEventArgs args = new global::CallTreeModel.ProgressEventArgs();
-                    args.ci = "Postprocessing trace data (trace branch info) ...";
-                    args.cj = cur;
+                    args.Message = "Postprocessing trace data (trace branch info) ...";
+                    args.Progress = cur;
                     if (LoadProgress != null)
                         LoadProgress(this, args);
 
@@ -811,7 +811,7 @@ namespace CallTracing
 
             // Otherwise check the children possibilities.
 
-            if (host.IsHighlighted)
+            if (host.ExcludeMatches)
             {
                 if (ChildMap == null)
                     return false;
@@ -833,7 +833,7 @@ namespace CallTracing
             return result;
         }
 
-        internal bool MatchRule(global::App.Filters.FilterRule hantar, string clientPath, bool stripSignature)
+        internal bool MatchRule(global::App.Filters.FilterEntry hantar, string clientPath, bool stripSignature)
         {
             bool zwum = false;
             bool bnn = false;
@@ -858,20 +858,20 @@ namespace CallTracing
                     Data.MethodTime.B(te - LastProfilerOverhead);
 
 
-            Data.cs = true;
+            Data.IsFinished = true;
             Data.Calls++;
         }
         /// <summary>
-        /// Subtracts the per-call overhead (a when FilterList is set, else A), clamped at 0, adds
+        /// Subtracts the per-call overhead (TimeOverhead when FilterList is set, else CountOverhead), clamped at 0, adds
         /// pending own time, records it, then clears the pending amount.
         /// </summary>
         public void RecordOwnTime( long te)
         {
             long cni = 0;
             if (FilterList > 0)
-                cni = global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.a;
+                cni = global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.TimeOverhead;
             else
-                cni = global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.A;
+                cni = global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.CountOverhead;
             
             if (cni > te)
                 te = 0;
@@ -908,8 +908,8 @@ namespace CallTracing
             NodeTotals  u = ComputeVisibleTotals(sdeiwe,ref add);
             
             global::CallTreeModel.ProgressEventArgs ospue = new global::CallTreeModel.ProgressEventArgs();
-            ospue.ci = "Analyzing trace data (Updating profile branch info) ...";
-            ospue.cj =1.0;
+            ospue.Message = "Analyzing trace data (Updating profile branch info) ...";
+            ospue.Progress =1.0;
             if (LoadProgress != null)
             {
                 if (doEstimate)
@@ -939,7 +939,7 @@ namespace CallTracing
             ArrayList ebi = null;
             // A method id already on the current path marks this node as a recursive call and adds
             // its calls to RecursiveCalls.
-            if (el[Data.cn] != null)
+            if (el[Data.FunctionId] != null)
             {
                 
                 isRecursiveCall = true;
@@ -948,7 +948,7 @@ namespace CallTracing
             else
             {
                 isRecursiveCall = false;
-                el[Data.cn] = this;
+                el[Data.FunctionId] = this;
             }
 
             if (Filter.ActiveCount == 0)
@@ -984,7 +984,7 @@ namespace CallTracing
             {
                 // The id is taken off the path before every return so sibling branches are judged
                 // independently; a recursive node's removal also drops the outer node's entry.
-                el.Remove(Data.cn);
+                el.Remove(Data.FunctionId);
                 return iev;
             }
                 
@@ -1005,8 +1005,8 @@ namespace CallTracing
                 if (LoadProgress != null)
                 {
                     global::CallTreeModel.ProgressEventArgs z = new global::CallTreeModel.ProgressEventArgs();
-                    z.ci = "Postprocessing trace data (profile branch info) ...";
-                    z.cj = ((double)bdr) / ((double)nodeCount);
+                    z.Message = "Postprocessing trace data (profile branch info) ...";
+                    z.Progress = ((double)bdr) / ((double)nodeCount);
                     LoadProgress(this, z);
                 }
 
@@ -1041,7 +1041,7 @@ namespace CallTracing
             if (IsBookMarked)
                 HitCount--;
 
-            el.Remove(Data.cn);
+            el.Remove(Data.FunctionId);
             return iev;
         }
 
@@ -1098,8 +1098,8 @@ namespace CallTracing
                     double cur = ((double)(sew.ExclusiveTicks)) / ((double)(sew.SampleCount));
                     sew.InclusiveTicks = sew.ExclusiveTicks;
                     global::CallTreeModel.ProgressEventArgs z = new global::CallTreeModel.ProgressEventArgs();
-                    z.ci = "Postprocessing trace data (trace branch info) ...";
-                    z.cj = cur;
+                    z.Message = "Postprocessing trace data (trace branch info) ...";
+                    z.Progress = cur;
                     if (LoadProgress != null)
                         LoadProgress(this, z);
 
@@ -1138,18 +1138,18 @@ namespace CallTracing
 
         /// <summary>
         /// Closes timing for nodes still open at the end of the trace: elapsed runs from the node's
-        /// start Data.ct, or from the trace start for id 0, less overhead and clamped at 0.
+        /// start Data.StartTime, or from the trace start for id 0, less overhead and clamped at 0.
         /// </summary>
         public void ComputeTiming(long start , long stop) {
             long lala = 0;
 
-            if (Data.cn == 0)
+            if (Data.FunctionId == 0)
             {
                lala=stop - start;
             }
             else
             {
-                lala = stop - Data.ct;
+                lala = stop - Data.StartTime;
             }
 
             long penaltyTime = LastProfilerOverhead;
@@ -1162,7 +1162,7 @@ namespace CallTracing
 
             // Nodes not yet marked by cs get one call counted and their own time derived; open
             // children are closed recursively with the same stop time.
-            if (!Data.cs)
+            if (!Data.IsFinished)
             {
                 Data.Calls++;
                 
@@ -1173,14 +1173,14 @@ namespace CallTracing
                     bool imboo = true;
                     foreach (CallNode acht in ChildMap.Values)
                     {
-                        if (!acht.Data.cs)
+                        if (!acht.Data.IsFinished)
                         {
                             imboo = false;
                             acht.ComputeTiming(start, stop);
                         }
                         else
                         {
-                            if (acht.Data.cn == 0)
+                            if (acht.Data.FunctionId == 0)
                             {
                                 acht.ComputeTiming(start, stop);
                             }
@@ -1198,9 +1198,9 @@ namespace CallTracing
 
                      long guzi = 0;
                      if (FilterList > 0)
-                         guzi = global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.a;
+                         guzi = global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.TimeOverhead;
                      else
-                         guzi = global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.A;
+                         guzi = global::CallTreeModel.CallTreeNode.ProfilerOverheadTimes.CountOverhead;
 
                      if (guzi > TempOwnTime)
                          TempOwnTime = 0;
@@ -1218,17 +1218,17 @@ namespace CallTracing
             }
             else
             {
-                // A finished node with id 0 gets its times recomputed: method time from Data.cu,
+                // A finished node with id 0 gets its times recomputed: method time from Data.EndTime,
                 // own time as method time minus the sum of children's method times.
-                if (Data.cn == 0)
+                if (Data.FunctionId == 0)
                 {
-                    Data.MethodTime.C(Data.cu - start);
+                    Data.MethodTime.C(Data.EndTime - start);
                     long pvb = 0;
                     // Throws if such a node has no child map.
                     foreach (CallNode acht in ChildMap.Values)
                     {
 
-                        if (acht.Data.cn == 0)
+                        if (acht.Data.FunctionId == 0)
                         {
 
                             acht.ComputeTiming(start, stop);
@@ -1251,8 +1251,8 @@ namespace CallTracing
                 if (LoadProgress != null)
                 {
                     global::CallTreeModel.ProgressEventArgs z = new global::CallTreeModel.ProgressEventArgs();
-                    z.ci = "Profiling (Caller/Callee etc.) ...";
-                    z.cj = ((double)esa) / ((double)nodeCount);
+                    z.Message = "Profiling (Caller/Callee etc.) ...";
+                    z.Progress = ((double)esa) / ((double)nodeCount);
                     LoadProgress(this, z);
                 }
             }

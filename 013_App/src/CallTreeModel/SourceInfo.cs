@@ -28,8 +28,7 @@ public class SourceInfo {
 			for(int index = 0; index < ItemOffsets.Count; index++) {
 				int line = (int) ItemOffsets[index];
 
-				// lines are taken by loop position, not by the stored line number held in line.
-				part += lines[index] + System.Environment.NewLine;
+				part += lines[line - 1] + System.Environment.NewLine;
 			}
 
 			return part;

@@ -121,11 +121,34 @@ namespace NameUtilities
         {
             // UInt32.MaxValue is the function id of placeholder nodes, so they show as "<...>".
             CallTreeNode.nameCache.Add(UInt32.MaxValue, "<...>", true);
-            root_.nodeData.StartTime = 0L;
-            root_.nodeData.EndTime = 0L;
+            root_.nodeData.StartTicks = 0L;
+            root_.nodeData.EndTicks = 0L;
             // NodeId -1 marks the root; real nodes count up from 1 and placeholders use 0.
             root_.NodeId = -1;
             call_icskip_root_.Data.FunctionId = UInt32.MaxValue;
+        }
+
+        /// <summary>
+        /// adds a function entry or exit to the call tree and then to the call graph
+        /// </summary>
+        public void Add(SampleEvent sample)
+        {
+            CallTreeNode created = null;
+            AddToCallTree(sample, ref created);
+            AddToCallGraph(created != null, sample, created);
+        }
+
+        /// <summary>
+        /// makes the two roots the models' roots and returns them
+        /// </summary>
+        public SessionData Finish()
+        {
+            CallTreeNode.Root = root_;
+            CallNode.Root = call_icskip_root_;
+            SessionData data = new SessionData();
+            data.CallTreeNode = root_;
+            data.CallTree = call_icskip_root_;
+            return data;
         }
 
         /// <summary>
@@ -139,7 +162,7 @@ namespace NameUtilities
                 CallTreeNode open = re_[i];
                 // Keeps only the open nodes of other threads; the new top node is added back
                 // afterwards.
-                if (open.nodeData.ThreadKey != node.nodeData.ThreadKey)
+                if (open.nodeData.Thread != node.nodeData.Thread)
                 {
                     remaining.Add(open);
                 }
@@ -185,7 +208,7 @@ namespace NameUtilities
                         {
                             // Nodes left open at a section change get the stored end time and not
                             // the new sample's time.
-                            open.nodeData.EndTime = aSorted_start_offset;
+                            open.nodeData.EndTicks = aSorted_start_offset;
                         }
                     }
                 }
@@ -208,11 +231,11 @@ namespace NameUtilities
             if (sample.FunctionId > 0u)
             {
                 CallTreeNode node = new CallTreeNode();
-                node.nodeData.StartTime = sample.Timestamp;
+                node.nodeData.StartTicks = sample.Timestamp;
                 node.NodeId = ++nodeCount_;
                 node.IsSectionOddNumber = sample.SectionIndex % 2 == 1;
-                node.nodeData.ThreadKey = sample.ThreadKey;
-                node.nodeData.FunctionId = sample.FunctionId;
+                node.nodeData.Thread = sample.ThreadKey;
+                node.nodeData.NameId = sample.FunctionId;
                 node.FunctionArguments = sample.Arguments;
                 node.FunctionResult = sample.Result;
                 if (threadStack == null)
@@ -223,11 +246,11 @@ namespace NameUtilities
                 // A call at the top of a thread's stack becomes a direct child of the root.
                 if (depth == 0)
                 {
-                    ArrayList nodes = sessions[node.nodeData.FunctionId] as ArrayList;
+                    ArrayList nodes = sessions[node.nodeData.NameId] as ArrayList;
                     if (nodes == null)
                     {
                         nodes = new ArrayList();
-                        sessions[node.nodeData.FunctionId] = nodes;
+                        sessions[node.nodeData.NameId] = nodes;
                     }
                     nodes.Add(node);
                     created = node;
@@ -247,7 +270,7 @@ namespace NameUtilities
                 if (parent == null)
                 {
                     CallTreeNode placeholder = new CallTreeNode();
-                    placeholder.nodeData.ThreadKey = sample.ThreadKey;
+                    placeholder.nodeData.Thread = sample.ThreadKey;
                     placeholder.IsSectionOddNumber = sample.SectionIndex % 2 == 1;
                     parent = CreatePlaceholderChain(bSorted_start_offset, placeholder, depth, ref threadStack);
                     parent.IsSectionOddNumber = placeholder.IsSectionOddNumber;
@@ -259,7 +282,7 @@ namespace NameUtilities
                 // A newly created node has no parent yet, so this block does nothing here.
                 if (node.Parent != null)
                 {
-                    ArrayList previous = sessions[node.nodeData.FunctionId] as ArrayList;
+                    ArrayList previous = sessions[node.nodeData.NameId] as ArrayList;
                     if (previous != null)
                     {
                         previous.Remove(node);
@@ -267,11 +290,11 @@ namespace NameUtilities
                 }
                 node.Parent = parent;
                 threadStack.Push(node);
-                ArrayList functionNodes = sessions[node.nodeData.FunctionId] as ArrayList;
+                ArrayList functionNodes = sessions[node.nodeData.NameId] as ArrayList;
                 if (functionNodes == null)
                 {
                     functionNodes = new ArrayList();
-                    sessions[node.nodeData.FunctionId] = functionNodes;
+                    sessions[node.nodeData.NameId] = functionNodes;
                 }
                 functionNodes.Add(node);
                 created = node;
@@ -319,7 +342,7 @@ namespace NameUtilities
                 {
                     finished.FunctionResult = sample.Result;
                 }
-                finished.nodeData.EndTime = sample.Timestamp;
+                finished.nodeData.EndTicks = sample.Timestamp;
                 // Nodes with children count as overhead time; leaf nodes count as overhead count.
                 if (finished.Children != null && finished.Children.Count > 0)
                 {
@@ -586,9 +609,9 @@ namespace NameUtilities
                 CallTreeNode placeholder = new CallTreeNode();
                 chain[i] = placeholder;
                 placeholder.NodeId = 0;
-                placeholder.nodeData.FunctionId = UInt32.MaxValue;
-                placeholder.nodeData.ThreadKey = template.nodeData.ThreadKey;
-                placeholder.nodeData.StartTime = startTime;
+                placeholder.nodeData.NameId = UInt32.MaxValue;
+                placeholder.nodeData.Thread = template.nodeData.Thread;
+                placeholder.nodeData.StartTicks = startTime;
             }
             for (int i = 0; i < depth; i++)
             {

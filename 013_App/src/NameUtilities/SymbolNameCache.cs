@@ -18,6 +18,28 @@ public class SymbolNameCache {
 		names = new Hashtable();
 	}
 
+	/// <summary>
+	/// Stores the name of a function id; an id already known keeps its name unless replace is set.
+	/// </summary>
+	public void Add(uint id, string name, bool replace) {
+		if(!replace && names.ContainsKey(id))
+			return;
+
+		names[id] = name;
+		this.ids[name] = id;
+	}
+
+	/// <summary>
+	/// Name of a function id; an unknown id gives its number in angle brackets.
+	/// </summary>
+	public string GetName(uint id) {
+		string name = (string) names[id];
+		if(name == null)
+			return "<" + id + ">";
+
+		return name;
+	}
+
 	public void Reset() {
 		names.Clear();
 		this.ids.Clear();

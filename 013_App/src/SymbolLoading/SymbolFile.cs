@@ -168,7 +168,7 @@ public class SymbolFile {
 
 		for(int index = 0; index < count; index++) {
 			// Sequence points carrying this special line number are skipped.
-			if(lines[index] == 0xfefeee) {
+			if(lines[index] == 0xfeefee) {
 				continue;
 			}
 

@@ -67,12 +67,12 @@ namespace App.ComApi
                             return 1; 
 			
 		case "columnThread":
-                    if (Nrmon.Data.b < ozn.Data.b)
+                    if (Nrmon.Data.ThreadKey < ozn.Data.ThreadKey)
                         {
                             return -1 * SortDirection; 
                         }
                     else
-                        if ( Nrmon.Data.b == ozn.Data.b)
+                        if ( Nrmon.Data.ThreadKey == ozn.Data.ThreadKey)
                         {
                             string tsg = Nrmon.Name;
                             string wa = ozn.Name;

@@ -5,7 +5,7 @@ using System.Collections;
 /// List with a movable position; Current stays null until a move succeeds.
 /// </summary>
 public class Cursor : ArrayList {
-	private int position;
+	private int position = -1;
 	private object current;
 
 	public object Current {
@@ -15,8 +15,7 @@ public class Cursor : ArrayList {
 	}
 
 	/// <summary>
-	/// position starts at 0, so the first MoveNext lands on index 1; call MoveToFirst to start at
-	/// index 0.
+	/// position starts before the first item, so the first MoveNext lands on index 0.
 	/// </summary>
 	public bool MoveNext() {
 		if(this.Count == 0)
