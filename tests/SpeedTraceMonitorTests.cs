@@ -13,6 +13,7 @@ using Xunit;
 
 // The trace server (009) with the collector stand-in, serving the stand-in traced process
 // (stubs/collector/tracedproc), which prints what it receives and records.
+[Collection("TracePipe")]
 public class SpeedTraceMonitorTests
 {
     const string TracedName = "tracedproc";
@@ -235,7 +236,7 @@ public class SpeedTraceMonitorTests
             string[] output = Session.End(traced);
 
             Assert.Equal(Lines(output, "TRACE").Select(uint.Parse).ToArray(), values);
-            Assert.Equal(20, values.Length);
+            Assert.Equal(70, values.Length);
             Assert.Equal(Lines(output, "METHOD"), methods);
             Assert.Equal(new[] { "recording started", "Fib(4) = 3", "recording stopped" }, debugTexts);
         }

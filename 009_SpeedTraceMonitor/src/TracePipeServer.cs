@@ -503,11 +503,8 @@ namespace SpeedTraceMonitor
 		private static bool ReadPipeMessage(ref ProcessInfo process)
 		{
 			byte[] buffer = new byte[256];
-			ReceivePipeMessage(buffer, 256);
-
-			// A zero first byte is taken as no message, so any process ID whose lowest byte is
-			// zero is rejected as well.
-			if ( buffer[0] == 0)
+			// Only a failed receive is no message: a process ID may have a zero lowest byte.
+			if ( ! ReceivePipeMessage(buffer, 256) )
 				return false;
 
 			// Process ID is a little-endian 32-bit value in bytes 0..3; for example, bytes 0xD2

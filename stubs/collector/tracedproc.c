@@ -5,9 +5,15 @@
  * It connects to the server's pipe with its process id and name, reads the answer ("SKIP", or
  * the shared memory's name and size), opens that memory, prints the config text found there and
  * reports the state Attached. On the start command it records a small call sequence of its own
- * (a recursive Fibonacci): method infos, enter and leave values, debug lines; on the stop
- * command it marks itself Stopped. It prints each thing it records. It ends when its standard
- * input closes, the pipe closes, or after 60 seconds, and reports Detached.
+ * (a recursive Fibonacci): method infos, enter and exit records, debug lines; on the stop
+ * command it marks itself Stopped. It prints each thing it records (each trace word). It ends
+ * when its standard input closes, the pipe closes, or after 60 seconds, and reports Detached.
+ *
+ * The trace words are the records the analyzer decodes (013 SymbolLoading.TaggedValue): an enter
+ * is a QuadValue (low timestamp bits | 3, high timestamp bits, method id, thread), an exit a
+ * NegativeTriple (low bits | 7, high bits, thread). Timestamps count 100 ns ticks of
+ * CLOCK_MONOTONIC, the clock of Mono's Stopwatch, whose Frequency the server reports with them;
+ * the thread is the process id.
  *
  *   tracedproc
  */
@@ -23,7 +29,7 @@
 #include <unistd.h>
 #include "collector.h"
 
-#define LEAVE_FLAG 0x80000000u
+enum { TAG_ENTER = 3, TAG_EXIT = 7 };
 
 static CollectorShm *shm;
 static int methodWritten[3];
@@ -89,7 +95,18 @@ static void trace_value(uint32_t value)
 	printf("TRACE %u\n", value);
 }
 
-/* A method call as a profiler sees it: the method info on the first call, then enter and leave. */
+/* The header and high word of a time record: the timestamp's low bits with the tag, then its high bits. */
+static void time_record(uint32_t tag)
+{
+	struct timespec t;
+	uint64_t ticks;
+	clock_gettime(CLOCK_MONOTONIC, &t);
+	ticks = (uint64_t)t.tv_sec * 10000000u + (uint64_t)t.tv_nsec / 100;
+	trace_value(((uint32_t)ticks & 0xFFFFFFF0u) | tag);
+	trace_value((uint32_t)(ticks >> 32));
+}
+
+/* A method call as a profiler sees it: the method info on the first call, then enter and exit. */
 static void enter(int32_t id, const char *name)
 {
 	if (!methodWritten[id])
@@ -97,12 +114,16 @@ static void enter(int32_t id, const char *name)
 		method_info(id, name);
 		methodWritten[id] = 1;
 	}
+	time_record(TAG_ENTER);
 	trace_value((uint32_t)id);
+	trace_value((uint32_t)getpid());
 }
 
 static void leave(int32_t id)
 {
-	trace_value((uint32_t)id | LEAVE_FLAG);
+	(void)id;
+	time_record(TAG_EXIT);
+	trace_value((uint32_t)getpid());
 }
 
 static int fib(int n)
