@@ -443,7 +443,11 @@ using D = velnotec.ipTrace.TraceProcessing;
 				Recording  = 3,
 				Stopped	   = 4,
 				Detached   = 5,
-				Error      = 6
+				Error      = 6,
+				Unknown    = 7,
+				Idle       = 8,
+				Halted     = 9,
+				NotRunning = 10
 			};
 			/// <summary>
 			/// Error is 0, so an instance whose value was never set reads as Error; UDP_RSState
@@ -453,7 +457,11 @@ using D = velnotec.ipTrace.TraceProcessing;
 			{
 				Error = 0,
 				Ready = 1,
-				Active= 2
+				Active= 2,
+				Upload = 3,
+				Download = 4,
+				Unknown = 5,
+				Inactive = 6
 			};
 			/// <summary>
 			/// Both sides compare these strings as commands and replies, so changing a value breaks

@@ -2,7 +2,7 @@ namespace Shell
 {
 	using System.IO;
 	using System.Windows.Forms;
-	using velnotec.ipTrace.RemoteObject.Msg;
+	using static velnotec.ipTrace.RemoteObject.Msg;
 
 	public class ConfigFileNode:ConfigNodeBase{
 		public void DeleteFiles(){

@@ -260,9 +260,9 @@ namespace Shell
     private System.Windows.Forms.Button buttonCancel;
     private System.Windows.Forms.Button buttonOK;
 
-    private RecentStringsHandler recentStrings;
+    private RecentHistory recentStrings;
 
-    public RecentStringsHandler RecentStrings
+    public RecentHistory RecentStrings
     {
       get{ return recentStrings; }
       set{ recentStrings=value; }
@@ -352,14 +352,14 @@ namespace Shell
           
           comboBoxComputer.Text=ja.ProjectContext.TargetComputer[0].Name;
           
-          if (recentStrings!=null) recentStrings.B(comboBoxComputer);
+          if (recentStrings!=null) recentStrings.LoadRecentComputers(comboBoxComputer);
 
         }
        
         private void buttonOK_Click(object sender, System.EventArgs e)
         {
           ja.ProjectContext.TargetComputer[0].Name=comboBoxComputer.Text;
-          if (recentStrings!=null) recentStrings.a(comboBoxComputer);
+          if (recentStrings!=null) recentStrings.AddRecentComputer(comboBoxComputer);
           
           Close();
         }

@@ -1,7 +1,7 @@
 namespace Shell
 {
 	using System.Windows.Forms;
-	using velnotec.ipTrace.RemoteObject.Msg;
+	using static velnotec.ipTrace.RemoteObject.Msg;
 
 
 	public class ContactNode:System.Windows.Forms.TreeNode

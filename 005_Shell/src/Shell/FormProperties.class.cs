@@ -43,6 +43,22 @@ namespace Shell
                 propertyPages.Text="Project Properties (Read Only)";
         }
         #endregion
+        /// <summary>
+        /// The properties of a file (an output), with the read-only property pages of the project
+        /// it was recorded with; pages hands those pages to the caller.
+        /// </summary>
+        public PropertiesWindow(FileInfo file, ProjectStorage.ProjectDocument cfg, string guid, ref PropertyPagesView pages)
+        {
+            InitializeComponent();
+            this.file = file;
+            this.guid = guid;
+            if (cfg != null && cfg.Project != null)
+            {
+                propertyPages = new PropertyPagesView(cfg.Project);
+                createPages = true;
+            }
+            pages = propertyPages;
+        }
         #region private members
         private WeifenLuo.WinFormsUI.DockPanel dockPanel;
         private IContainer components;

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using velnotec.SpeedTrace.Migration.TraceOutputV1_1;
 using ipTrackUserInterfacePro.Views;
 using PluginContracts;
+using velnotec.ipTrace.Common.Errors;
 
 using WeifenLuo.WinFormsUI;
 
@@ -175,6 +176,46 @@ namespace Shell
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem2;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem3;
 
+
+        /// The shell's trace log (004's file logger, under the folder named in the .config)
+        public static Logging.FileLogger Tracer;
+
+        /// Builds the main window; the tool windows are placed when it loads.
+        public MainForm()
+        {
+            s_instance = this;
+            Tracer = new Logging.FileLogger("SpeedTrace");
+            AppDir = Path.GetDirectoryName(Application.ExecutablePath);
+            // The shipped layout lies apart from the one saved at closing (ConfigDir).
+            DefaultConfigDir = Path.Combine(Path.Combine(AppDir, "Config"), "Defaults");
+            m_HelpFileName = Path.Combine(AppDir, "help.chm");
+            InitializeComponent();
+            m_windowWorkspace = new WorkspaceExplorerView();
+            this.Load += new EventHandler(this.MainForm_Load);
+            this.Closing += new CancelEventHandler(this.MainForm_Closing);
+        }
+
+        /// Runs once the layout is in place: reads the ports the server is reached on.
+        private void Init(object sender, EventArgs e)
+        {
+            DetectPort();
+            SetStatusText("Ready");
+        }
+
+        /// Reports a failure of the trace server
+        private void FaultHandler(object sender, EventArgs e)
+        {
+            AddMessage("ERR_SVR_FAI");
+        }
+
+        /// Starts the trace server unless it already holds its mutex
+        public void EnsureServerStarted()
+        {
+            if (!ServeProcessStarted())
+            {
+                StartServer();
+            }
+        }
 
         public static MainForm Instance
         {
@@ -500,7 +541,7 @@ namespace Shell
 
         public static void LogException(System.Exception ex)
         {
-            Tracer.TraceEx(ex.ToString());
+            Tracer.WriteMessage(ex.ToString());
         }
 
         protected override void Dispose(bool disposing)
@@ -1872,7 +1913,7 @@ namespace Shell
         /// Writes a trace line
         public void TraceInfo(string msgCode)
         {
-            Tracer.TraceEx(msgCode);
+            Tracer.WriteMessage(msgCode);
         }
         /// Adds a message to the messages window
         /// <example> AddMessage("ERR_FIL_NFD", filename); </example>
@@ -1880,12 +1921,12 @@ namespace Shell
         {
             // Static, so any code can post messages. It goes through the single shared messages
             // window even when that window is hidden.
-            m_windowMessage.SetMsg(msgCode, args);
+            m_windowMessage.LogError(msgCode, args);
         }
         /// Adds a status message to the messages window
         public static void AddStatusMessage(string msgCode, params object[] args)
         {
-            m_windowMessage.SetStatus(msgCode, args);
+            m_windowMessage.LogInfo(msgCode, args);
         }
         /// Shows the state in the trace state window
         /// <param name="err">.</param> 
@@ -2082,7 +2123,7 @@ namespace Shell
         }
         /// Adds an item to the archive explorer
         /// <param name="outputsNode"></param>
-        public void ShowOutputItem(OutputsNode outputsNode)
+        public void ShowOutputItem(OutputNode outputsNode)
         {
             // Goes through the shared archive explorer instance even when it is hidden or not
             // attached.

@@ -308,19 +308,19 @@ namespace Shell
         private velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit ParseStartDelayUnit(String unit)
         {
             if (unit == "sec.")
-                return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Item1s;
+                return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Seconds;
             if (unit == "msec.")
-                return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Item1ms;
+                return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.MilliSeconds;
             if (unit == "min.")
-                return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Item1min;
+                return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Minutes;
             if (unit == "µsec.")
-                return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Item1us;
-            return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Item1s;
+                return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.MicroSeconds;
+            return velnotec.SpeedTrace.Migration.TraceOutputV1_1.ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Seconds;
         }
 
         public void TraceMessage(String message)
         {
-            global::Shell.MainForm.Tracer.b(message);
+            global::Shell.MainForm.Tracer.WriteMessage(message);
         }
         #region Windows Form Designer generated code
         /// <summary>
@@ -2914,7 +2914,7 @@ namespace Shell
         private void CallbackTestClick(object sender, System.EventArgs e)
         {
 
-            aac(true);
+            ValidateCallbackApi(true);
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using velnotec.ipTrace.RemoteObject.Msg;
+using static velnotec.ipTrace.RemoteObject.Msg;
 using System.Runtime.Serialization.Formatters.Soap;
 
 

@@ -26,7 +26,7 @@ namespace ProjectStorage
                 string root = StorageDirectoryRoot;
                 // Each folder getter creates its directory on first access, so callers get a path
                 // that exists.
-                string path = Path.Combine(root, @"Config\");
+                string path = Path.Combine(root, "Config" + Path.DirectorySeparatorChar);
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
@@ -42,7 +42,7 @@ namespace ProjectStorage
                 // the storage root.
                 string path = Environment.GetEnvironmentVariable("SPEEDTRACE_OUTPUT_ROOT");
                 if (path == string.Empty || path == null)
-                    path = Path.Combine(StorageDirectoryRoot, @"Outputs\");
+                    path = Path.Combine(StorageDirectoryRoot, "Outputs" + Path.DirectorySeparatorChar);
                 if (!Directory.Exists(path))
                     Directory.CreateDirectory(path);
                 return path;
@@ -53,7 +53,7 @@ namespace ProjectStorage
             get
             {
                 // Projects live under the Config folder, e.g. root\Config\Projects\.
-                string path = Path.Combine(ConfigDir, @"Projects\");
+                string path = Path.Combine(ConfigDir, "Projects" + Path.DirectorySeparatorChar);
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
@@ -74,7 +74,7 @@ namespace ProjectStorage
             get
             {
                 // Temp sits under the output folder, so it follows the environment override too.
-                string path = Path.Combine(OutputDir, @"Temp\");
+                string path = Path.Combine(OutputDir, "Temp" + Path.DirectorySeparatorChar);
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);

@@ -148,7 +148,15 @@ namespace ipTrackUserInterfacePro.Views
 				}
 
 				myTableStyle.DataGrid = Messages;
-				Messages.TableStyles.Add(myTableStyle);	
+				// A shown grid takes the style in again with its rebuilt columns, so it binds them.
+				if (Visible)
+				{
+					Messages.TableStyles.Remove(myTableStyle);
+				}
+				if (!Messages.TableStyles.Contains(myTableStyle))
+				{
+					Messages.TableStyles.Add(myTableStyle);
+				}
 			} catch(ArgumentException ae) {
 				MainForm.LogException(ae);
 			}
@@ -245,7 +253,7 @@ namespace ipTrackUserInterfacePro.Views
 
 		public void TraceMessage(string s)
 		{
-			MainForm.Tracer.Trace(s);
+			MainForm.Tracer.WriteMessage(s);
 		}
 
 		#endregion

@@ -44,7 +44,7 @@ namespace ipTrackUserInterfacePro.Views
         private System.ComponentModel.IContainer components;
         #endregion
 
-        private ExplorerTreeView treeView1;
+        private ExpandingTreeView treeView1;
         private ToolStripContainer toolStripContainer1;
         private ToolStrip toolStripAddNewProject;
         private ToolStripButton toolStripButtonAddExistingOutput;
@@ -82,7 +82,7 @@ namespace ipTrackUserInterfacePro.Views
         #region Exceptions Handling
         public void TraceMessage(string messageID)
         {
-            MainForm.Tracer.WriteLine(messageID);
+            MainForm.Tracer.WriteMessage(messageID);
         }
 
         public void TraceFormat(string messageID, params Object[] args)
@@ -107,7 +107,7 @@ namespace ipTrackUserInterfacePro.Views
                 wksDesc = wksDesc.Load();
                 treeView1.Nodes.Clear();
 
-                WorkspaceNode root = null;
+                GroupNode root = null;
 
 
                 foreach (TraceConfig wks in wksDesc.Contents)
@@ -115,11 +115,11 @@ namespace ipTrackUserInterfacePro.Views
                     root = null;
                     if (wks.Filename == "Persistent")
                     {
-                        root = new PersistentWorkspaceNode();
+                        root = new PersistentGroupNode();
                     }
                     else
                     {
-                        root = new WorkspaceNode();
+                        root = new GroupNode();
                     }
 
                     root.Text = wks.Filename;
@@ -135,7 +135,7 @@ namespace ipTrackUserInterfacePro.Views
                         root.SelectedImageIndex = InactiveNodeImageIndex;
                         root.ImageIndex = InactiveNodeImageIndex;
                     }
-                    if (root is PersistentWorkspaceNode)
+                    if (root is PersistentGroupNode)
                     {
                         foreach (FileReference tp in wks.TracesProfiles)
                         {
@@ -287,18 +287,18 @@ namespace ipTrackUserInterfacePro.Views
                     OutputNode node = (OutputNode)wksNode;
                     string tpFullPath = node.GetFullPath();
                     string Options = null;
-                    MDIView.OpenForms(MainForm.Instance);
+                    App.Ui.AppContext.ParentForm = MainForm.Instance;
                     if (showTrace)
                     {
                         // no options needed 
                         string[] aArgs = { tpFullPath };
-                        MDIView.UploadTraceProfile(aArgs, false);
+                        App.Ui.AppContext.Run(aArgs, false);
                     }
                     else//profile only
                     {
                         Options += "/traceoff";//enable profile only,diable Trace
                         string[] aArgs = { tpFullPath, Options };
-                        MDIView.UploadTraceProfile(aArgs, false);
+                        App.Ui.AppContext.Run(aArgs, false);
                     }
 
                 }
@@ -408,12 +408,65 @@ namespace ipTrackUserInterfacePro.Views
         {
             ArchiveNode newNode = new ArchiveNode();
             newNode.LoadConfiguration(fileName);
-            string[] pathArray = fileName.Split('\\');
+            string[] pathArray = fileName.Split('\\', '/');
             newNode.Text = pathArray[pathArray.Length - 1];
             string pathFile = fileName.Substring(0, fileName.Length - newNode.Text.Length);
             newNode.Path = pathFile;
             treeView1.Nodes.Add(newNode);
             
+        }
+
+        /// <summary>
+        /// Adds an output file chosen by the user to the archive list.
+        /// </summary>
+        private void OpenExistingOutput()
+        {
+            try
+            {
+                OpenFileDialog dialog = new OpenFileDialog();
+                dialog.Filter = "Trace outputs (*.prf)|*.prf|All files (*.*)|*.*";
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    AddExistingOutput(dialog.FileName);
+                    ReWriteConfig();
+                }
+            }
+            catch (Exception cp1)
+            {
+                MainForm.LogException(cp1);
+                TraceFormat("ERR_OUT_LD");
+            }
+        }
+
+        /// <summary>
+        /// Stores a copy of the selected output (with its trace words) under a name chosen by the
+        /// user.
+        /// </summary>
+        private void SaveTraceProfile()
+        {
+            try
+            {
+                ArchiveNode node = WksNodeSelected();
+                if (node != null)
+                {
+                    SaveFileDialog dialog = new SaveFileDialog();
+                    dialog.Filter = "Trace outputs (*.prf)|*.prf";
+                    dialog.FileName = node.Text;
+                    if (dialog.ShowDialog() == DialogResult.OK)
+                    {
+                        File.Copy(node.GetFullFileName(), dialog.FileName, true);
+                        if (File.Exists(node.GetFullFileName() + ".rawdata"))
+                        {
+                            File.Copy(node.GetFullFileName() + ".rawdata", dialog.FileName + ".rawdata", true);
+                        }
+                    }
+                }
+            }
+            catch (Exception cp1)
+            {
+                MainForm.LogException(cp1);
+                TraceFormat("ERR_OUT_SVE");
+            }
         }
 
         /// <summary>
@@ -588,7 +641,7 @@ namespace ipTrackUserInterfacePro.Views
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OutputsExplorerView));
             this.toolStripContainer1 = new System.Windows.Forms.ToolStripContainer();
-            this.treeView1 = new ExplorerTreeView();
+            this.treeView1 = new ExpandingTreeView();
             this.contextMenuOutput = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.showTraceProfileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.showProfileOnlyToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();

@@ -5,10 +5,11 @@ using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using velnotec.ipTrace.RemoteObject.Msg;
+using static velnotec.ipTrace.RemoteObject.Msg;
 using velnotec.SpeedTrace.Migration.TraceOutputV1_1;
 using PluginContracts;
 using Shell;
+using ProjectStorage;
 
 namespace ipTrackUserInterfacePro.Views
 {
@@ -42,7 +43,7 @@ namespace ipTrackUserInterfacePro.Views
         private ToolStripSeparator toolStripSeparator1;
         private ToolStripButton toolStripButtonShowTraceProfile;
         private ToolStripButton toolStripButtonShowProfileOnly;
-        private ExplorerTreeView treeView1;
+        private ExpandingTreeView treeView1;
         private ContextMenuStrip contextMenuWorkspace;
         private ToolStripMenuItem cloneWorkspaceMenuItem;
         private ToolStripMenuItem saveWorkspaceMenuItem;
@@ -108,7 +109,7 @@ namespace ipTrackUserInterfacePro.Views
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WorkspaceExplorerView));
             this.toolStripContainer1 = new ToolStripContainer();
-            this.treeView1 = new ExplorerTreeView();
+            this.treeView1 = new ExpandingTreeView();
             this.contextMenuWorkspace = new ContextMenuStrip(this.components);
             this.showTraceProfileToolStripMenuItem = new ToolStripMenuItem();
             this.showProfileOnlyToolStripMenuItem = new ToolStripMenuItem();
@@ -906,7 +907,7 @@ namespace ipTrackUserInterfacePro.Views
 
         public void LogMessage(string text)
         {
-            MainForm.Tracer.WriteLine(text);
+            MainForm.Tracer.WriteMessage(text);
         }
 
         public void LogTrace(string text, params object[] args)
@@ -1456,7 +1457,7 @@ namespace ipTrackUserInterfacePro.Views
         /// </summary>
         private void saveWorkspace()
         {
-            WorkspaceFile workspace = new WorkspaceFile();
+            WorkspaceDescriptor workspace = new WorkspaceDescriptor();
             int count = 0;
             foreach (TreeNode treeNode in workspaceRootNode.Nodes)
             {
@@ -1478,7 +1479,7 @@ namespace ipTrackUserInterfacePro.Views
                             string fileName = Path.GetFileName(node.ConfigurationOriginal.Project.Name);
                             entry.Filename = fileName;
                             string directory = Path.GetDirectoryName(node.ConfigurationOriginal.Project.Name);
-                            entry.Path = directory + "\\";
+                            entry.Path = directory + Path.DirectorySeparatorChar;
                         }
                         else
                         {
@@ -1493,7 +1494,7 @@ namespace ipTrackUserInterfacePro.Views
                 count++;
             }
             LogMessage("SaveCurrentSuperConfig(): " + count.ToString() + " Files");
-            workspace.Save();
+            workspace.Store();
         }
 
         private void newWindowsServiceProject_Click(object sender, EventArgs e)
@@ -1550,7 +1551,7 @@ namespace ipTrackUserInterfacePro.Views
             {
                 number++;
                 candidate = baseName + number + ".xpt";
-                if (!File.Exists(candidate))
+                if (!File.Exists(Path.Combine(StoragePaths.ProjectDir, candidate)))
                 {
                     unique = true;
                 }
@@ -2431,21 +2432,21 @@ namespace ipTrackUserInterfacePro.Views
                     // opened. Nothing happens if that is not an output.
                     output = selected.LastNode as OutputNode;
                 }
-                AnalyzerLauncher.SetOwner(MainForm.Instance);
+                App.Ui.AppContext.ParentForm = MainForm.Instance;
                 if (output != null)
                 {
                     string filePath = output.GetFilePath();
                     string options = null;
                     if (withTrace)
                     {
-                        AnalyzerLauncher.Open(new string[] { filePath }, false);
+                        App.Ui.AppContext.Run(new string[] { filePath }, false);
                     }
                     else
                     {
                         // "/traceoff" tells the analyzer to show the profile without the trace.
                         // options starts null, and appending to null yields the flag alone.
                         options += "/traceoff";
-                        AnalyzerLauncher.Open(new string[] { filePath, options }, false);
+                        App.Ui.AppContext.Run(new string[] { filePath, options }, false);
                     }
                 }
             }

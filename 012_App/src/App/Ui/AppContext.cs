@@ -179,7 +179,7 @@ namespace App.Ui
 			}
 			catch(Exception e)
 			{
-				MainForm.ProcessException(e);
+				MainForm.ReportException(e);
             }
             return 0;
 
@@ -215,6 +215,17 @@ namespace App.Ui
 		private static void LoadCompleted(object sender, System.EventArgs e)
 		{
 			OpenTraceInProgress=false;
+		}
+
+		/// <summary>
+		/// Clears the state a closed main form leaves behind, so that the next Run starts a new
+		/// one.
+		/// </summary>
+		public static void yf()
+		{
+			OpenTraceInProgress = false;
+			formMain = null;
+			sourceManager = null;
 		}
 
 		#endregion

@@ -455,10 +455,10 @@ namespace App.Ui
         private void FormSearchDialog_KeyDown(object sender, KeyEventArgs e)
         {
             // KeyData includes modifier keys, so only a bare Escape closes the form.
-            Keys keyCode = e.KeyData;
+            System.Windows.Forms.Keys keyCode = e.KeyData;
             switch (keyCode)
             {
-                case Keys.Escape:
+                case System.Windows.Forms.Keys.Escape:
                     this.Close();
                     break;
             }    

@@ -104,10 +104,11 @@ namespace App.Ui
 
             if (tdInit == null)
             {
-                // The progress form runs its own message loop on a separate thread. It is started
-                // before InitializeComponent so it is ready by the time views report progress.
-                tdInit = new Thread(new ThreadStart(ThreadFormInit));
-                tdInit.Start();
+                // The progress form is made before InitializeComponent so it is ready by the time
+                // views report progress. It shows on this window's thread while a load reports
+                // progress: Mono's X11 driver crashes when a second thread runs its own message
+                // loop (ThreadFormInit).
+                ProgressFormInit();
             }
             InitializeComponent();
 
@@ -183,7 +184,7 @@ namespace App.Ui
             if (max * tiemoutratio < progressLen) return;
             startValue = 0;
             stopValue = (double)((progressLen / tiemoutratio) * 100) / (double)max;
-            TraceRangeDialog p = new TraceRangeDialog();
+            App.Memory.MemoryWarningForm p = new App.Memory.MemoryWarningForm();
             p.StartPosition = startValue;
             p.EndPosition = stopValue;
             DialogResult r = p.ShowDialog();
@@ -234,13 +235,13 @@ namespace App.Ui
                     // The screen point is computed on the caller's thread, because it reads this
                     // form's size and position.
                     Point contextAnalyzerFormPoint = this.PointToScreen(new Point(X, Y));
-                    // This busy-waits until the progress form's handle exists on its thread,
+                    // The progress form gets its window when a load first reports progress,
                     // because Invoke and BringToFront need a created control.
-                    while (!progressForm.Created)
-                        Thread.Sleep(10);
+                    if (!progressForm.Created)
+                        progressForm.Show();
                     progressForm.BringToFront();
-                    // progressForm belongs to the tdInit thread, so updates from any other thread
-                    // must be marshalled through Invoke.
+                    // progressForm belongs to the main window's thread, so updates from any other
+                    // thread must be marshalled through Invoke.
                     if (progressForm.InvokeRequired)
                         progressForm.Invoke(new MarkClickHandler(DisplayFormLoadProcessBar), new object[] { sender, e, contextAnalyzerFormPoint });
                     else
@@ -251,7 +252,7 @@ namespace App.Ui
             }
             catch (Exception ex)
             {
-                TraceException(ex);
+                ReportException(ex);
             }
         }
         private bool LoadCanceled(object sender)
@@ -861,7 +862,7 @@ namespace App.Ui
             }
             catch (Exception ex)
             {
-                TraceException(ex);
+                ReportException(ex);
             }
             // The call is deferred until Load has finished, so bringing the window forward happens
             // after it is shown.
@@ -920,7 +921,7 @@ namespace App.Ui
             }
             catch (Exception ex)
             {
-                TraceException(ex);
+                ReportException(ex);
                 return false;
             }
         }
@@ -1134,7 +1135,7 @@ namespace App.Ui
             }
             catch (Exception ex)
             {
-                TraceException(ex);
+                ReportException(ex);
                 MessageBox.Show(this, "Open ouput failed", "Trace Analyzer", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -1144,15 +1145,15 @@ namespace App.Ui
             this.Text = "TraceAnalyzer (" + file + ")";
             this.summaryView.Activate();
         }
-        public void ShowTrace(CallRecord csi)
+        public void ShowTrace(CallTreeModel.CallTreeNode csi)
         {
             traceView.ShowNode(csi);
             traceView.Show(DockPanel1);
             traceView.Activate();
         }
-        public void ShowCallTree(CallRecord csi)
+        public void ShowCallTree(CallTreeModel.CallTreeNode csi)
         {
-            callTreeView.SelectFunction(csi.A());
+            callTreeView.SelectFunction(csi);
             callTreeView.Show(DockPanel1);
             callTreeView.Activate();
         }
@@ -1192,7 +1193,7 @@ namespace App.Ui
             }
             catch (Exception ex)
             {
-                TraceException(ex);
+                ReportException(ex);
             }
         }
         #endregion

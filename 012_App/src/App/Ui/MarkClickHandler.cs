@@ -7,5 +7,5 @@ namespace App.Ui
     /// <summary>
     /// Raised when a mark is clicked, carrying the function index and the click location.
     /// </summary>
-    public delegate void MarkClickHandler(object sender, global::d.EventArgsFactory functionIndex, Point location);
+    public delegate void MarkClickHandler(object sender, EventArgsFactory functionIndex, Point location);
 }

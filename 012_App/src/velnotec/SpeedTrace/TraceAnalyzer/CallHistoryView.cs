@@ -6,6 +6,7 @@ using Infralution.Controls.VirtualTree;
 using App.Ui;
 using App.Lookup;
 using System.Drawing;
+using AppContext = App.Ui.AppContext;
 
 namespace velnotec.SpeedTrace.TraceAnalyzer
 {
@@ -18,7 +19,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		/// <summary>
 		/// Event to notify about the Loading.
 		/// </summary>
-		public event global::a.LoadProgressHandler LoadProgress;
+		public event LoadProgressHandler LoadProgress;
 
 		/// <summary>
 		/// Event to notify about cancellations.
@@ -55,6 +56,21 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 
 		#region initialization
+		/// <summary>
+		/// Constructor: the designer part, the docking, and the tree's rows and cells
+		/// </summary>
+		public CallHistoryView()
+		{
+			InitializeComponent();
+			InitDockArea();
+			this.callCache = new System.Collections.Hashtable();
+			this.myTree.GetChildren += new GetChildrenHandler(ReversedCallStack);
+			this.myTree.GetCellData += new GetCellDataHandler(this.SwappedComplete);
+			this.myTree.ContextMenu = this.treeMenu;
+			this.myTree.ContextMenuResetToDefaults.Click += new EventHandler(this.LoadTraceLayout);
+			this.Resize += new EventHandler(this.CallHistoryView_Resized);
+		}
+
 		/// <summary>
 		/// Function that is called to initialize the WeifenLuo.WinFormsUI.Content derived dockable interface
 		/// </summary>
@@ -479,7 +495,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			catch(Exception exp)
 			{
-				MainForm.TraceException(exp);
+				MainForm.ReportException(exp);
 				// A broken or unreadable layout in a user directory falls back to the default
 				// directory once; the guard stops the recursion when the default one fails as
 				// well.
@@ -505,7 +521,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			catch(Exception exp)
 			{
-				MainForm.TraceException(exp);
+				MainForm.ReportException(exp);
 			}
 		}
 		#endregion
@@ -564,6 +580,89 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		#endregion
 
 
+		/// <summary>
+		/// Drops the calls of the previous trace output
+		/// </summary>
+		public void CleanUp()
+		{
+			this.callCache.Clear();
+			this.myTree.DataSource = null;
+		}
+
+		/// <summary>
+		/// A new trace output (CleanUp has emptied the view): the history is asked for by A
+		/// </summary>
+		public void SetOutputData(global::d.a output)
+		{
+		}
+
+		/// <summary>
+		/// Shows the calls of a function, in the order of the trace
+		/// </summary>
+		/// <param name="functionId">id of the function</param>
+		public void A(uint functionId)
+		{
+			System.Collections.ArrayList calls = (System.Collections.ArrayList)this.callCache[functionId];
+			if (calls == null)
+			{
+				calls = new System.Collections.ArrayList();
+				CollectCalls(CallTreeModel.CallTreeNode.Root, delegate(CallTreeModel.CallTreeNode node) { return node.nodeData.NameId == functionId; }, calls);
+				this.callCache[functionId] = calls;
+			}
+			this.Text = "Call History: " + CallTreeModel.CallTreeNode.nameCache.GetName(functionId);
+			this.myTree.DataSource = calls;
+		}
+
+		/// <summary>
+		/// Adds the calls below the node that match, depth first, which is the order of their start
+		/// </summary>
+		internal static void CollectCalls(CallTreeModel.CallTreeNode node, Predicate<CallTreeModel.CallTreeNode> match, System.Collections.ArrayList calls)
+		{
+			if (node == null || node.Children == null) return;
+			foreach (CallTreeModel.CallTreeNode child in node.Children)
+			{
+				if (match(child)) calls.Add(child);
+				CollectCalls(child, match, calls);
+			}
+		}
+
+		/// <summary>
+		/// Below a call its callers follow, one level each, up to the top of its thread
+		/// </summary>
+		internal static void ReversedCallStack(object sender, GetChildrenEventArgs e)
+		{
+			if (e.Row.ParentRow == null) return;
+			CallTreeModel.CallTreeNode call = (CallTreeModel.CallTreeNode)e.Row.Item;
+			e.Children = (call.Parent != null && call.Parent.Parent != null) ? new System.Collections.ArrayList(new object[] { call.Parent }) : null;
+		}
+
+		/// <summary>
+		/// Cell values of a call, the times in the chosen unit
+		/// </summary>
+		private void SwappedComplete(object sender, GetCellDataEventArgs e)
+		{
+			CallCellData(e, this.dTimeUnit);
+		}
+
+		internal static void CallCellData(GetCellDataEventArgs e, double unit)
+		{
+			CallTreeModel.CallTreeNode call = e.Row.Item as CallTreeModel.CallTreeNode;
+			if (call == null) return;
+			bool complete = true;
+			switch (e.Column.Name)
+			{
+				case "ID": e.CellData.Value = call.NodeId; break;
+				case "AbsoluteTime": e.CellData.Value = call.AbsoluteStartTime; e.CellData.Format = "{0:HH:mm:ss.fffffff}"; break;
+				case "AbsoluteEndTime": e.CellData.Value = call.AbsoluteEndTime; e.CellData.Format = "{0:HH:mm:ss.fffffff}"; break;
+				case "Thread": e.CellData.Value = call.nodeData.Thread; break;
+				case "FunctionResult": e.CellData.Value = call.FunctionResultAsText; break;
+				case "Function": e.CellData.Value = TraceView.FunctionText(call.Name); break;
+				case "FunctionArguments": e.CellData.Value = call.FunctionArguments == null ? "" : string.Join(", ", Array.ConvertAll(call.FunctionArguments, Convert.ToString)); break;
+				case "Total": e.CellData.Value = MainForm.FormatDuration(call.GetExclusiveTime(ref complete), CallTreeModel.CallTreeNode.tickFrequency, unit); break;
+				case "Own": e.CellData.Value = MainForm.FormatDuration(call.GetSelfTime(ref complete), CallTreeModel.CallTreeNode.tickFrequency, unit); break;
+			}
+		}
+
 		#region Context Menu Functionality
 		/// <summary>
 		/// Function to handle clicks that show the current marker in a trace view
@@ -576,14 +675,14 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			{
 				// The cast expects the selected row to hold a CallRecord; any other row type
 				// throws and ends up in the catch below.
-				global::d.CallRecord Current = (global::d.CallRecord)this.myTree.SelectedItem;
+				CallTreeModel.CallTreeNode Current = (CallTreeModel.CallTreeNode)this.myTree.SelectedItem;
 				// Nothing is selected, so there is no call to jump to.
 				if (Current == null) return;
 				AppContext.FormMain.ShowTrace(Current);
 			}
 			catch (Exception exp)
 			{
-				MainForm.TraceException(exp);
+				MainForm.ReportException(exp);
 			}
 		}
 		#endregion
@@ -596,6 +695,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		/// <param name="e">The arguments of the event</param>
 		private void miAddRemoveDataColums_Click(object sender, System.EventArgs e)
 		{
+			this.myTree.ShowColumnCustomizeForm();
 		}
 
 		/// <summary>
@@ -605,6 +705,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		/// <param name="e">The arguments of the event</param>
 		private void miResetToDefault_Click(object sender, System.EventArgs e)
 		{
+			this.LoadTraceLayout(sender, e);
 		}
 
 		/// <summary>
@@ -637,7 +738,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			catch (Exception exp)
 			{
-				MainForm.TraceException(exp);
+				MainForm.ReportException(exp);
 			}
 		}
 
@@ -669,7 +770,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			System.Collections.Generic.List<Column> Columns = new System.Collections.Generic.List<Column>();
 			// An empty column list is passed here, and cell text for the copied CallRecord rows
 			// comes from SwappedComplete.
-			TraceView.CommonClipboardCopy<global::d.CallRecord>(Tree, Columns, this.LoadProgress, this.WasCanceled, new GetCellDataHandler(this.SwappedComplete));
+			TraceView.CopySelectedRows<CallTreeModel.CallTreeNode>(Tree, Columns, this.LoadProgress, this.WasCanceled, new GetCellDataHandler(this.SwappedComplete));
 		}
 		#endregion
 	}

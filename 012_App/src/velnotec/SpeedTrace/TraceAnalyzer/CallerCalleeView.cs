@@ -97,6 +97,215 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
             this.SizeChanged += new EventHandler(this.CallerCalleeView_SizeChanged);
             this.Closing += new CancelEventHandler(this.CallerCalleeView_Closing);
+            RecordNameConverter.View = this;
+            TypeDescriptor.AddAttributes(typeof(FunctionRecord), new TypeConverterAttribute(typeof(RecordNameConverter)));
+        }
+
+        /// <summary>
+        /// Takes the records of the new output; a function is shown once it is asked for by A.
+        /// </summary>
+        public void SetOutputData(global::d.a output)
+        {
+            recordIndex = output.Records;
+        }
+
+        /// <summary>
+        /// Shows a function of a thread; for thread 0, or a thread the function did not run on, the
+        /// thread that called it most often.
+        /// </summary>
+        public void A(uint functionId, uint threadKey)
+        {
+            if (recordIndex == null)
+                return;
+            FunctionRecord record = (FunctionRecord)recordIndex.Lookup(threadKey + "_" + functionId);
+            foreach (FunctionRecord other in recordIndex.GetRecords(0))
+            {
+                if (threadKey != 0 && record != null)
+                    break;
+                if (other.Node.Data.FunctionId == functionId && (record == null || other.Node.Data.Calls > record.Node.Data.Calls))
+                    record = other;
+            }
+            if (record != null)
+            {
+                functionRecord = record;
+                ExpandContractOrRestoreChildList();
+            }
+        }
+
+        /// <summary>
+        /// Shows functionRecord in the three tables (their rows come from GetChildren) and keeps it
+        /// in the list of shown records.
+        /// </summary>
+        private void ExpandContractOrRestoreChildList()
+        {
+            FunctionRecord record = (FunctionRecord)functionRecord;
+            runtimeProfileCollection.Add(record);
+            selectedThreadIdx = (int)record.Node.Data.ThreadKey;
+            this.Text = "Caller/Callee: " + record.ToDisplayString();
+            treeParents.DataSource = treeFunction.DataSource = treeChildren.DataSource = record;
+        }
+
+        /// <summary>
+        /// Shows the same function on the thread typed into the thread selector, if it ran there.
+        /// </summary>
+        private void ProcessSelectedThreadChanged()
+        {
+            FunctionRecord record = (FunctionRecord)functionRecord;
+            object found = (record == null) ? null : recordIndex.Lookup(selectedThreadIdx + "_" + record.Node.Data.FunctionId);
+            if (found != null)
+            {
+                functionRecord = (IDisplayable)found;
+                ExpandContractOrRestoreChildList();
+            }
+            else
+            {
+                Dialogs.ShowMessage("The function was not called on thread " + selectedThreadIdx);
+                selectedThreadIdx = (record == null) ? 0 : (int)record.Node.Data.ThreadKey;
+                treeFunction.UpdateRowData();
+            }
+        }
+
+        private void treeFunction_GetCellData(object sender, GetCellDataEventArgs e)
+        {
+            FunctionRecord record = e.Row.Item as FunctionRecord;
+            if (record == null)
+                return;
+            string key = GetColumnKey(e.Column.Name);
+            if (key == "Thread")
+                e.CellData.Value = record.Node.Data.ThreadKey;
+            else if (key == "FunctionName")
+                e.CellData.Value = record;
+            else
+                SetRowCellData(record.Node, key, e.CellData);
+        }
+
+        private void treeParents_GetCellData(object sender, GetCellDataEventArgs e)
+        {
+            SetRowCellData(e.Row.Item as CallTracing.CallNode, GetColumnKey(e.Column.Name), e.CellData);
+        }
+
+        private void treeChildren_GetCellData(object sender, GetCellDataEventArgs e)
+        {
+            SetRowCellData(e.Row.Item as CallTracing.CallNode, GetColumnKey(e.Column.Name), e.CellData);
+        }
+
+        // the values of a row by its column key; the times in the chosen unit
+        private void SetRowCellData(CallTracing.CallNode row, string key, CellData cellData)
+        {
+            if (row == null)
+                return;
+            App.ComCalls.A data = row.Data;
+            long calls = Math.Max(1, data.Calls);
+            switch (key)
+            {
+                case "FunctionName": cellData.Value = TraceView.FunctionText(row.Name); break;
+                case "Number":
+                case "NumberOfCalls": cellData.Value = data.Calls; break;
+                case "SumTotalTime": cellData.Value = FormatTime(data.MethodTime.Value); break;
+                case "SumOwnTime": cellData.Value = FormatTime(data.OwnTime.Value); break;
+                case "MinTotalTime": cellData.Value = FormatTime(data.MethodTime.MinValue); break;
+                case "MaxTotalTime": cellData.Value = FormatTime(data.MethodTime.MaxValue); break;
+                case "AvgTotalTime": cellData.Value = FormatTime(data.MethodTime.Value / calls); break;
+                case "MinOwnTime": cellData.Value = FormatTime(data.OwnTime.MinValue); break;
+                case "MaxOwnTime": cellData.Value = FormatTime(data.OwnTime.MaxValue); break;
+                case "AvgOwnTime": cellData.Value = FormatTime(data.OwnTime.Value / calls); break;
+            }
+        }
+
+        private string FormatTime(long ticks)
+        {
+            return MainForm.FormatDuration(ticks, CallTreeModel.CallTreeNode.tickFrequency, unit);
+        }
+
+        private void treeParents_SortColumnChanged(object sender, EventArgs e)
+        {
+            SetSortColumn(parentsComparer, treeParents.SortColumn);
+        }
+
+        private void treeChildren_SortColumnChanged(object sender, EventArgs e)
+        {
+            SetSortColumn(childrenComparer, treeChildren.SortColumn);
+        }
+
+        // the comparer's column names are those of the Functions view, e.g. "columnSumTotalTime"
+        private void SetSortColumn(RowsSortComparer comparer, Column column)
+        {
+            if (column == null)
+                return;
+            comparer.SortColumn = "column" + GetColumnKey(column.Name);
+            comparer.SortDirection = (column.SortDirection == ListSortDirection.Descending) ? -1 : 1;
+        }
+
+        // the selected row of the table the context menu was opened on, else of the last focused one
+        private CallTracing.CallNode GetSelectedRecord()
+        {
+            VirtualTree tree = getSourceTree(myContextMenu);
+            if (tree == null)
+                tree = lastFocusedTreeOnContext as VirtualTree;
+            if (tree == null)
+                return null;
+            FunctionRecord record = tree.SelectedItem as FunctionRecord;
+            return (record != null) ? record.Node : tree.SelectedItem as CallTracing.CallNode;
+        }
+
+        private void miCopyLeafFunc_Click(object sender, EventArgs e)
+        {
+            CallTracing.CallNode record = GetSelectedRecord();
+            if (record != null)
+                Clipboard.SetDataObject(record.Name, true);
+        }
+
+        // every row of the table, a line each, the active columns separated by tabs
+        private void copyAllOfVirtualTreeView(VirtualTree tree)
+        {
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            foreach (object item in tree.RootRow.ChildItems)
+            {
+                Row row = tree.FindRow(new object[] { item });
+                foreach (Column column in tree.Columns)
+                {
+                    if (!column.Active)
+                        continue;
+                    CellData cellData = new CellData(column);
+                    if (tree == treeFunction)
+                        treeFunction_GetCellData(tree, new GetCellDataEventArgs(row, column, cellData));
+                    else
+                        SetRowCellData(item as CallTracing.CallNode, GetColumnKey(column.Name), cellData);
+                    text.Append(cellData.Value).Append('\t');
+                }
+                text.Append(Environment.NewLine);
+            }
+            if (text.Length > 0)
+                Clipboard.SetDataObject(text.ToString(), true);
+        }
+
+        // posted by PostSourceRequest: the Source view shows the function
+        private void SetSourceFunction(object sender, uint functionId)
+        {
+            FormRegistry.FormMain.SourceView.Method = functionId;
+        }
+
+        /// <summary>
+        /// Turns a function name typed into the function selector into its record on the shown thread.
+        /// </summary>
+        private class RecordNameConverter : ToStringConverter
+        {
+            internal static CallerCalleeView View;
+
+            public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+            {
+                return sourceType == typeof(string);
+            }
+
+            public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+            {
+                foreach (FunctionRecord record in View.recordIndex.GetRecords((uint)View.selectedThreadIdx))
+                {
+                    if (record.ToDisplayString() == (string)value)
+                        return record;
+                }
+                throw new ArgumentException("Function not found: " + value);
+            }
         }
 
         protected override void Dispose (bool disposing) 
@@ -239,7 +448,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 // is still reported in both cases.
                 if (strConfigDir != MainForm.DefaultConfigDir)
                     LoadUISettings(MainForm.DefaultConfigDir);
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
 
         }
@@ -278,7 +487,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
 
         }
@@ -296,7 +505,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
         }
         #endregion
@@ -359,7 +568,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
         }
         #endregion
@@ -1066,7 +1275,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
             finally
             {
@@ -1106,7 +1315,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
 
         }
@@ -1135,7 +1344,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
         }
 
@@ -1158,7 +1367,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
         }
 
@@ -1178,7 +1387,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
         }
 
@@ -1210,7 +1419,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
         }
 
@@ -1219,11 +1428,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         {
             if (treeParents.SelectedItem == null)
                 return;
-            CallRecord record = (CallRecord)treeParents.SelectedItem;
+            CallTracing.CallNode record = (CallTracing.CallNode)treeParents.SelectedItem;
             // The record index is keyed by "ThreadId_FunctionId". For example, thread 2 and
             // function 17 give the key "2_17". When no entry is found, the view stays on the
             // current function.
-            object found = recordIndex.Lookup(record.ThreadId + "_" + record.FunctionId);
+            object found = recordIndex.Lookup(record.Data.ThreadKey + "_" + record.Data.FunctionId);
             if (found != null)
             {
                 functionRecord = (IDisplayable)found;
@@ -1236,10 +1445,10 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         {
             if (treeChildren.SelectedItem == null)
                 return;
-            CallRecord record = (CallRecord)treeChildren.SelectedItem;
+            CallTracing.CallNode record = (CallTracing.CallNode)treeChildren.SelectedItem;
             // This uses the same "ThreadId_FunctionId" key as for callers, so a callee is opened
             // with its statistics for the same thread.
-            object found = recordIndex.Lookup(record.ThreadId + "_" + record.FunctionId);
+            object found = recordIndex.Lookup(record.Data.ThreadKey + "_" + record.Data.FunctionId);
             if (found != null)
             {
                 functionRecord = (IDisplayable)found;
@@ -1269,22 +1478,22 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         //
         private void menuItemShowInFunctionView_Click(object sender, EventArgs e)
         {
-            CallRecord record = GetSelectedRecord();
+            CallTracing.CallNode record = GetSelectedRecord();
             if (record != null)
             {
-                App.Ui.AppContext.FormMain.ShowFunctions(record.FunctionId);
+                App.Ui.AppContext.FormMain.ShowFunctions(record.Data.FunctionId);
             }
         }
 
         //
         private void menuItemViewSource_Click(object sender, EventArgs e)
         {
-            CallRecord record = GetSelectedRecord();
+            CallTracing.CallNode record = GetSelectedRecord();
             if (record != null)
             {
                 // The source request is queued before the source view is shown. The posted call
                 // runs after Show returns.
-                PostSourceRequest(record.FunctionId);
+                PostSourceRequest(record.Data.FunctionId);
                 ((DockContent)FormRegistry.FormMain.SourceView).Show();
             }
         }
@@ -1441,7 +1650,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.HandleException(ex);
+                MainForm.ReportException(ex);
             }
         }
 

@@ -13,6 +13,7 @@ using velnotec.SpeedTrace.TraceProcessing;
 using velnotec.SpeedTrace.TraceAnalyzer;
 using App.Ui;
 using App.Lookup;
+using AppContext = App.Ui.AppContext;
 
 namespace velnotec.SpeedTrace.TraceAnalyzer
 {
@@ -48,6 +49,50 @@ public partial class CallstackHistoryView : WeifenLuo.WinFormsUI.Content, IMainV
 	private System.Windows.Forms.MenuItem menuSeparator1;
 	private System.ComponentModel.IContainer components;
 	
+	public CallstackHistoryView()
+	{
+		Form_InitializeComponent();
+		SetupDockWindow();
+		this.myHashtable = new System.Collections.Hashtable();
+		this.myTree.GetChildren += new GetChildrenHandler(CallHistoryView.ReversedCallStack);
+		this.myTree.GetCellData += new GetCellDataHandler(this.GetCellData);
+		this.myTree.ContextMenu = this.contextMenuMyTree;
+		this.menuCustimizeColumns.Click += delegate { this.myTree.ShowColumnCustomizeForm(); };
+		this.menuReset2StandardColumns.Click += new System.EventHandler(this.menuReset2StandardColumns_Click);
+		this.Resize += new System.EventHandler(this.CallstackHistoryView_Resize);
+	}
+
+	public void CleanUp()
+	{
+		this.myHashtable.Clear();
+		this.myTree.DataSource = null;
+	}
+
+	// a new trace output (CleanUp has emptied the view): the history is asked for by A
+	public void SetOutputData(global::d.a output)
+	{
+	}
+
+	/// <summary>
+	/// Shows the calls made along one call stack (a node of the Call Stacks view), in trace order.
+	/// </summary>
+	public void A(CallTracing.CallNode callStack)
+	{
+		ArrayList calls = (ArrayList)this.myHashtable[callStack];
+		if (calls == null)
+		{
+			calls = new ArrayList();
+			CallHistoryView.CollectCalls(CallTreeModel.CallTreeNode.Root, delegate(CallTreeModel.CallTreeNode call) { return call.CallTreeNodeLink == callStack; }, calls);
+			this.myHashtable[callStack] = calls;
+		}
+		this.myTree.DataSource = calls;
+	}
+
+	private void GetCellData(object sender, GetCellDataEventArgs e)
+	{
+		CallHistoryView.CallCellData(e, this.myInverseTickScale);
+	}
+
 	private void SetupDockWindow()
 	{
 		this.DockableAreas		= WeifenLuo.WinFormsUI.DockAreas.Document | WeifenLuo.WinFormsUI.DockAreas.DockLeft | WeifenLuo.WinFormsUI.DockAreas.DockRight | WeifenLuo.WinFormsUI.DockAreas.DockTop | WeifenLuo.WinFormsUI.DockAreas.DockBottom | WeifenLuo.WinFormsUI.DockAreas.Float;
@@ -462,7 +507,7 @@ public partial class CallstackHistoryView : WeifenLuo.WinFormsUI.Content, IMainV
 		}
 		catch (Exception e)
 		{
-			MainForm.LogError(e);
+			MainForm.ReportException(e);
 
 			// Falls back once to the default directory; the guard stops endless recursion when the
 			// default file itself fails to load.
@@ -483,7 +528,7 @@ public partial class CallstackHistoryView : WeifenLuo.WinFormsUI.Content, IMainV
 		}
 		catch (Exception e)
 		{
-			MainForm.LogError(e);
+			MainForm.ReportException(e);
 		}
 	}
 
@@ -532,13 +577,13 @@ public partial class CallstackHistoryView : WeifenLuo.WinFormsUI.Content, IMainV
 		{
 			// The cast assumes every selected item is a CallRecord; any exception is logged and
 			// not rethrown.
-			CallRecord record = (CallRecord)this.myTree.SelectedItem;
+			CallTreeModel.CallTreeNode record = (CallTreeModel.CallTreeNode)this.myTree.SelectedItem;
 			if (record == null) return;
 			AppContext.FormMain.ShowTrace(record);
         }
 		catch (Exception ex) 
 		{
-			MainForm.LogError(ex);
+			MainForm.ReportException(ex);
 		}
 	}
 
@@ -562,7 +607,7 @@ public partial class CallstackHistoryView : WeifenLuo.WinFormsUI.Content, IMainV
 		}
 		catch (Exception ex)
 		{
-			MainForm.LogError(ex);
+			MainForm.ReportException(ex);
 		}
 	}
 
@@ -583,7 +628,7 @@ public partial class CallstackHistoryView : WeifenLuo.WinFormsUI.Content, IMainV
 		// The list is empty, so every column goes to the clipboard.
 		System.Collections.Generic.List<Infralution.Controls.VirtualTree.Column> lsColumn2Ignore = new System.Collections.Generic.List<Infralution.Controls.VirtualTree.Column>();
 
-        global::velnotec.SpeedTrace.TraceAnalyzer.TraceView.Copy2Clipboard<CallRecord>(vTree, lsColumn2Ignore, LoadProgress, WasCanceled, new Infralution.Controls.VirtualTree.GetCellDataHandler(GetCellData));
+        global::velnotec.SpeedTrace.TraceAnalyzer.TraceView.CopySelectedRows<CallTreeModel.CallTreeNode>(vTree, lsColumn2Ignore, LoadProgress, WasCanceled, new Infralution.Controls.VirtualTree.GetCellDataHandler(GetCellData));
     }
 	#endregion
 }

@@ -35,7 +35,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
-
+			ConfigureContent();
+			sourcePathLinkage = new System.Collections.Hashtable();
 		}
 
 		void RefreshControl()
@@ -50,7 +51,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		string AskForBrowsePath(object target, string fileName, string InitialDirectory)
 		{
-			DebugInfoDialog formMigrationFileSearchOption = new DebugInfoDialog(fileName);
+			EntryList formMigrationFileSearchOption = new EntryList(fileName);
 			formMigrationFileSearchOption.StartPosition = FormStartPosition.CenterScreen;
 			formMigrationFileSearchOption.TopMost = true;
 			DialogResult result = formMigrationFileSearchOption.ShowDialog();
@@ -86,7 +87,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		string AskForAssemblyPath(string assemblyPath, string fileName)
 		{
-			SourcePromptDialog formMigrationPropertyOption = new SourcePromptDialog(fileName);
+			SourceNotFoundForm formMigrationPropertyOption = new SourceNotFoundForm(fileName);
 			formMigrationPropertyOption.StartPosition = FormStartPosition.CenterScreen;
 			formMigrationPropertyOption.TopMost = true;
 			DialogResult result = formMigrationPropertyOption.ShowDialog();
@@ -329,7 +330,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			catch(Exception ex)
 			{
-				MainForm.HandleError(ex);
+				MainForm.ReportException(ex);
 			}
 			
 		}

@@ -20,6 +20,8 @@ using AppContext = App.Ui.AppContext;
 
 namespace velnotec.SpeedTrace.TraceAnalyzer
 {
+    using Keys = System.Windows.Forms.Keys;
+    using FilterEntry = App.Filters.FilterEntry;
 	/// <summary>
 	/// Summary description for FormFunctionView.
 	/// </summary>
@@ -66,9 +68,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         private const bool ENABLE_ROOT_CALL = false;
         private static readonly char[] TRIMS = new char[0];
         private FindDialog m_oFindDialog = null;
-        private FunctionCollection oclFunctionList = null;
+        private App.ComApi.Cursor oclFunctionList = null;
         private TraceDataSet       m_oTraceFile          = null;
-        private CallTreeModel m_oFunctionDataColumnComparer = new CallTreeModel();
+        private App.ComApi.ColumnComparer m_oFunctionDataColumnComparer = new App.ComApi.ColumnComparer();
         private string m_strMarkWhat = string.Empty;
         private string Item;
         private bool _IsCaseComparison = false;
@@ -1045,7 +1047,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             m_ThreadTable = null;
             oclFunctionList = null;
             bookmarkTable.Clear();
-            m_oFunctionDataColumnComparer = new CallTreeModel();
+            m_oFunctionDataColumnComparer = new App.ComApi.ColumnComparer();
             m_oTraceFile = null;
             htFilteringRules.Clear();
             myFunctionTree.DataSource = null;
@@ -1071,7 +1073,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			catch (Exception exception)
 			{
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
 			}
 		}
 		#endregion // do update UI after loading data
@@ -1088,7 +1090,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-				MainForm.OutputExceptionOverWrite(exception);
+				MainForm.ReportException(exception);
                 // If loading fails for a non-default folder, the load is retried once from the
                 // default config folder. The check against DefaultConfigDir stops this from
                 // recursing forever when the default files fail too.
@@ -1122,7 +1124,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			catch (Exception exception)
 			{
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
 			}
         }
         #endregion // loading and saving
@@ -1170,7 +1172,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			catch (Exception exception)
 			{
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
 			}
 		}
         // filtering functions by pressing the key of Ctrl+F or F3
@@ -1203,7 +1205,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
 
@@ -1215,7 +1217,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.OutputExceptionOverWrite(ex);
+                MainForm.ReportException(ex);
             }
         }
 
@@ -1237,7 +1239,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ex)
             {
-                MainForm.OutputExceptionOverWrite(ex);
+                MainForm.ReportException(ex);
             }
         }
 		void mnuFindPrevious_Click(object sender, System.EventArgs e)
@@ -1248,7 +1250,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			catch (Exception ex)
 			{
-				MainForm.OutputExceptionOverWrite(ex);
+				MainForm.ReportException(ex);
 			}
 		}
 
@@ -1341,9 +1343,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 myFilter.SelectedRows.Clear();
                 myFilter.Update();
 
-                CallNode ffa = new CallNode();
+                FilterEntry ffa = new FilterEntry();
 
-                ffa.IsAndFilter = false;
+                ffa.ExcludeMatches = false;
                 // The new rule is added under key 0, which sorts ahead of the existing keys 1..n.
                 // moveToHead then re-keys every rule to 1..n+1, so the new rule becomes priority
                 // 1.
@@ -1363,7 +1365,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
         private void themedButtonRemoveFilter_Click(object sender, System.EventArgs e)
@@ -1383,7 +1385,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
                 for (int j = 0 ; j < sl.Count ; j++)
                 {
-                    CallNode it = (CallNode)sl.GetByIndex(j);
+                    FilterEntry it = (FilterEntry)sl.GetByIndex(j);
 
                     if (myFilter.SelectedItems.Contains(it) == false)
                     {
@@ -1398,7 +1400,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
         private void moveToHead()
@@ -1437,7 +1439,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
                 if (DoProgress != null)
                 {
                     // On failure, a cancel status is sent to the progress listeners so the caller
@@ -1459,7 +1461,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
                 if (DoProgress != null)
                 {
                     this.DoProgress(this, EventArgsFactory.CancelStatus());
@@ -1478,8 +1480,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 // Move up swaps the selected rule with the one above it. RowIndex is 1-based, so
                 // the rule above sits at ChildItems[RowIndex - 2]. For the first row that index is
                 // -1, so the call relies on the Up button being disabled when current is 1.
-                CallNode fi1 = (CallNode)myFilter.RootRow.ChildItems[myFilter.SelectedRow.RowIndex - 1 - 1];
-                CallNode fi2 = (CallNode)myFilter.SelectedItem;
+                FilterEntry fi1 = (FilterEntry)myFilter.RootRow.ChildItems[myFilter.SelectedRow.RowIndex - 1 - 1];
+                FilterEntry fi2 = (FilterEntry)myFilter.SelectedItem;
 
                 int current = myFilter.SelectedRow.RowIndex - 1;
 
@@ -1501,7 +1503,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
         private void buttonFilterEntryDown_Click(object sender, System.EventArgs e)
@@ -1515,8 +1517,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 // Move down swaps the selected rule with the one below it, found at
                 // ChildItems[RowIndex]. On the last row this index is out of range, so the call
                 // relies on the Down button being disabled when current equals the rule count.
-                CallNode fi1 = (CallNode)myFilter.RootRow.ChildItems[myFilter.SelectedRow.RowIndex - 1 + 1];
-                CallNode fi2 = (CallNode)myFilter.SelectedItem;
+                FilterEntry fi1 = (FilterEntry)myFilter.RootRow.ChildItems[myFilter.SelectedRow.RowIndex - 1 + 1];
+                FilterEntry fi2 = (FilterEntry)myFilter.SelectedItem;
 
                 int current = myFilter.SelectedRow.RowIndex + 1;
 
@@ -1536,7 +1538,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
 
@@ -1595,7 +1597,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
 
@@ -1619,7 +1621,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
 
@@ -1638,7 +1640,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
 
@@ -1648,13 +1650,13 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			int andCount = 0;
 			int orCount = 0;
 
-            foreach (CallNode item in htFilteringRules.Values)
+            foreach (FilterEntry item in htFilteringRules.Values)
             {
-                if (item.IsAndFilter)
+                if (item.ExcludeMatches)
                 {
 					andCount ++;
                 }
-                else if (item.IsOrFilter)
+                else if (item.IncludeMatches)
                 {
                     orCount ++;
                 }
@@ -1774,7 +1776,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
 
@@ -1798,7 +1800,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
         private void myFunctionTree_ResetToDefaults_Click(object sender, System.EventArgs e)
@@ -1809,7 +1811,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception exception)
             {
-                MainForm.OutputExceptionOverWrite(exception);
+                MainForm.ReportException(exception);
             }
         }
         #endregion new function in C++ AST
@@ -1824,8 +1826,370 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private void buttonFilterHelp_Click(object sender, System.EventArgs e)
 		{
-            MessageBox.Show(AppContext.FilterTextDescription);
+            MessageBox.Show(AppContext.DesignRulesText);
 		}
+
+        #region output data, rows and cells
+        // the function rows of the new output; Load_UIUpdate shows them
+        public void SetOutputData(global::d.a output)
+        {
+            m_oTraceFile = output.DataSet;
+        }
+
+        // dZoomFactor holds the time unit (0: automatic); the time columns show it in their caption
+        public void ProcessUnitChange(double unit, string unitName)
+        {
+            string strUnit = (unitName != null && unitName.Length > 0) ? " [" + unitName + "]" : null;
+            dZoomFactor = (strUnit == null) ? 0.0 : unit;
+            foreach (Column column in new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime })
+            {
+                column.Caption = SplitFunctionFullPathName(column.Caption).TrimEnd() + strUnit;
+            }
+            myFunctionTree.UpdateRowData();
+        }
+
+        private void GetFunctionBinding(object sender, GetBindingEventArgs e)
+        {
+            if (bookmarkTable.Contains(e.Row.Item))
+                e.RowBinding = objectRowBindingBookmarked;
+        }
+
+        private void GetFunctionCellData(object sender, GetCellDataEventArgs e)
+        {
+            CallTracing.CallNode node = e.Row.Item as CallTracing.CallNode;
+            if (node == null)
+                return;
+            App.ComCalls.A data = node.Data;
+            uint calls = Math.Max(1, data.Calls);
+            switch (e.Column.Name)
+            {
+                case "columnThread": e.CellData.Value = data.ThreadKey; break;
+                case "columnFunctionName": e.CellData.Value = TraceView.FunctionText(node.Name); break;
+                case "columnNumberOfCalls": e.CellData.Value = data.Calls; break;
+                case "columnNumberOfRecursiveCalls": e.CellData.Value = data.RecursiveCalls; break;
+                case "columnSumTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value); break;
+                case "columnSumOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value); break;
+                case "columnMinTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MinValue); break;
+                case "columnMaxTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MaxValue); break;
+                case "columnAvgTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value / calls); break;
+                case "columnMinOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MinValue); break;
+                case "columnMaxOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MaxValue); break;
+                case "columnAvgOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value / calls); break;
+                case "columnModulePath": e.CellData.Value = node.FunctionInfo.a(); break;
+            }
+        }
+
+        private string FormatTime(long ticks)
+        {
+            return MainForm.FormatDuration(ticks, CallTreeModel.CallTreeNode.tickFrequency, dZoomFactor);
+        }
+
+        private void FunctionTableSortColumnChanged(object sender, EventArgs e)
+        {
+            Column column = myFunctionTree.SortColumn;
+            m_oFunctionDataColumnComparer.SortColumn = (column == null) ? "ID" : column.Name;
+            m_oFunctionDataColumnComparer.SortDirection = (column != null && column.SortDirection == ListSortDirection.Descending) ? -1 : 1;
+        }
+
+        // the selected function becomes the one the Source view shows
+        private void DoThreadWork_SelectionChanged(object sender, EventArgs e)
+        {
+            CallTracing.CallNode node = myFunctionTree.SelectedItem as CallTracing.CallNode;
+            if (node != null)
+                FormRegistry.FormMain.SourceView.Method = node.Data.FunctionId;
+        }
+
+        /// <summary>
+        /// Selects the first row of the function (Show in Function-View of the other views).
+        /// </summary>
+        public void A(uint functionId)
+        {
+            if (myFunctionTree.RootRow == null)
+                return;
+            foreach (CallTracing.CallNode node in myFunctionTree.RootRow.ChildItems)
+            {
+                if (node.Data.FunctionId == functionId)
+                {
+                    myFunctionTree.SelectedItem = node;
+                    return;
+                }
+            }
+        }
+        #endregion
+
+        #region filter grid
+        private void myFilter_GetCellData(object sender, GetCellDataEventArgs e)
+        {
+            FilterEntry entry = e.Row.Item as FilterEntry;
+            if (entry == null)
+                return;
+            switch (e.Column.Name)
+            {
+                case "columnFilterPriority": e.CellData.Value = htFilteringRules.IndexOfValue(entry) + 1; break;
+                case "columnFilterIncluded": e.CellData.Value = entry.IncludeMatches; break;
+                case "columnFilterExcluded": e.CellData.Value = entry.ExcludeMatches; break;
+                case "columnFilterFunction": e.CellData.Value = entry.NameFilter; break;
+                case "columnFilterNumberOfCalls": e.CellData.Value = RangeText(entry.DateRange.MinimumValue, entry.DateRange.MaximumValue, ""); break;
+                case "columnFilterThread": e.CellData.Value = entry.ThreadFilter; break;
+                case "columnFilterSumTotalTime": e.CellData.Value = RangeText(entry.DurationRange.MinimumDuration, entry.DurationRange.MaximumDuration, " s"); break;
+                case "columnFilterSumOwnTime": e.CellData.Value = "*"; break;
+                case "columnFilterModulePath": e.CellData.Value = entry.ModuleFilter; break;
+            }
+        }
+
+        // "min;max" with an empty side for an open end (-1), "*" for no limit
+        private static string RangeText(double minimum, double maximum, string unit)
+        {
+            if (minimum == -1 && maximum == -1)
+                return "*";
+            return (minimum == -1 ? "" : minimum + unit) + ";" + (maximum == -1 ? "" : maximum + unit);
+        }
+
+        // an invalid range throws, and the row keeps its old value
+        private void myFilter_SetCellValue(object sender, SetCellValueEventArgs e)
+        {
+            try
+            {
+                FilterEntry entry = (FilterEntry)e.Row.Item;
+                string text = Convert.ToString(e.Value);
+                switch (e.Column.Name)
+                {
+                    case "columnFilterIncluded": entry.IncludeMatches = Convert.ToBoolean(e.Value); break;
+                    case "columnFilterExcluded": entry.ExcludeMatches = Convert.ToBoolean(e.Value); break;
+                    case "columnFilterFunction": entry.NameFilter = SplitFunctionFullPathName(text); break;
+                    case "columnFilterNumberOfCalls": entry.DateRange = FilterEntry.IntegerRange.Parse(text); break;
+                    case "columnFilterThread": entry.ThreadFilter = text; break;
+                    case "columnFilterSumTotalTime": entry.DurationRange = FilterEntry.DurationRange2.Parse(text, 0); break;
+                    case "columnFilterModulePath": entry.ModuleFilter = text; break;
+                }
+                myFilter.UpdateRowData();
+            }
+            catch (Exception exception)
+            {
+                MainForm.ReportException(exception);
+            }
+        }
+
+        private void themedButtonSaveFilter_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                SaveFileDialog dialog = new SaveFileDialog();
+                dialog.Filter = "profile filter files (*.xml)|*.xml";
+                if (dialog.ShowDialog() == DialogResult.OK)
+                    SaveFilter(dialog.FileName);
+            }
+            catch (Exception exception)
+            {
+                MainForm.ReportException(exception);
+            }
+        }
+
+        private void themedButtonLoadFilter_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                OpenFileDialog dialog = new OpenFileDialog();
+                dialog.Filter = "profile filter files (*.xml)|*.xml";
+                if (dialog.ShowDialog() == DialogResult.OK)
+                    LoadFilter(dialog.FileName);
+            }
+            catch (Exception exception)
+            {
+                MainForm.ReportException(exception);
+            }
+        }
+
+        // the rules in 010's ProfileFilter schema, in priority order (times in seconds, -1: open end)
+        internal void SaveFilter(string fileName)
+        {
+            velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter filter = velnotec.SpeedTrace.Migration.ProfileFilterMigration.emptyObject();
+            ArrayList entries = new ArrayList();
+            foreach (FilterEntry rule in htFilteringRules.Values)
+            {
+                velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry entry = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry();
+                entry.Included = rule.IncludeMatches;
+                entry.Excluded = rule.ExcludeMatches;
+                entry.FunctionPattern = rule.NameFilter;
+                entry.ModulePath = rule.ModuleFilter;
+                ulong thread;
+                entry.Thread = ulong.TryParse(rule.ThreadFilter, out thread) ? thread : 0;
+                entry.RangeNumberOfCalls = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntryRangeNumberOfCalls();
+                entry.RangeNumberOfCalls.Minimum = rule.DateRange.MinimumValue;
+                entry.RangeNumberOfCalls.Maximum = rule.DateRange.MaximumValue;
+                entry.RangeSUMTotalTime = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntryRangeSUMTotalTime();
+                entry.RangeSUMTotalTime.Minimum = rule.DurationRange.MinimumDuration;
+                entry.RangeSUMTotalTime.Maximum = rule.DurationRange.MaximumDuration;
+                entries.Add(entry);
+            }
+            filter.ProfileFilterEntry = (velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry[])entries.ToArray(typeof(velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry));
+            using (StreamWriter writer = new StreamWriter(fileName))
+                new System.Xml.Serialization.XmlSerializer(typeof(velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter)).Serialize(writer, filter);
+        }
+
+        internal void LoadFilter(string fileName)
+        {
+            velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter filter = velnotec.SpeedTrace.Migration.ProfileFilterMigration.fromXml(fileName);
+            htFilteringRules.Clear();
+            if (filter.ProfileFilterEntry != null)
+            {
+                foreach (velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry entry in filter.ProfileFilterEntry)
+                {
+                    FilterEntry rule = new FilterEntry();
+                    rule.IncludeMatches = entry.Included;
+                    rule.ExcludeMatches = entry.Excluded;
+                    rule.NameFilter = entry.FunctionPattern == null ? "*" : entry.FunctionPattern;
+                    rule.ModuleFilter = entry.ModulePath == null ? "*" : entry.ModulePath;
+                    rule.ThreadFilter = entry.Thread == 0 ? "*" : entry.Thread.ToString();
+                    if (entry.RangeNumberOfCalls != null)
+                    {
+                        rule.DateRange.MinimumValue = entry.RangeNumberOfCalls.Minimum;
+                        rule.DateRange.MaximumValue = entry.RangeNumberOfCalls.Maximum;
+                    }
+                    if (entry.RangeSUMTotalTime != null)
+                    {
+                        rule.DurationRange.MinimumDuration = entry.RangeSUMTotalTime.Minimum;
+                        rule.DurationRange.MaximumDuration = entry.RangeSUMTotalTime.Maximum;
+                    }
+                    htFilteringRules.Add(1 + htFilteringRules.Count, rule);
+                }
+            }
+            myFilter.UpdateRows();
+            myFilter_SelectionChanged(this, null);
+        }
+        #endregion
+
+        #region find, bookmarks, copy and navigation
+        // the rows whose function name matches the pattern, in the order shown (reversed for a
+        // backward search); the first of them is selected
+        private int matchItem(string target, bool matchCase, bool exactMatch, bool backwardSearch)
+        {
+            m_strMarkWhat = target;
+            _IsCaseComparison = matchCase;
+            _IsPartialComparison = exactMatch;
+            _IsBackwardSearch = backwardSearch;
+            oclFunctionList = new App.ComApi.Cursor();
+            if (myFunctionTree.RootRow == null)
+                return 0;
+            bool canExtend = true;
+            foreach (CallTracing.CallNode node in myFunctionTree.RootRow.ChildItems)
+            {
+                if (CallTracing.PatternMatcher.Match(matchCase ? target : target.ToLower(), matchCase ? node.Name : node.Name.ToLower(), ref canExtend))
+                    oclFunctionList.Add(node);
+            }
+            if (backwardSearch)
+                oclFunctionList.Reverse();
+            MarkNext(target, matchCase, exactMatch, backwardSearch);
+            return oclFunctionList.Count;
+        }
+
+        public bool MarkNext(string target, bool ignoreCase, bool partialSearch, bool backwardSearch)
+        {
+            if (oclFunctionList == null || !oclFunctionList.MoveNext())
+                return false;
+            myFunctionTree.SelectedItem = oclFunctionList.Current;
+            return true;
+        }
+
+        public bool MarkPrevious(string target, bool ignoreCase, bool partialSearch, bool backwardSearch)
+        {
+            if (oclFunctionList == null || !oclFunctionList.MovePrevious())
+                return false;
+            myFunctionTree.SelectedItem = oclFunctionList.Current;
+            return true;
+        }
+
+        // bookmarks every row that matches
+        public bool MarkAll(string target, bool ignoreCase, bool partialSearch, bool backwardSearch)
+        {
+            bool result = MarkFirst(target, ignoreCase, partialSearch, backwardSearch);
+            foreach (object node in oclFunctionList)
+            {
+                if (!bookmarkTable.Contains(node))
+                    bookmarkTable.Add(node);
+            }
+            myFunctionTree.UpdateRowData();
+            return result;
+        }
+
+        private void BookmarkAdd_Click(object sender, EventArgs e)
+        {
+            foreach (object node in myFunctionTree.SelectedItems)
+            {
+                if (!bookmarkTable.Contains(node))
+                    bookmarkTable.Add(node);
+            }
+            myFunctionTree.UpdateRowData();
+        }
+
+        private void RemoveBookmark_Click(object sender, EventArgs e)
+        {
+            foreach (object node in myFunctionTree.SelectedItems)
+                bookmarkTable.Remove(node);
+            myFunctionTree.UpdateRowData();
+        }
+
+        private void BookmarkClearAllMenu_Click(object sender, EventArgs e)
+        {
+            bookmarkTable.Clear();
+            myFunctionTree.UpdateRowData();
+        }
+
+        private void bookmarkNextMenu_Click(object sender, EventArgs e)
+        {
+            GotoBookmark(1);
+        }
+
+        private void bookmarkPreviousMenu_Click(object sender, EventArgs e)
+        {
+            GotoBookmark(-1);
+        }
+
+        // selects the next bookmarked row below (step 1) or above (step -1) the selected one, round the end
+        private void GotoBookmark(int step)
+        {
+            if (bookmarkTable.Count == 0 || myFunctionTree.RootRow == null)
+                return;
+            IList rows = myFunctionTree.RootRow.ChildItems;
+            int start = rows.IndexOf(myFunctionTree.SelectedItem);
+            for (int i = 1; i <= rows.Count; i++)
+            {
+                object node = rows[((start + step * i) % rows.Count + rows.Count) % rows.Count];
+                if (bookmarkTable.Contains(node))
+                {
+                    myFunctionTree.SelectedItem = node;
+                    return;
+                }
+            }
+        }
+
+        private void CopyFunctionItem_Click(object sender, EventArgs e)
+        {
+            CallTracing.CallNode node = myFunctionTree.SelectedItem as CallTracing.CallNode;
+            if (node != null)
+                Clipboard.SetDataObject(node.Name, true);
+        }
+
+        private void CopyCompleteLine_Click(object sender, EventArgs e)
+        {
+            if (myFunctionTree.SelectedRow != null)
+                TraceView.CopyRowCells<CallTracing.CallNode>(myFunctionTree.SelectedRow, new System.Collections.Generic.List<Column>(), new GetCellDataHandler(GetFunctionCellData));
+        }
+
+        private void viewCallerDataItem_Click(object sender, EventArgs e)
+        {
+            CallTracing.CallNode node = myFunctionTree.SelectedItem as CallTracing.CallNode;
+            if (node != null)
+                AppContext.FormMain.ShowCallerCallee(node.Data.FunctionId, node.Data.ThreadKey);
+        }
+
+        private void viewCallHistory_Click(object sender, EventArgs e)
+        {
+            CallTracing.CallNode node = myFunctionTree.SelectedItem as CallTracing.CallNode;
+            if (node != null)
+                AppContext.FormMain.ShowCallHistory(node.Data.FunctionId);
+        }
+        #endregion
         #endregion // event handler
     }
 }

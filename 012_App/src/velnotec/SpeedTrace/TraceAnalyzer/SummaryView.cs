@@ -15,7 +15,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 	public partial class SummaryView : WeifenLuo.WinFormsUI.Content,IMainView
 	{
 		#region Fields
-		CallTreeModel functionBase = new CallTreeModel();
+		App.ComApi.ColumnComparer functionBase = new App.ComApi.ColumnComparer();
         C.TraceDataSet traceMD = null;
 		ArrayList funcRows=null;
 		ArrayList ownFuncRows=null;
@@ -363,7 +363,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			//init vars
 
-            functionBase = new CallTreeModel();
+            functionBase = new App.ComApi.ColumnComparer();
 
             // With traceMD null, Load_UIUpdate binds nothing until new trace data is set.
             traceMD = null;
@@ -394,7 +394,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (System.Exception ex)
             {
-                MainForm.ProcessException(ex);
+                MainForm.ReportException(ex);
             }
         }
 
@@ -525,7 +525,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
             catch (System.Exception ex)
             {
-                MainForm.ProcessException(ex);
+                MainForm.ReportException(ex);
             }
 		}
 
@@ -615,7 +615,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
             catch (System.Exception ex)
             {
-                MainForm.ProcessException(ex);
+                MainForm.ReportException(ex);
             }
 
 		}
@@ -714,7 +714,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (System.Exception ex)
             {
-                MainForm.ProcessException(ex);
+                MainForm.ReportException(ex);
             }
 
         }

@@ -1,5 +1,8 @@
+using App.Filters;
 using App.Lookup;
+using App.Sorting;
 using App.Ui;
+using CallTreeModel;
 using B;
 using D;
 using a;
@@ -33,9 +36,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private Stack focusStack;
 
-		private CallRecord currentRoot;
+		private CallTreeNode currentRoot;
 
-		private CallRecord zeroPoint;
+		private CallTreeNode zeroPoint;
 
 		private ViewMode viewMode;
 
@@ -45,7 +48,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private CallHistoryTree filterGrid;
 
-		private EntryList<FilterEntry> filterEntries;
+		private FilterList<FilterEntry> filterEntries;
 
 		private Infralution.Controls.VirtualTree.Column includedColumn;
 
@@ -83,7 +86,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private Infralution.Controls.VirtualTree.Column bookmarkColumn;
 
-		private FunctionCollection searchResults;
+		private App.ComApi.Cursor searchResults;
 
 		private bool currentMatchCase;
 
@@ -1412,8 +1415,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			{
 				if (e.Row != null)
 				{
-					CallRecord record = e.Row.Item as CallRecord;
-					if (record != null && record.IsBookmarked())
+					CallTreeNode record = e.Row.Item as CallTreeNode;
+					if (record != null && record.IsBookMarked)
 					{
 						e.RowBinding = bookmarkedRowBinding;
 					}
@@ -1430,15 +1433,15 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			try
 			{
 				string text = null;
-				CallRecord previous = null;
+				CallTreeNode previous = null;
 				foreach (object selectedItem in traceTree.SelectedItems)
 				{
-					CallRecord record = selectedItem as CallRecord;
-					if (record.GetParent() != previous)
+					CallTreeNode record = selectedItem as CallTreeNode;
+					if (record.Parent != previous)
 					{
 						text += "*";
 					}
-					text = string.Concat(text, "{", record.GetFunctionName(), "}");
+					text = string.Concat(text, "{", record.Name, "}");
 					previous = record;
 				}
 				if (traceTree.SelectedItem != null)
@@ -1459,9 +1462,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				if (traceTree.SelectedItem != null)
 				{
 					object selectedItem = traceTree.SelectedItem;
-					if (selectedItem is CallRecord record)
+					if (selectedItem is CallTreeNode record)
 					{
-						Clipboard.SetDataObject(record.GetCallStack());
+						Clipboard.SetDataObject(GetCallStack(record));
 					}
 				}
 			}
@@ -1478,9 +1481,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				if (traceTree.SelectedItem != null)
 				{
 					object selectedItem = traceTree.SelectedItem;
-					if (selectedItem is CallRecord record)
+					if (selectedItem is CallTreeNode record)
 					{
-						Clipboard.SetDataObject(record.GetFunctionName());
+						Clipboard.SetDataObject(record.Name);
 					}
 				}
 			}
@@ -1496,9 +1499,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			{
 				foreach (object selectedItem in traceTree.SelectedItems)
 				{
-					if (selectedItem is CallRecord record)
+					if (selectedItem is CallTreeNode record)
 					{
-						record.SetBookmarked(true);
+						record.IsBookMarked = true;
 						bookmarks.Add(record);
 					}
 				}
@@ -1521,9 +1524,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				}
 				foreach (object selectedItem in traceTree.SelectedItems)
 				{
-					if (selectedItem is CallRecord record)
+					if (selectedItem is CallTreeNode record)
 					{
-						record.SetBookmarked(false);
+						record.IsBookMarked = false;
 						bookmarks.Remove(record);
 					}
 				}
@@ -1543,9 +1546,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				{
 					return;
 				}
-				foreach (CallRecord item in bookmarks)
+				foreach (CallTreeNode item in bookmarks)
 				{
-					item.SetBookmarked(false);
+					item.IsBookMarked = false;
 				}
 				bookmarks.Clear();
 				traceTree.UpdateRows();
@@ -1560,16 +1563,16 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				if (bookmarks.Count != 0 && traceTree.SelectedItem != null && traceTree.SelectedItem is CallRecord)
+				if (bookmarks.Count != 0 && traceTree.SelectedItem != null && traceTree.SelectedItem is CallTreeNode)
 				{
 					int index = bookmarks.IndexOf(traceTree.SelectedItem);
 					index = ((index < bookmarks.Count - 1) ? (index + 1) : 0);
-					CallRecord record = (CallRecord)bookmarks[index];
+					CallTreeNode record = (CallTreeNode)bookmarks[index];
 					for (int i = index; i <= bookmarks.Count - 1; i++)
 					{
-						record = (CallRecord)bookmarks[i];
-						ArrayList path = record.GetPath(currentRoot);
-						if (record.IsVisible() && path != null)
+						record = (CallTreeNode)bookmarks[i];
+						ArrayList path = record.GetPathTo(currentRoot);
+						if (record.IsVisible && path != null)
 						{
 							traceTree.SelectedRow = traceTree.FindRow(path);
 							break;
@@ -1587,16 +1590,16 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				if (bookmarks.Count != 0 && traceTree.SelectedItem != null && traceTree.SelectedItem is CallRecord)
+				if (bookmarks.Count != 0 && traceTree.SelectedItem != null && traceTree.SelectedItem is CallTreeNode)
 				{
 					int index = bookmarks.IndexOf(traceTree.SelectedItem);
 					index = ((index <= 0) ? (bookmarks.Count - 1) : (index - 1));
-					CallRecord record = (CallRecord)bookmarks[index];
+					CallTreeNode record = (CallTreeNode)bookmarks[index];
 					for (int i = index; i >= 0; i--)
 					{
-						record = (CallRecord)bookmarks[i];
-						ArrayList path = record.GetPath(currentRoot);
-						if (record.IsVisible() && path != null)
+						record = (CallTreeNode)bookmarks[i];
+						ArrayList path = record.GetPathTo(currentRoot);
+						if (record.IsVisible && path != null)
 						{
 							traceTree.SelectedRow = traceTree.FindRow(path);
 							break;
@@ -1614,7 +1617,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				CallRecord record = traceTree.SelectedItem as CallRecord;
+				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
 				if (record != null)
 				{
 					zeroPoint = record;
@@ -1633,12 +1636,17 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			{
 				if (traceTree.SelectedItems.Count == 2)
 				{
-					CallRecord first = traceTree.SelectedItems[0] as CallRecord;
-					CallRecord second = traceTree.SelectedItems[1] as CallRecord;
+					CallTreeNode first = traceTree.SelectedItems[0] as CallTreeNode;
+					CallTreeNode second = traceTree.SelectedItems[1] as CallTreeNode;
 					if (first != null && second != null)
 					{
 						ShowTimeSpan(first, second);
 					}
+				}
+				else if (traceTree.SelectedItem != null)
+				{
+					viewMode = ViewMode.CalculatingTimeSpan;
+					traceTree.Cursor = Cursors.Cross;
 				}
 			}
 			catch (Exception ex)
@@ -1651,10 +1659,10 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				currentRoot = traceTree.SelectedItem as CallRecord;
+				currentRoot = traceTree.SelectedItem as CallTreeNode;
 				if (currentRoot != null)
 				{
-					Text = "Trace - " + currentRoot.GetFunctionName();
+					Text = "Trace - " + currentRoot.Name;
 					focusStack.Push(currentRoot);
 					traceTree.DataSource = currentRoot;
 					traceTree.UpdateRows();
@@ -1670,16 +1678,16 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				CallRecord previousRoot = (CallRecord)focusStack.Pop();
-				currentRoot = (CallRecord)focusStack.Peek();
+				CallTreeNode previousRoot = (CallTreeNode)focusStack.Pop();
+				currentRoot = (CallTreeNode)focusStack.Peek();
 				traceTree.DataSource = currentRoot;
-				if (currentRoot == CallRecord.GetRoot())
+				if (currentRoot == CallTreeNode.Root)
 				{
 					Text = "Trace";
 				}
 				else
 				{
-					Text = "Trace - " + currentRoot.GetFunctionName();
+					Text = "Trace - " + currentRoot.Name;
 				}
 				traceTree.UpdateRows();
 				traceTree.SelectedItem = previousRoot;
@@ -1706,7 +1714,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				CallRecord record = traceTree.SelectedItem as CallRecord;
+				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
 				if (record != null)
 				{
 					App.Ui.AppContext.FormMain.ShowCallTree(record);
@@ -1722,10 +1730,10 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				CallRecord record = traceTree.SelectedItem as CallRecord;
+				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
 				if (record != null)
 				{
-					App.Ui.AppContext.FormMain.ShowTrace(record.GetParent());
+					App.Ui.AppContext.FormMain.ShowTrace(record.Parent);
 				}
 			}
 			catch (Exception ex)
@@ -1747,7 +1755,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 						break;
 					}
 					Infralution.Controls.VirtualTree.Row lastChild = current.ChildRowByIndex(current.NumChildren - 1);
-					if (!(lastChild.Item is CallRecord))
+					if (!(lastChild.Item is CallTreeNode))
 					{
 						break;
 					}
@@ -1887,7 +1895,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			searchResults = null;
 			lastSearchKey = key;
-			FunctionCollection results = new FunctionCollection();
+			App.ComApi.Cursor results = new App.ComApi.Cursor();
 			try
 			{
 				currentSearchString = searchString;
@@ -1897,12 +1905,12 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				SaveRecentSearchStrings();
 				if (traceTree.SelectedRow == null || !searchInBranch)
 				{
-					currentRoot.Find(searchString, matchCase, -1, ref results);
+					currentRoot.Search(searchString, matchCase, -1, ref results);
 				}
 				else
 				{
-					CallRecord branch = (CallRecord)traceTree.SelectedRow.Item;
-					branch.Find(searchString, matchCase, -1, ref results);
+					CallTreeNode branch = (CallTreeNode)traceTree.SelectedRow.Item;
+					branch.Search(searchString, matchCase, -1, ref results);
 				}
 				searchResults = results;
 			}
@@ -1917,9 +1925,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				return 0;
 			}
 			searchResults.MoveNext();
-			CallRecord match = (CallRecord)searchResults.GetCurrent();
-			ArrayList path = match.GetPath(currentRoot);
-			if (match.IsVisible() && path != null)
+			CallTreeNode match = (CallTreeNode)searchResults.Current;
+			ArrayList path = match.GetPathTo(currentRoot);
+			if (match.IsVisible && path != null)
 			{
 				traceTree.SelectedRow = traceTree.FindRow(path);
 			}
@@ -1960,9 +1968,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				{
 					return false;
 				}
-				CallRecord match = (CallRecord)searchResults.GetCurrent();
-				ArrayList path = match.GetPath(currentRoot);
-				if (match.IsVisible() && path != null)
+				CallTreeNode match = (CallTreeNode)searchResults.Current;
+				ArrayList path = match.GetPathTo(currentRoot);
+				if (match.IsVisible && path != null)
 				{
 					traceTree.SelectedRow = traceTree.FindRow(path);
 				}
@@ -2004,9 +2012,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				{
 					return false;
 				}
-				CallRecord match = (CallRecord)searchResults.GetCurrent();
-				ArrayList path = match.GetPath(currentRoot);
-				if (match.IsVisible() && path != null)
+				CallTreeNode match = (CallTreeNode)searchResults.Current;
+				ArrayList path = match.GetPathTo(currentRoot);
+				if (match.IsVisible && path != null)
 				{
 					traceTree.SelectedRow = traceTree.FindRow(path);
 				}
@@ -2033,8 +2041,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			{
 				traceTree.Cursor = Cursors.Default;
 				viewMode = ViewMode.Normal;
-				CallRecord first = (CallRecord)traceTree.SelectedItem;
-				CallRecord second = (CallRecord)e.EndRow.Item;
+				CallTreeNode first = (CallTreeNode)traceTree.SelectedItem;
+				CallTreeNode second = (CallTreeNode)e.EndRow.Item;
 				if (e.Change == Infralution.Controls.VirtualTree.SelectionChange.Primary)
 				{
 					ShowTimeSpan(first, second);
@@ -2065,7 +2073,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				e.Children = new ArrayList();
 				if (e.Row.Path == null || e.Row.Path.Count == 0)
 				{
-					e.Children = filterEntries.GetItems();
+					e.Children = filterEntries.ToArrayList();
 				}
 			}
 			catch (Exception ex)
@@ -2080,11 +2088,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			int excludedCount = 0;
 			foreach (FilterEntry entry in filterEntries.Values)
 			{
-				if (entry.Included)
+				if (entry.IncludeMatches)
 				{
 					includedCount++;
 				}
-				else if (entry.Excluded)
+				else if (entry.ExcludeMatches)
 				{
 					excludedCount++;
 				}
@@ -2157,7 +2165,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				filterGrid.Update();
 				FilterEntry item = new FilterEntry
 				{
-					Included = false
+					IncludeMatches = false
 				};
 				filterEntries.Add(0, item);
 				RenumberFilterEntries();
@@ -2240,8 +2248,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			try
 			{
 				searchResults = null;
-				CallRecord.SetFilter(filterEntries);
-				CallRecord.GetRoot().ApplyFilter();
+				filterEntries.RefreshCounts();
+				CallTreeNode.Filter = filterEntries;
+				CallTreeNode.Root.Postprocess(true);
 				System.Windows.Forms.Application.DoEvents();
 				ApplyFilterToTrace();
 				System.Windows.Forms.Application.DoEvents();
@@ -2258,7 +2267,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			try
 			{
-				currentRoot.UpdateVisibility(true);
+				currentRoot.Postprocess(true);
 			}
 			catch (Exception ex)
 			{
@@ -2390,10 +2399,10 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			this.ViewPopup?.Invoke(sender, e);
 		}
 
-		public void ShowNode(CallRecord node)
+		public void ShowNode(CallTreeNode node)
 		{
-			ArrayList path = node.GetPath(currentRoot);
-			if (node.IsVisible() && path != null)
+			ArrayList path = node.GetPathTo(currentRoot);
+			if (node.IsVisible && path != null)
 			{
 				traceTree.SelectedRow = traceTree.FindRow(path);
 			}
@@ -2432,7 +2441,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			Infralution.Controls.VirtualTree.VirtualTree tree = traceTree;
 			List<Infralution.Controls.VirtualTree.Column> excludedColumns = new List<Infralution.Controls.VirtualTree.Column>();
 			excludedColumns.Add(bookmarkColumn);
-			CopySelectedRows<CallRecord>(tree, excludedColumns, LoadProgress, WasCanceled, TraceTree_GetCellData);
+			CopySelectedRows<CallTreeNode>(tree, excludedColumns, LoadProgress, WasCanceled, TraceTree_GetCellData);
 		}
 
 		internal static void CopyRowCells<Type>(Infralution.Controls.VirtualTree.Row row, List<Infralution.Controls.VirtualTree.Column> excludedColumns, Infralution.Controls.VirtualTree.GetCellDataHandler getCellData)
@@ -2510,7 +2519,525 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private void FilterHelp_Click(object sender, EventArgs e)
 		{
-			MessageBox.Show(App.Ui.AppContext.FilterHelpText);
+			MessageBox.Show(App.Ui.AppContext.DesignRulesText);
+		}
+
+		private IComparer bookmarkComparer = Comparer<object>.Create((x, y) => ((CallTreeNode)x).NodeId.CompareTo(((CallTreeNode)y).NodeId));
+
+		public TraceView()
+		{
+			InitializeComponent();
+			focusStack = new Stack();
+			bookmarks = new ArrayList();
+			recentSearchStrings = new ArrayList();
+			filterEntries = new FilterList<FilterEntry>();
+			traceTree.GetChildren += TraceTree_GetChildren;
+			traceTree.GetCellData += TraceTree_GetCellData;
+			traceTree.GetBinding += TraceTree_GetBinding;
+			traceTree.GetContextMenu += TraceTree_GetContextMenu;
+			traceTree.SelectionChanging += TraceTree_SelectionChanging;
+			traceTree.SelectionChanged += TraceTree_SelectionChanged;
+			traceTree.Paint += TraceTree_Paint;
+			traceTree.ContextMenuResetToDefaults.Click += LoadDefaultDataLayout;
+			filterGrid.GetChildren += FilterGrid_GetChildren;
+			filterGrid.GetCellData += FilterGrid_GetCellData;
+			filterGrid.SetCellValue += FilterGrid_SetCellValue;
+			filterGrid.SelectionChanged += UpdateFilterButtons;
+			filterGrid.ContextMenu = filterContextMenu;
+			filterGrid.ContextMenuResetToDefaults.Click += LoadDefaultFilterLayout;
+			DockableAreas = DockAreas.Document;
+			AllowRedocking = true;
+			Resize += TraceView_Resize;
+			Load += Load_UIUpdate;
+			findNextMenuItem.Enabled = false;
+			findPreviousMenuItem.Enabled = false;
+		}
+
+		public void SetOutputData(global::d.a output)
+		{
+			CleanUp();
+			currentRoot = output.CallTree;
+			focusStack.Push(currentRoot);
+			traceTree.DataSource = currentRoot;
+		}
+
+		public void CleanUp()
+		{
+			currentRoot = null;
+			zeroPoint = null;
+			searchResults = null;
+			lastSearchKey = null;
+			focusStack.Clear();
+			bookmarks.Clear();
+			filterEntries.Clear();
+			Text = "Trace";
+			traceTree.DataSource = null;
+			filterGrid.UpdateRows();
+		}
+
+		public void ProcessUnitChange(double unitSelector, string newValue)
+		{
+			string unit = null;
+			timeFactor = 0;
+			if (newValue != null && newValue.Length > 0)
+			{
+				unit = " [" + newValue + "]";
+				timeFactor = unitSelector;
+			}
+			foreach (Infralution.Controls.VirtualTree.Column column in new Infralution.Controls.VirtualTree.Column[] { relativeTimeColumn, relativeEndTimeColumn, totalTimeColumn, ownTimeColumn, filterTotalTimeColumn })
+			{
+				column.Caption = StripBracketSuffix(column.Caption) + unit;
+			}
+			traceTree.UpdateRows();
+			filterGrid.UpdateRows();
+		}
+
+		public bool MarkAll(string searchString, bool matchCase, bool exactMatch, bool searchInBranch)
+		{
+			bool found = MarkFirst(searchString, matchCase, exactMatch, searchInBranch);
+			foreach (CallTreeNode record in searchResults)
+			{
+				if (!record.IsBookMarked)
+				{
+					record.IsBookMarked = true;
+					bookmarks.Add(record);
+				}
+			}
+			bookmarks.Sort(bookmarkComparer);
+			traceTree.UpdateRows();
+			return found;
+		}
+
+		private void TraceTree_GetChildren(object sender, Infralution.Controls.VirtualTree.GetChildrenEventArgs e)
+		{
+			CallTreeNode node = e.Row.Item as CallTreeNode;
+			if (node == null)
+			{
+				return;
+			}
+			ArrayList children = node.VisibleChildren;
+			Infralution.Controls.VirtualTree.Column column = traceTree.SortColumn;
+			if (column != null)
+			{
+				int direction = (column.SortDirection == ListSortDirection.Descending) ? -1 : 1;
+				children.Sort(Comparer<object>.Create((x, y) => direction * Comparer.Default.Compare(GetValue((CallTreeNode)x, column), GetValue((CallTreeNode)y, column))));
+			}
+			e.Children = children;
+		}
+
+		private long ZeroTicks => (zeroPoint == null) ? CallTreeNode.RelativeTraceStartTime : zeroPoint.nodeData.StartTicks;
+
+		private object GetValue(CallTreeNode record, Infralution.Controls.VirtualTree.Column column)
+		{
+			bool complete = true;
+			if (column == idColumn) return record.NodeId;
+			if (column == absoluteTimeColumn) return record.AbsoluteStartTime;
+			if (column == absoluteEndTimeColumn) return (record.nodeData.EndTicks == 0) ? null : (object)record.AbsoluteEndTime;
+			if (column == relativeTimeColumn) return record.nodeData.StartTicks - ZeroTicks;
+			if (column == relativeEndTimeColumn) return (record.nodeData.EndTicks == 0) ? null : (object)(record.nodeData.EndTicks - ZeroTicks);
+			if (column == threadColumn) return record.nodeData.Thread;
+			if (column == returnValueColumn) return StripLengthPrefix(record.FunctionResultAsText);
+			if (column == functionColumn) return FunctionText(record.Name);
+			if (column == argumentsColumn) return (record.FunctionArguments == null) ? null : string.Join(", ", Array.ConvertAll(record.FunctionArguments, argument => Convert.ToString(StripLengthPrefix(argument))));
+			if (column == callsInBranchColumn) return record.visibleChildCount;
+			if (column == totalTimeColumn) return record.GetExclusiveTime(ref complete);
+			if (column == ownTimeColumn) return record.GetSelfTime(ref complete);
+			if (column == bookmarksInBranchColumn) return record.bookMarkedDescendantCount;
+			if (column == moduleColumn) return record.FunctionInfo.a();
+			return null;
+		}
+
+		private void TraceTree_GetCellData(object sender, Infralution.Controls.VirtualTree.GetCellDataEventArgs e)
+		{
+			try
+			{
+				CallTreeNode record = e.Row.Item as CallTreeNode;
+				if (record == null)
+				{
+					return;
+				}
+				object value = GetValue(record, e.Column);
+				if (value is long)
+				{
+					value = MainForm.FormatDuration((long)value, CallTreeNode.tickFrequency, timeFactor);
+				}
+				else if (value is DateTime)
+				{
+					e.CellData.Format = "{0:HH:mm:ss.fffffff}";
+				}
+				e.CellData.Value = value;
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
+		}
+
+		private void FilterGrid_GetCellData(object sender, Infralution.Controls.VirtualTree.GetCellDataEventArgs e)
+		{
+			FilterEntry entry = e.Row.Item as FilterEntry;
+			if (entry == null)
+			{
+				return;
+			}
+			Infralution.Controls.VirtualTree.Column column = e.Column;
+			if (column == priorityColumn) e.CellData.Value = filterEntries.Keys[filterEntries.IndexOfValue(entry)];
+			else if (column == includedColumn) e.CellData.Value = entry.IncludeMatches;
+			else if (column == excludedColumn) e.CellData.Value = entry.ExcludeMatches;
+			else if (column == filterFunctionColumn) e.CellData.Value = entry.NameFilter;
+			else if (column == filterThreadColumn) e.CellData.Value = entry.ThreadFilter;
+			else if (column == filterModuleColumn) e.CellData.Value = entry.ModuleFilter;
+			else if (column == filterCallNumberColumn) e.CellData.Value = RangeText(entry.DateRange.HasMinimum, entry.DateRange.MinimumValue, entry.DateRange.HasMaximum, entry.DateRange.MaximumValue);
+			else if (column == filterAbsoluteTimeColumn) e.CellData.Value = RangeText(entry.CountRange.HasMinimum, entry.CountRange.MinimumDate.ToString("HH:mm:ss.fffffff"), entry.CountRange.HasMaximum, entry.CountRange.MaximumDate.ToString("HH:mm:ss.fffffff"));
+			else if (column == filterTotalTimeColumn) e.CellData.Value = RangeText(entry.DurationRange.HasMinimum, DurationText(entry.DurationRange.MinimumDuration, timeFactor), entry.DurationRange.HasMaximum, DurationText(entry.DurationRange.MaximumDuration, timeFactor));
+			else e.CellData.Value = "*";
+		}
+
+		// a function name as the View menu's Show Namespaces and Show Signatures ask for it
+		internal static string FunctionText(string name)
+		{
+			MainForm form = App.Ui.AppContext.FormMain;
+			if (form == null)
+			{
+				return name;
+			}
+			int signature = name.IndexOf('(');
+			string head = (signature > 0) ? name.Substring(0, signature) : name;
+			int method = head.LastIndexOf('.');
+			if (!form.ShowNamespaces && method > 0)
+			{
+				head = head.Substring(head.LastIndexOf('.', method - 1) + 1);
+			}
+			return (form.ShowSignatures && signature > 0) ? head + name.Substring(signature) : head;
+		}
+
+		internal static string RangeText(bool hasMinimum, object minimum, bool hasMaximum, object maximum)
+		{
+			if (!hasMinimum && !hasMaximum)
+			{
+				return "*";
+			}
+			return (hasMinimum ? minimum.ToString() : "") + ";" + (hasMaximum ? maximum.ToString() : "");
+		}
+
+		internal static string DurationText(double seconds, double factor)
+		{
+			return (factor != 0) ? (seconds / factor).ToString() : (seconds + " s");
+		}
+
+		private void FilterGrid_SetCellValue(object sender, Infralution.Controls.VirtualTree.SetCellValueEventArgs e)
+		{
+			try
+			{
+				FilterEntry entry = (FilterEntry)e.Row.Item;
+				Infralution.Controls.VirtualTree.Column column = e.Column;
+				string text = Convert.ToString(e.Value);
+				if (column == includedColumn) entry.IncludeMatches = (bool)e.Value;
+				else if (column == excludedColumn) entry.ExcludeMatches = (bool)e.Value;
+				else if (column == filterFunctionColumn) entry.NameFilter = text;
+				else if (column == filterThreadColumn) entry.ThreadFilter = text;
+				else if (column == filterModuleColumn) entry.ModuleFilter = text;
+				else if (column == filterCallNumberColumn) entry.DateRange = FilterEntry.IntegerRange.Parse(text);
+				else if (column == filterAbsoluteTimeColumn) entry.CountRange = FilterEntry.DateTimeRange.Parse(text, CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceStartTime), CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceEndTime));
+				else if (column == filterTotalTimeColumn) entry.DurationRange = FilterEntry.DurationRange2.Parse(text, timeFactor);
+				filterGrid.UpdateRowData();
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
+		}
+
+		private void RemoveFilter_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				foreach (FilterEntry item in filterGrid.SelectedItems)
+				{
+					filterEntries.RemoveAt(filterEntries.IndexOfValue(item));
+				}
+				RenumberFilterEntries();
+				filterGrid.UpdateRows();
+				UpdateFilterButtons(this, null);
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
+		}
+
+		private void SaveFilter_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				SaveFileDialog dialog = new SaveFileDialog();
+				dialog.Filter = "trace filter files (*.xml)|*.xml";
+				if (dialog.ShowDialog() == DialogResult.OK)
+				{
+					SaveFilter(dialog.FileName);
+				}
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
+		}
+
+		private void LoadFilter_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				OpenFileDialog dialog = new OpenFileDialog();
+				dialog.Filter = "trace filter files (*.xml)|*.xml";
+				if (dialog.ShowDialog() == DialogResult.OK)
+				{
+					LoadFilter(dialog.FileName);
+				}
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
+		}
+
+		// the filter rows in 010's TraceFilter schema, in priority order (-1 and the DateTime limits: open end)
+		internal void SaveFilter(string fileName)
+		{
+			velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilter filter = velnotec.SpeedTrace.Migration.TraceFilterMigration.emptyObject();
+			List<velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilterTraceFilterEntry> entries = new List<velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilterTraceFilterEntry>();
+			foreach (FilterEntry rule in filterEntries.Values)
+			{
+				velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilterTraceFilterEntry entry = new velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilterTraceFilterEntry();
+				entry.Included = rule.IncludeMatches;
+				entry.Excluded = rule.ExcludeMatches;
+				entry.FunctionPattern = rule.NameFilter;
+				entry.ModulePath = rule.ModuleFilter;
+				ulong thread;
+				entry.Thread = ulong.TryParse(rule.ThreadFilter, out thread) ? thread : 0;
+				entry.RangeCallNumber = new velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilterTraceFilterEntryRangeCallNumber();
+				entry.RangeCallNumber.Minimum = rule.DateRange.MinimumValue;
+				entry.RangeCallNumber.Maximum = rule.DateRange.MaximumValue;
+				entry.RangeAbsoluteTime = new velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilterTraceFilterEntryRangeAbsoluteTime();
+				entry.RangeAbsoluteTime.Minimum = rule.CountRange.MinimumDate;
+				entry.RangeAbsoluteTime.Maximum = rule.CountRange.MaximumDate;
+				entry.RangeTotalTime = new velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilterTraceFilterEntryRangeTotalTime();
+				entry.RangeTotalTime.Minimum = rule.DurationRange.MinimumDuration;
+				entry.RangeTotalTime.Maximum = rule.DurationRange.MaximumDuration;
+				entries.Add(entry);
+			}
+			filter.TraceFilterEntry = entries.ToArray();
+			using (StreamWriter writer = new StreamWriter(fileName))
+			{
+				new System.Xml.Serialization.XmlSerializer(typeof(velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilter)).Serialize(writer, filter);
+			}
+		}
+
+		internal void LoadFilter(string fileName)
+		{
+			velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilter filter = velnotec.SpeedTrace.Migration.TraceFilterMigration.fromXml(fileName);
+			filterEntries.Clear();
+			foreach (velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilterTraceFilterEntry entry in filter.TraceFilterEntry ?? new velnotec.SpeedTrace.Migration.TraceFilterV1_1.TraceFilterTraceFilterEntry[0])
+			{
+				FilterEntry rule = new FilterEntry();
+				rule.IncludeMatches = entry.Included;
+				rule.ExcludeMatches = entry.Excluded;
+				rule.NameFilter = entry.FunctionPattern ?? "*";
+				rule.ModuleFilter = entry.ModulePath ?? "*";
+				rule.ThreadFilter = (entry.Thread == 0) ? "*" : entry.Thread.ToString();
+				if (entry.RangeCallNumber != null)
+				{
+					rule.DateRange.MinimumValue = entry.RangeCallNumber.Minimum;
+					rule.DateRange.MaximumValue = entry.RangeCallNumber.Maximum;
+				}
+				if (entry.RangeAbsoluteTime != null)
+				{
+					rule.CountRange.MinimumDate = entry.RangeAbsoluteTime.Minimum;
+					rule.CountRange.MaximumDate = entry.RangeAbsoluteTime.Maximum;
+				}
+				if (entry.RangeTotalTime != null)
+				{
+					rule.DurationRange.MinimumDuration = entry.RangeTotalTime.Minimum;
+					rule.DurationRange.MaximumDuration = entry.RangeTotalTime.Maximum;
+				}
+				filterEntries.Add(1 + filterEntries.Count, rule);
+			}
+			filterGrid.UpdateRows();
+			UpdateFilterButtons(this, null);
+		}
+
+		private static string GetCallStack(CallTreeNode record)
+		{
+			StringBuilder text = new StringBuilder();
+			for (CallTreeNode node = record; node != null && node.Parent != null; node = node.Parent)
+			{
+				text.AppendLine(node.Name);
+			}
+			return text.ToString();
+		}
+
+		private void ShowTimeSpan(CallTreeNode first, CallTreeNode second)
+		{
+			long span = Math.Abs(second.nodeData.StartTicks - first.nodeData.StartTicks);
+			Dialogs.ShowMessage($"Time span between call {first.NodeId} and call {second.NodeId}: {MainForm.FormatDuration(span, CallTreeNode.tickFrequency, timeFactor)}");
+		}
+
+		private void ShowSelectionDetails(object sender, EventArgs e)
+		{
+			CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
+			if (record != null)
+			{
+				FormRegistry.FormMain.SourceView.Method = record.nodeData.NameId;
+			}
+		}
+
+		private void TraceContextMenu_Popup(object sender, EventArgs e)
+		{
+			leaveFocusMenuItem.Enabled = focusStack.Count > 1;
+			calculateTimeSpanMenuItem.Enabled = traceTree.SelectedItems.Count <= 2;
+			removeBookmarkMenuItem.Enabled = clearBookmarksMenuItem.Enabled = nextBookmarkMenuItem.Enabled = previousBookmarkMenuItem.Enabled = bookmarks.Count > 0;
+			copyArgumentsMenuItem.Visible = argumentsColumn.Active;
+			copyReturnValueMenuItem.Visible = returnValueColumn.Active;
+		}
+
+		private void ViewCallerCallee_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
+				if (record != null)
+				{
+					App.Ui.AppContext.FormMain.ShowCallerCallee(record.nodeData.NameId, record.nodeData.Thread);
+				}
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
+		}
+
+		private void ShowInFunctionView_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
+				if (record != null)
+				{
+					App.Ui.AppContext.FormMain.ShowFunctions(record.nodeData.NameId);
+				}
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
+		}
+
+		private void ViewCallHistory_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
+				if (record != null)
+				{
+					App.Ui.AppContext.FormMain.ShowCallHistory(record.nodeData.NameId);
+				}
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
+		}
+
+		// one line per selected row with the column's text, after the caption when withCaption
+		private void CopyColumnValue(Infralution.Controls.VirtualTree.VirtualTree tree, Infralution.Controls.VirtualTree.Column column, bool withCaption)
+		{
+			StringBuilder text = new StringBuilder();
+			foreach (Infralution.Controls.VirtualTree.Row row in tree.SelectedRows)
+			{
+				text.Append(withCaption ? (column.Caption + "\t") : "").AppendLine(CellText(row, column));
+			}
+			if (text.Length > 0)
+			{
+				Clipboard.SetDataObject(text.ToString());
+			}
+		}
+
+		private string CellText(Infralution.Controls.VirtualTree.Row row, Infralution.Controls.VirtualTree.Column column)
+		{
+			Infralution.Controls.VirtualTree.CellData cellData = new Infralution.Controls.VirtualTree.CellData(column);
+			TraceTree_GetCellData(row.Tree, new Infralution.Controls.VirtualTree.GetCellDataEventArgs(row, column, cellData));
+			return (cellData.Value == null) ? "" : string.Format(cellData.Format, cellData.Value);
+		}
+
+		private void CopyValue_Click(object sender, EventArgs e)
+		{
+			StringBuilder text = new StringBuilder();
+			foreach (Infralution.Controls.VirtualTree.Row row in traceTree.SelectedRows)
+			{
+				foreach (Infralution.Controls.VirtualTree.Column column in traceTree.Columns)
+				{
+					if (column.Active && column != bookmarkColumn)
+					{
+						text.Append(CellText(row, column)).Append("\t");
+					}
+				}
+				text.AppendLine();
+			}
+			if (text.Length > 0)
+			{
+				Clipboard.SetDataObject(text.ToString());
+			}
+		}
+
+		// the selected rows of the item type: one row as caption/value lines, several as a table under a caption line
+		internal static void CopySelectedRows<Type>(Infralution.Controls.VirtualTree.VirtualTree tree, List<Infralution.Controls.VirtualTree.Column> excludedColumns, LoadProgressHandler loadProgress, WasCanceledHandler wasCanceled, Infralution.Controls.VirtualTree.GetCellDataHandler getCellData)
+		{
+			if (tree.SelectedItems.Count == 1)
+			{
+				CopyRowCells<Type>(tree.SelectedRow, excludedColumns, getCellData);
+				return;
+			}
+			List<Infralution.Controls.VirtualTree.Column> columns = new List<Infralution.Controls.VirtualTree.Column>();
+			StringBuilder text = new StringBuilder();
+			foreach (Infralution.Controls.VirtualTree.Column column in tree.Columns)
+			{
+				if (column.Active && !excludedColumns.Contains(column))
+				{
+					columns.Add(column);
+					text.Append(column.Caption).Append("\t");
+				}
+			}
+			text.AppendLine();
+			int done = 0;
+			foreach (Infralution.Controls.VirtualTree.Row row in tree.SelectedRows)
+			{
+				if (wasCanceled != null && wasCanceled(tree))
+				{
+					return;
+				}
+				if (row.Item == null || row.Item.GetType() != typeof(Type))
+				{
+					continue;
+				}
+				foreach (Infralution.Controls.VirtualTree.Column column in columns)
+				{
+					Infralution.Controls.VirtualTree.CellData cellData = new Infralution.Controls.VirtualTree.CellData(column);
+					getCellData(tree, new Infralution.Controls.VirtualTree.GetCellDataEventArgs(row, column, cellData));
+					text.Append((cellData.Value == null) ? "" : string.Format(cellData.Format, cellData.Value)).Append("\t");
+				}
+				text.AppendLine();
+				if (loadProgress != null && ++done % 1000 == 0)
+				{
+					EventArgsFactory progress = new EventArgsFactory();
+					progress.A = done * 100 / tree.SelectedItems.Count;
+					progress.Message = "Copying ...";
+					loadProgress(tree, progress);
+				}
+			}
+			if (loadProgress != null && done >= 1000)
+			{
+				loadProgress(tree, EventArgsFactory.Create());
+			}
+			Clipboard.SetDataObject(text.ToString());
 		}
 
 		private enum ViewMode

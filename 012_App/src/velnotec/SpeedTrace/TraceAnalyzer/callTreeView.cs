@@ -15,6 +15,9 @@ using System.Collections.Generic;
 using WeifenLuo.WinFormsUI;
 using App.Ui;
 using App.Lookup;
+using App.Filters;
+using App.Sorting;
+using CallTracing;
 
 namespace velnotec.SpeedTrace.TraceAnalyzer
 {
@@ -1116,7 +1119,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         #endregion
         System.Data.DataTable rtDataTable = null;
         System.Data.DataTable stDataTable = null;
-        FunctionCollection functionCollection = null;
+        App.ComApi.Cursor functionCollection = null;
 
         bool currentCaseSensitive = false;
         bool currentWholeWordsOnly = false;
@@ -1125,10 +1128,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         ArrayList historyDataSource = new ArrayList();
         string lastTimeSaveUISettingsPath;
-        CallTreeModel callTreeModel;
+        App.ComApi.ColumnComparer callTreeModel = new App.ComApi.ColumnComparer();
         double lastParseStartTime;
         Stack parseTimeStack = new Stack();
-        EntryList<CallNode> sortedRequestDataSource;
+        FilterList<FilterEntry> sortedRequestDataSource = new FilterList<FilterEntry>();
+        CallNode callStackSource;
         ObjectRowBinding objectRowBindingBookmarked;
         Column columnBookmark;
 
@@ -1181,7 +1185,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             functionCollection = null;
             historyDataSource.Clear();
             lastTimeSaveUISettingsPath = null;
-            callTreeModel = new CallTreeModel();
+            callTreeModel = new App.ComApi.ColumnComparer();
             parseTimeStack.Clear();
             callStackSource = null;
             sortedRequestDataSource.Clear();
@@ -1209,7 +1213,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception loadUIException)
             {
-                MainForm.CallMessageDialog(loadUIException);
+                MainForm.ReportException(loadUIException);
             }
         }
 
@@ -1231,7 +1235,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception loadUISettingsException)
             {
-                MainForm.CallMessageDialog(loadUISettingsException);
+                MainForm.ReportException(loadUISettingsException);
                 // If loading fails, it falls back to the default directory once. The comparison
                 // stops the recursion when the default directory itself fails.
                 if (directory != MainForm.DefaultConfigDir)
@@ -1263,7 +1267,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception saveUISettingsException)
             {
-                MainForm.CallMessageDialog(saveUISettingsException);
+                MainForm.ReportException(saveUISettingsException);
             }
 
         }
@@ -1295,7 +1299,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception expandException)
             {
-                MainForm.CallMessageDialog(expandException);
+                MainForm.ReportException(expandException);
             }
         }
 
@@ -1312,7 +1316,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception hideException)
             {
-                MainForm.CallMessageDialog(hideException);
+                MainForm.ReportException(hideException);
             }
         }
 
@@ -1326,7 +1330,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception findFunctionException)
             {
-                MainForm.CallMessageDialog(findFunctionException);
+                MainForm.ReportException(findFunctionException);
             }
         }
 
@@ -1349,7 +1353,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception findNextException)
             {
-                MainForm.CallMessageDialog(findNextException);
+                MainForm.ReportException(findNextException);
             }
         }
 
@@ -1361,7 +1365,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception findPreviousException)
             {
-                MainForm.CallMessageDialog(findPreviousException);
+                MainForm.ReportException(findPreviousException);
             }
         }
 
@@ -1412,8 +1416,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 // The old selection is cleared first so that only the new entry ends up selected.
                 myFilter.SelectedRows.Clear();
                 myFilter.Update();
-                CallNode newFilterItem = new CallNode();
-                newFilterItem.IsExcluded = false;
+                FilterEntry newFilterItem = new FilterEntry();
+                newFilterItem.ExcludeMatches = false;
                 // Key 0 sorts ahead of every existing priority. refreshPriorityOfFilterItem then
                 // shifts all keys up by one.
                 sortedRequestDataSource.Add(0, newFilterItem); //priority=0
@@ -1430,7 +1434,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception addNewFilterException)
             {
-                MainForm.CallMessageDialog(addNewFilterException);
+                MainForm.ReportException(addNewFilterException);
             }
 
         }
@@ -1450,7 +1454,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 currentItemList.Add(sortedRequestDataSource.Values[i]);
             }
             sortedRequestDataSource.Clear();
-            foreach (CallNode currentItem in currentItemList)
+            foreach (FilterEntry currentItem in currentItemList)
             {
                 // The key is Count+1 at the moment of adding, so the keys are always consecutive
                 // and start at 1.
@@ -1462,11 +1466,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         {
             try
             {
-                callStackSource.Initialize(true);
+                callStackSource.ComputeTotals(true);
             }
             catch (Exception upInitialException)
             {
-                MainForm.CallMessageDialog(upInitialException);
+                MainForm.ReportException(upInitialException);
                 // On a failed initialise, LoadProgress is still raised so that listeners waiting
                 // on progress are notified.
                 if (LoadProgressEvent != null)
@@ -1487,8 +1491,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             {
                 if (myFilter.SelectedRow == null)
                     return;
-                CallNode upSourceFilter = (CallNode)myFilter.RootRow.ChildItems[myFilter.SelectedRow.RowIndex - 1 - 1];
-                CallNode curSourceFilter = (CallNode)myFilter.SelectedItem;
+                FilterEntry upSourceFilter = (FilterEntry)myFilter.RootRow.ChildItems[myFilter.SelectedRow.RowIndex - 1 - 1];
+                FilterEntry curSourceFilter = (FilterEntry)myFilter.SelectedItem;
                 int sel = myFilter.SelectedRow.RowIndex - 1;
 
                 // Both keys must be removed before re-adding, because adding a key that already
@@ -1504,7 +1508,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception filterToUpException)
             {
-                MainForm.CallMessageDialog(filterToUpException);
+                MainForm.ReportException(filterToUpException);
             }
         }
 
@@ -1518,8 +1522,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             {
                 if (myFilter.SelectedRow == null)
                     return;
-                CallNode downSourceFilter = (CallNode)myFilter.RootRow.ChildItems[myFilter.SelectedRow.RowIndex - 1 + 1];
-                CallNode curSourceFilter = (CallNode)myFilter.SelectedItem;
+                FilterEntry downSourceFilter = (FilterEntry)myFilter.RootRow.ChildItems[myFilter.SelectedRow.RowIndex - 1 + 1];
+                FilterEntry curSourceFilter = (FilterEntry)myFilter.SelectedItem;
                 int sel = myFilter.SelectedRow.RowIndex + 1;
 
                 sortedRequestDataSource.Remove(myFilter.SelectedRow.RowIndex);
@@ -1533,7 +1537,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception filterToDownException)
             {
-                MainForm.CallMessageDialog(filterToDownException);
+                MainForm.ReportException(filterToDownException);
             }
         }
 
@@ -1592,7 +1596,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception filterViewSelectionException)
             {
-                MainForm.CallMessageDialog(filterViewSelectionException);
+                MainForm.ReportException(filterViewSelectionException);
             }
         }
 
@@ -1605,12 +1609,12 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 // children; every entry row gets an empty list, so no entry expands.
                 if (e.Row.Path == null || e.Row.Path.Count == 0)
                 {
-                    e.Children = sortedRequestDataSource.GetItemList();
+                    e.Children = sortedRequestDataSource.ToArrayList();
                 }
             }
             catch (Exception getChildException)
             {
-                MainForm.CallMessageDialog(getChildException);
+                MainForm.ReportException(getChildException);
             }
         }
 
@@ -1622,11 +1626,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         {
             int exCount = 0;
             int inCount = 0;
-            foreach (CallNode filterItem in sortedRequestDataSource.Values)
+            foreach (FilterEntry filterItem in sortedRequestDataSource.Values)
             {
-                if (filterItem.IsExcluded)
+                if (filterItem.ExcludeMatches)
                     exCount++;
-                else if (filterItem.IsIncluded)
+                else if (filterItem.IncludeMatches)
                     inCount++;
             }
             if (inCount <= 1 && exCount > 0)
@@ -1732,7 +1736,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception sourceException)
             {
-                MainForm.CallMessageDialog(sourceException);
+                MainForm.ReportException(sourceException);
             }
         }
 
@@ -1745,7 +1749,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ResetException)
             {
-                MainForm.CallMessageDialog(ResetException);
+                MainForm.ReportException(ResetException);
             }
         }
 
@@ -1757,7 +1761,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             }
             catch (Exception ResetException)
             {
-                MainForm.CallMessageDialog(ResetException);
+                MainForm.ReportException(ResetException);
             }
         }
 
@@ -1774,10 +1778,10 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         {
             LoadUISettings(MainForm.DefaultConfigDir);
         }
-        public void SelectFunction(CallRecord selTopFuncItem)
+        public void SelectFunction(CallTreeModel.CallTreeNode selTopFuncItem)
         {
             // Selection searches by full function name as a partial, case-insensitive match.
-            MarkFirst(selTopFuncItem.GetFunctionFullName(), false, true, false);
+            MarkFirst(selTopFuncItem.FullName, false, true, false);
         }
         private void this_myCallTree_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
@@ -1830,9 +1834,493 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
        
 
+        double timeUnit;
+
+        public void SetOutputData(global::d.a output)
+        {
+            CleanUp();
+            callStackSource = output.CallGraph;
+            myCallTree.DataSource = callStackSource;
+        }
+
+        public void ProcessUnitChange(double unitSelector, string newValue)
+        {
+            string unit = null;
+            timeUnit = 0;
+            if (newValue != null && newValue.Length > 0)
+            {
+                unit = " [" + newValue + "]";
+                timeUnit = unitSelector;
+            }
+            foreach (Column column in new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime, columnFilterSumTotalTime, columnFilterSumOwnTime })
+            {
+                column.Caption = substringBeforeBracket(column.Caption) + unit;
+            }
+            myCallTree.UpdateRows();
+            myFilter.UpdateRows();
+        }
+
+        public bool MarkNext(String searchString, bool goBackwards, bool partialSelect, bool caseSensitiveCompare)
+        {
+            return MarkFollowing(searchString, goBackwards, partialSelect, caseSensitiveCompare, true);
+        }
+
+        public bool MarkPrevious(String searchString, bool goBackwards, bool partialSelect, bool caseSensitiveCompare)
+        {
+            return MarkFollowing(searchString, goBackwards, partialSelect, caseSensitiveCompare, false);
+        }
+
+        // the next (or previous) match of the last search that is shown; another search starts anew
+        private bool MarkFollowing(String searchString, bool matchCase, bool exactMatch, bool inBranch, bool forward)
+        {
+            string pattern = exactMatch ? searchString : TraceView.WrapWithWildcards(searchString);
+            if (functionCollection == null || pattern != currentFindFunctionSearchString || matchCase != goBackwards || exactMatch != currentWholeWordsOnly || inBranch != currentCaseSensitive)
+            {
+                return MarkFirst(searchString, matchCase, exactMatch, inBranch);
+            }
+            while (forward ? functionCollection.MoveNext() : functionCollection.MovePrevious())
+            {
+                if (SelectNode((CallNode)functionCollection.Current))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public bool MarkAll(String searchString, bool goBackwards, bool partialSelect, bool caseSensitiveCompare)
+        {
+            bool found = MarkFirst(searchString, goBackwards, partialSelect, caseSensitiveCompare);
+            foreach (CallNode node in functionCollection)
+            {
+                node.IsBookMarked = true;
+            }
+            myCallTree.UpdateRows();
+            return found;
+        }
+
+        // searches the shown tree (or the selected branch) and selects the first match that is shown
+        private int findChildString(string searchString, bool matchCase, bool exactMatch, bool inBranch)
+        {
+            currentFindFunctionSearchString = searchString;
+            goBackwards = matchCase;
+            currentWholeWordsOnly = exactMatch;
+            currentCaseSensitive = inBranch;
+            functionCollection = new App.ComApi.Cursor();
+            CallNode root = (inBranch && myCallTree.SelectedItem is CallNode) ? (CallNode)myCallTree.SelectedItem : (CallNode)myCallTree.DataSource;
+            if (root == null)
+            {
+                return 0;
+            }
+            root.Search(searchString, matchCase, -1, ref functionCollection);
+            while (functionCollection.MoveNext())
+            {
+                if (SelectNode((CallNode)functionCollection.Current))
+                {
+                    return functionCollection.Count;
+                }
+            }
+            return 0;
+        }
+
+        private bool SelectNode(CallNode node)
+        {
+            ArrayList path = node.PathTo((CallNode)myCallTree.DataSource);
+            Row row = (path == null) ? null : myCallTree.FindRow(path);
+            if (row != null)
+            {
+                myCallTree.SelectedRow = row;
+            }
+            return row != null;
+        }
+
+        private void this_CallTreeGetChildren(object sender, GetChildrenEventArgs e)
+        {
+            CallNode node = e.Row.Item as CallNode;
+            if (node != null)
+            {
+                ArrayList children = node.VisibleChildren;
+                children.Sort(callTreeModel);
+                e.Children = children;
+            }
+        }
+
+        private void this_SortColumnChanged(object sender, EventArgs e)
+        {
+            Column column = myCallTree.SortColumn;
+            callTreeModel.SortColumn = (column == null) ? "ID" : column.Name;
+            callTreeModel.SortDirection = (column != null && column.SortDirection == ListSortDirection.Descending) ? -1 : 1;
+        }
+
+        private void this_GetBinding(object sender, GetBindingEventArgs e)
+        {
+            CallNode node = e.Row.Item as CallNode;
+            if (node != null && node.IsBookMarked)
+                e.RowBinding = objectRowBindingBookmarked;
+            else if (node != null && node.IsWeakVisible)
+                e.RowBinding = objectRowBindingWeakVisible;
+        }
+
+        private string FormatTime(long ticks)
+        {
+            return MainForm.FormatDuration(ticks, CallTreeModel.CallTreeNode.tickFrequency, timeUnit);
+        }
+
+        private void this_GetCellData(object sender, GetCellDataEventArgs e)
+        {
+            CallNode node = e.Row.Item as CallNode;
+            if (node == null)
+                return;
+            App.ComCalls.A data = node.Data;
+            uint calls = Math.Max(1, data.Calls);
+            switch (e.Column.Name)
+            {
+                case "columnThread": e.CellData.Value = data.ThreadKey; break;
+                case "columnFunctionName": e.CellData.Value = TraceView.FunctionText(node.Name); break;
+                case "columnNumberOfCalls": e.CellData.Value = data.Calls; break;
+                case "columnSumTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value); break;
+                case "columnSumOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value); break;
+                case "columnMinTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MinValue); break;
+                case "columnMaxTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MaxValue); break;
+                case "columnAvgTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value / calls); break;
+                case "columnMinOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MinValue); break;
+                case "columnMaxOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MaxValue); break;
+                case "columnAvgOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value / calls); break;
+                case "columnModulePath": e.CellData.Value = node.FunctionInfo.a(); break;
+            }
+        }
+
+        private void this_ExpandProgress(Row row, ref bool cancel)
+        {
+            if (row.Tree == myCallTree && WasCanceledEvent != null)
+                cancel = WasCanceledEvent(this);
+        }
+
+        private void ReFresh(object sender, EventArgs e)
+        {
+            CallNode node = myCallTree.SelectedItem as CallNode;
+            if (node != null)
+                FormRegistry.FormMain.SourceView.Method = node.Data.FunctionId;
+        }
+
+        private void this_FilterGetCellData(object sender, GetCellDataEventArgs e)
+        {
+            FilterEntry entry = e.Row.Item as FilterEntry;
+            if (entry == null)
+                return;
+            switch (e.Column.Name)
+            {
+                case "columnFilterPriority": e.CellData.Value = sortedRequestDataSource.Keys[sortedRequestDataSource.IndexOfValue(entry)]; break;
+                case "columnFilterIncluded": e.CellData.Value = entry.IncludeMatches; break;
+                case "columnFilterExcluded": e.CellData.Value = entry.ExcludeMatches; break;
+                case "columnFilterFunction": e.CellData.Value = entry.NameFilter; break;
+                case "columnFilterThread": e.CellData.Value = entry.ThreadFilter; break;
+                case "columnFilterModulePath": e.CellData.Value = entry.ModuleFilter; break;
+                case "columnFilterNumberOfCalls": e.CellData.Value = TraceView.RangeText(entry.DateRange.HasMinimum, entry.DateRange.MinimumValue, entry.DateRange.HasMaximum, entry.DateRange.MaximumValue); break;
+                case "columnFilterSumTotalTime": e.CellData.Value = TraceView.RangeText(entry.DurationRange.HasMinimum, TraceView.DurationText(entry.DurationRange.MinimumDuration, timeUnit), entry.DurationRange.HasMaximum, TraceView.DurationText(entry.DurationRange.MaximumDuration, timeUnit)); break;
+                default: e.CellData.Value = "*"; break;
+            }
+        }
+
+        private void this_SetCellValue(object sender, SetCellValueEventArgs e)
+        {
+            try
+            {
+                FilterEntry entry = (FilterEntry)e.Row.Item;
+                string text = Convert.ToString(e.Value);
+                switch (e.Column.Name)
+                {
+                    case "columnFilterIncluded": entry.IncludeMatches = (bool)e.Value; break;
+                    case "columnFilterExcluded": entry.ExcludeMatches = (bool)e.Value; break;
+                    case "columnFilterFunction": entry.NameFilter = text; break;
+                    case "columnFilterThread": entry.ThreadFilter = text; break;
+                    case "columnFilterModulePath": entry.ModuleFilter = text; break;
+                    case "columnFilterNumberOfCalls": entry.DateRange = FilterEntry.IntegerRange.Parse(text); break;
+                    case "columnFilterSumTotalTime": entry.DurationRange = FilterEntry.DurationRange2.Parse(text, timeUnit); break;
+                }
+                myFilter.UpdateRowData();
+            }
+            catch (Exception setCellException)
+            {
+                MainForm.ReportException(setCellException);
+            }
+        }
+
+        private void themedButtonRemoveFilter_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                foreach (FilterEntry item in myFilter.SelectedItems)
+                {
+                    sortedRequestDataSource.RemoveAt(sortedRequestDataSource.IndexOfValue(item));
+                }
+                refreshPriorityOfFilterItem();
+                myFilter.UpdateRows();
+                this_FilterViewSelectionChanged(this, null);
+            }
+            catch (Exception removeFilterException)
+            {
+                MainForm.ReportException(removeFilterException);
+            }
+        }
+
+        private void themedButtonApplyFilter_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                functionCollection = null;
+                sortedRequestDataSource.RefreshCounts();
+                CallNode.Filter = sortedRequestDataSource;
+                Initial();
+                myCallTree.UpdateRows();
+            }
+            catch (Exception applyFilterException)
+            {
+                MainForm.ReportException(applyFilterException);
+            }
+        }
+
+        private void themedButtonSaveFilter_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                SaveFileDialog dialog = new SaveFileDialog();
+                dialog.Filter = "profile filter files (*.xml)|*.xml";
+                if (dialog.ShowDialog() == DialogResult.OK)
+                    SaveFilter(dialog.FileName);
+            }
+            catch (Exception saveFilterException)
+            {
+                MainForm.ReportException(saveFilterException);
+            }
+        }
+
+        private void themedButtonLoadFilter_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                OpenFileDialog dialog = new OpenFileDialog();
+                dialog.Filter = "profile filter files (*.xml)|*.xml";
+                if (dialog.ShowDialog() == DialogResult.OK)
+                    LoadFilter(dialog.FileName);
+            }
+            catch (Exception loadFilterException)
+            {
+                MainForm.ReportException(loadFilterException);
+            }
+        }
+
+        // the filter rows in 010's ProfileFilter schema, in priority order (times in seconds, -1: open end)
+        internal void SaveFilter(string fileName)
+        {
+            velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter filter = velnotec.SpeedTrace.Migration.ProfileFilterMigration.emptyObject();
+            List<velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry> entries = new List<velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry>();
+            foreach (FilterEntry rule in sortedRequestDataSource.Values)
+            {
+                velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry entry = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry();
+                entry.Included = rule.IncludeMatches;
+                entry.Excluded = rule.ExcludeMatches;
+                entry.FunctionPattern = rule.NameFilter;
+                entry.ModulePath = rule.ModuleFilter;
+                ulong thread;
+                entry.Thread = ulong.TryParse(rule.ThreadFilter, out thread) ? thread : 0;
+                entry.RangeNumberOfCalls = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntryRangeNumberOfCalls();
+                entry.RangeNumberOfCalls.Minimum = rule.DateRange.MinimumValue;
+                entry.RangeNumberOfCalls.Maximum = rule.DateRange.MaximumValue;
+                entry.RangeSUMTotalTime = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntryRangeSUMTotalTime();
+                entry.RangeSUMTotalTime.Minimum = rule.DurationRange.MinimumDuration;
+                entry.RangeSUMTotalTime.Maximum = rule.DurationRange.MaximumDuration;
+                entries.Add(entry);
+            }
+            filter.ProfileFilterEntry = entries.ToArray();
+            using (StreamWriter writer = new StreamWriter(fileName))
+                new System.Xml.Serialization.XmlSerializer(typeof(velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter)).Serialize(writer, filter);
+        }
+
+        internal void LoadFilter(string fileName)
+        {
+            velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter filter = velnotec.SpeedTrace.Migration.ProfileFilterMigration.fromXml(fileName);
+            sortedRequestDataSource.Clear();
+            foreach (velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry entry in filter.ProfileFilterEntry ?? new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry[0])
+            {
+                FilterEntry rule = new FilterEntry();
+                rule.IncludeMatches = entry.Included;
+                rule.ExcludeMatches = entry.Excluded;
+                rule.NameFilter = entry.FunctionPattern ?? "*";
+                rule.ModuleFilter = entry.ModulePath ?? "*";
+                rule.ThreadFilter = (entry.Thread == 0) ? "*" : entry.Thread.ToString();
+                if (entry.RangeNumberOfCalls != null)
+                {
+                    rule.DateRange.MinimumValue = entry.RangeNumberOfCalls.Minimum;
+                    rule.DateRange.MaximumValue = entry.RangeNumberOfCalls.Maximum;
+                }
+                if (entry.RangeSUMTotalTime != null)
+                {
+                    rule.DurationRange.MinimumDuration = entry.RangeSUMTotalTime.Minimum;
+                    rule.DurationRange.MaximumDuration = entry.RangeSUMTotalTime.Maximum;
+                }
+                sortedRequestDataSource.Add(1 + sortedRequestDataSource.Count, rule);
+            }
+            myFilter.UpdateRows();
+            this_FilterViewSelectionChanged(this, null);
+        }
+
+        private void contextMenuCallTree_Popup(object sender, EventArgs e)
+        {
+            itemLeaveFocus.Enabled = historyDataSource.Count > 0;
+            itemFocusOnBranch.Enabled = myCallTree.SelectedItems.Count == 1;
+        }
+
+        private void itemCopyFunction_Click(object sender, EventArgs e)
+        {
+            CallNode node = myCallTree.SelectedItem as CallNode;
+            if (node != null)
+                Clipboard.SetDataObject(node.Name);
+        }
+
+        private void itemCopyCallStack_Click(object sender, EventArgs e)
+        {
+            StringBuilder text = new StringBuilder();
+            for (CallNode node = myCallTree.SelectedItem as CallNode; node != null && node.Parent != null; node = node.Parent)
+                text.AppendLine(node.Name);
+            if (text.Length > 0)
+                Clipboard.SetDataObject(text.ToString());
+        }
+
+        private void itemCopyCallStackPattern_Click(object sender, EventArgs e)
+        {
+            string text = null;
+            CallNode previous = null;
+            foreach (CallNode node in myCallTree.SelectedItems)
+            {
+                if (node.Parent != previous)
+                    text += "*";
+                text = string.Concat(text, "{", node.Name, "}");
+                previous = node;
+            }
+            if (text != null)
+                Clipboard.SetDataObject(text);
+        }
+
+        private void itemCopyCompleteInformation_Click(object sender, EventArgs e)
+        {
+            TraceView.CopySelectedRows<CallNode>(myCallTree, new List<Column> { columnBookmark }, LoadProgressEvent, WasCanceledEvent, this_GetCellData);
+        }
+
+        private void itemAddBookmark_Click(object sender, EventArgs e)
+        {
+            foreach (CallNode node in myCallTree.SelectedItems)
+                node.IsBookMarked = true;
+            myCallTree.UpdateRows();
+        }
+
+        private void itemRemoveBookmark_Click(object sender, EventArgs e)
+        {
+            foreach (CallNode node in myCallTree.SelectedItems)
+                node.IsBookMarked = false;
+            myCallTree.UpdateRows();
+        }
+
+        private void itemClearAllBookmarks_Click(object sender, EventArgs e)
+        {
+            if (callStackSource == null)
+                return;
+            foreach (CallNode node in BookmarkedNodes(callStackSource, new ArrayList(), false))
+                node.IsBookMarked = false;
+            myCallTree.UpdateRows();
+        }
+
+        // the bookmarked nodes below node in the order shown (or of all nodes, shown or not)
+        private ArrayList BookmarkedNodes(CallNode node, ArrayList list, bool shownOnly)
+        {
+            ArrayList children = shownOnly ? node.VisibleChildren : new ArrayList(node.Children == null ? (ICollection)new ArrayList() : node.Children.Values);
+            children.Sort(callTreeModel);
+            foreach (CallNode child in children)
+            {
+                if (child.IsBookMarked)
+                    list.Add(child);
+                BookmarkedNodes(child, list, shownOnly);
+            }
+            return list;
+        }
+
+        private void itemNextBookmark_Click(object sender, EventArgs e)
+        {
+            GoToBookmark(1);
+        }
+
+        private void itemPreviousBookmark_Click(object sender, EventArgs e)
+        {
+            GoToBookmark(-1);
+        }
+
+        private void GoToBookmark(int step)
+        {
+            if (myCallTree.DataSource == null)
+                return;
+            ArrayList marks = BookmarkedNodes((CallNode)myCallTree.DataSource, new ArrayList(), true);
+            if (marks.Count == 0)
+                return;
+            int index = marks.IndexOf(myCallTree.SelectedItem) + step;
+            if (index < 0)
+                index = marks.Count - 1;
+            SelectNode((CallNode)marks[index % marks.Count]);
+        }
+
+        private void itemFocusOnBranch_Click(object sender, EventArgs e)
+        {
+            CallNode node = myCallTree.SelectedItem as CallNode;
+            if (node != null)
+            {
+                historyDataSource.Add(myCallTree.DataSource);
+                Text = "Call Stacks - " + node.Name;
+                myCallTree.DataSource = node;
+            }
+        }
+
+        private void itemLeaveFocus_Click(object sender, EventArgs e)
+        {
+            if (historyDataSource.Count == 0)
+                return;
+            CallNode previous = (CallNode)myCallTree.DataSource;
+            myCallTree.DataSource = historyDataSource[historyDataSource.Count - 1];
+            historyDataSource.RemoveAt(historyDataSource.Count - 1);
+            Text = (historyDataSource.Count == 0) ? "Call Stacks" : "Call Stacks - " + ((CallNode)myCallTree.DataSource).Name;
+            SelectNode(previous);
+        }
+
+        private void itemViewCallerCallee_Click(object sender, EventArgs e)
+        {
+            CallNode node = myCallTree.SelectedItem as CallNode;
+            if (node != null)
+                App.Ui.AppContext.FormMain.ShowCallerCallee(node.Data.FunctionId, node.Data.ThreadKey);
+        }
+
+        private void itemShowInFunctionView_Click(object sender, EventArgs e)
+        {
+            CallNode node = myCallTree.SelectedItem as CallNode;
+            if (node != null)
+                App.Ui.AppContext.FormMain.ShowFunctions(node.Data.FunctionId);
+        }
+
+        private void itemViewCallStackHistory_Click(object sender, EventArgs e)
+        {
+            CallNode node = myCallTree.SelectedItem as CallNode;
+            foreach (IDockContent content in DockPanel.Contents)
+            {
+                CallstackHistoryView view = content as CallstackHistoryView;
+                if (view != null && node != null)
+                {
+                    view.A(node);
+                    view.Show(DockPanel);
+                    view.Activate();
+                }
+            }
+        }
+
         private void filterHelp_Click(object sender, EventArgs e)
         {
-            MessageBox.Show(App.Ui.AppContext.Information);
+            MessageBox.Show(App.Ui.AppContext.DesignRulesText);
         }
 
        

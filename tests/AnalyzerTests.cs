@@ -1,0 +1,276 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Xml;
+using App.Ui;
+using CallTracing;
+using CallTreeModel;
+using Infralution.Controls.VirtualTree;
+using velnotec.SpeedTrace.TraceAnalyzer;
+using velnotec.SpeedTrace.TraceProcessing;
+using Xunit;
+using AppContext = App.Ui.AppContext;
+
+// The trace analyzer (012): its start and layout, the load chain from a .prf and its words to the
+// views, the Summary and Source views, and the rules of the word decoding.
+[Collection("Analyzer")]
+public class AnalyzerTests
+{
+    static Row Child(Row row, string item)
+    {
+        for (int i = 0; i < row.NumChildren; i++)
+        {
+            if (row.ChildRowByIndex(i).Item.ToString() == item)
+                return row.ChildRowByIndex(i);
+        }
+        throw new ArgumentException("no row " + item);
+    }
+
+    static CallNode Row(global::d.a output, uint thread, uint function)
+    {
+        return ((App.Model.FunctionRecord)output.Records.Lookup(thread + "_" + function)).Node;
+    }
+
+    [Fact]
+    public void Open_LoadsThePrfAndItsWordsIntoEveryViewAndShowsTheSummary()
+    {
+        string folder = AnalyzerTestData.TempFolder();
+        try
+        {
+            string prf = AnalyzerTestData.Write(folder);
+            AnalyzerTestData.RunUi(() =>
+            {
+                MainForm form = AnalyzerTestData.Open(prf, folder);
+                try
+                {
+                    Assert.Equal(3, AppContext.TraceOutput.Methods.Length);
+                    SummaryView summary = AnalyzerTestData.Field<SummaryView>(form, "summaryView");
+                    Assert.False(summary.IsHidden);
+
+                    // the model the load built: thread 1 Main calls Work twice, thread 2 Main calls
+                    // Fib, which calls itself
+                    global::d.a output = AnalyzerTestData.Field<global::d.a>(summary, "output");
+                    Assert.Same(output.CallTree, CallTreeNode.Root);
+                    Assert.Equal(new ArrayList { 1u, 2u }, output.Threads);
+                    CallTreeNode main = (CallTreeNode)output.CallTree.Children[0];
+                    Assert.Equal("TestApp.Program.Main()", main.Name);
+                    CallTreeNode work = (CallTreeNode)main.Children[0];
+                    Assert.Equal(new object[] { 5 }, work.FunctionArguments);
+                    Assert.Equal(42, work.FunctionResult);
+                    Assert.Equal(10 * 16, work.nodeData.StartTicks);
+                    Assert.Equal(2u, Row(output, 1, AnalyzerTestData.Work).Data.Calls);
+                    Assert.Equal(30 * 16, Row(output, 1, AnalyzerTestData.Work).Data.MethodTime.Value);
+                    CallNode fib = Row(output, 2, AnalyzerTestData.Fib);
+                    Assert.Equal(2u, fib.Data.Calls);
+                    Assert.Equal(1u, fib.Data.RecursiveCalls);
+                    Assert.Equal(14 * 16, fib.Data.MethodTime.Value);
+
+                    // the Summary shows the rows and values of that model, in milliseconds
+                    VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(summary, "virtualTreeSummary");
+                    Column name = AnalyzerTestData.Field<Column>(summary, "columnCategory");
+                    Column value = AnalyzerTestData.Field<Column>(summary, "columnVal");
+                    Row performance = Child(tree.RootRow, "PerformanceInfo");
+                    Row calls = Child(performance, "NumberOfCalls");
+                    Assert.Equal(4, calls.NumChildren);
+                    CallNode top = (CallNode)calls.ChildRowByIndex(0).Item;
+                    Assert.Equal(2u, top.Data.Calls);
+                    Assert.Equal(top.Name, AnalyzerTestData.Cell(tree, calls.ChildRowByIndex(0), name));
+                    Assert.Equal("2", AnalyzerTestData.Cell(tree, calls.ChildRowByIndex(0), value));
+                    Row total = Child(performance, "SumTotalTime");
+                    Assert.Equal("TestApp.Program.Main()", AnalyzerTestData.Cell(tree, total.ChildRowByIndex(0), name));
+                    Assert.Equal("100.00", AnalyzerTestData.Cell(tree, total.ChildRowByIndex(0), value));
+                    Row own = Child(performance, "SumOwnTime");
+                    CallNode ownTop = (CallNode)own.ChildRowByIndex(0).Item;
+                    Assert.Equal((ownTop.Data.OwnTime.Value / 16.0).ToString("N2"), AnalyzerTestData.Cell(tree, own.ChildRowByIndex(0), value));
+                    Row general = Child(tree.RootRow, "GeneralInfo");
+                    Row system = Child(general, "System");
+                    Assert.Equal("testhost", AnalyzerTestData.Cell(tree, Child(system, "MachineName"), value));
+                    Row trace = Child(general, "Trace");
+                    Assert.Equal("TestApp.exe", AnalyzerTestData.Cell(tree, Child(trace, "TargetProcess"), value));
+                    Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0).AddMilliseconds(100).ToString(), AnalyzerTestData.Cell(tree, Child(trace, "EndTime"), value));
+                }
+                finally
+                {
+                    form.Close();
+                }
+            });
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void Source_ShowsTheFileOfAFunctionWithSymbolsAndHighlightsItsLines()
+    {
+        string folder = AnalyzerTestData.TempFolder();
+        try
+        {
+            string prf = AnalyzerTestData.Write(folder);
+            AnalyzerTestData.RunUi(() =>
+            {
+                MainForm form = AnalyzerTestData.Open(prf, folder);
+                try
+                {
+                    form.SourceView.Method = AnalyzerTestData.Work;
+                    Assert.Equal("Source: AnalyzerTestData.cs", form.SourceView.Text);
+                    VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(form.SourceView, "virtualTreeSourceCode");
+                    SourceData source = (SourceData)tree.DataSource;
+                    int line = Array.FindIndex(source.Lines, l => l.Contains("return n * 2;")) + 1;
+                    Assert.True(line > 1);
+                    Assert.Equal(line, tree.RootRow.ChildRowByIndex(line - 1).RowIndex);
+                    Assert.Contains(line, source.HighlightedRows.ToArray());
+                    Assert.Equal(source.Lines.Length, tree.RootRow.NumChildren);
+
+                    // a function whose module is not known shows no source
+                    form.SourceView.Method = AnalyzerTestData.Fib;
+                    Assert.Equal("Source: N/A", form.SourceView.Text);
+                    Assert.Null(tree.DataSource);
+                }
+                finally
+                {
+                    form.Close();
+                }
+            });
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void Start_OpensTheDefaultLayoutAndClosingSavesTheLayoutThatTheNextStartRestores()
+    {
+        string folder = AnalyzerTestData.TempFolder();
+        try
+        {
+            string layout = Path.Combine(folder, "SpeedTrace", "Config", "TraceAnalyzer", "UIConfig", "DockManager.config");
+            AnalyzerTestData.RunUi(() =>
+            {
+                MainForm form = AnalyzerTestData.Open(null, folder);
+                Assert.Equal(Path.Combine(folder, "SpeedTrace", "Config/TraceAnalyzer/UIConfig"), MainForm.ConfigDir);
+                SourceView source = form.SourceView;
+                Assert.False(source.IsHidden);
+                Assert.False(AnalyzerTestData.Field<SummaryView>(form, "summaryView").IsHidden);
+                source.Hide();
+                form.Close();
+            });
+            XmlDocument saved = new XmlDocument();
+            saved.Load(layout);
+            Assert.Equal("True", ((XmlElement)saved.SelectSingleNode("//Content[@PersistString='velnotec.SpeedTrace.TraceAnalyzer.SourceView']")).GetAttribute("IsHidden"));
+            foreach (string view in new string[] { "SummaryView", "TraceView", "CallTreeView", "FunctionView" })
+                Assert.Equal("False", ((XmlElement)saved.SelectSingleNode("//Content[@PersistString='velnotec.SpeedTrace.TraceAnalyzer." + view + "']")).GetAttribute("IsHidden"));
+
+            AnalyzerTestData.RunUi(() =>
+            {
+                MainForm form = AnalyzerTestData.Open(null, folder);
+                try
+                {
+                    Assert.True(form.SourceView.IsHidden);
+                    Assert.False(AnalyzerTestData.Field<SummaryView>(form, "summaryView").IsHidden);
+                }
+                finally
+                {
+                    form.Close();
+                }
+            });
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void Run_WithAFileOpensItInTheRunningWindowAndRefusesWhileALoadRuns()
+    {
+        string folder = AnalyzerTestData.TempFolder();
+        try
+        {
+            string prf = AnalyzerTestData.Write(folder);
+            AnalyzerTestData.RunUi(() =>
+            {
+                MainForm form = AnalyzerTestData.Open(null, folder);
+                try
+                {
+                    int completed = 0;
+                    form.LoadCompleted += (s, e) => completed++;
+                    Assert.Equal(0, AppContext.Run(new string[] { prf, "/sourceoff" }, false));
+                    Assert.Equal(1, completed);
+                    Assert.False(AppContext.GetSource);
+                    Assert.Equal("TraceAnalyzer (" + prf + ")", form.Text);
+                    Assert.NotNull(AppContext.TraceOutput);
+
+                    // a load that is still running makes another Run return -1
+                    form.LoadCompleted += (s, e) => Assert.Equal(-1, AppContext.Run(new string[] { prf }, false));
+                    Assert.Equal(0, AppContext.Run(new string[] { prf }, false));
+                    Assert.Equal(2, completed);
+                }
+                finally
+                {
+                    form.Close();
+                }
+            });
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    static global::d.a Load(string folder, params uint[][] records)
+    {
+        ArrayList words = new ArrayList();
+        foreach (uint[] record in records)
+            words.AddRange(record);
+        string prf = AnalyzerTestData.Write(folder, "rules.prf", (uint[])words.ToArray(typeof(uint)));
+        return TraceFile.Load(prf, null, null);
+    }
+
+    [Fact]
+    public void Decode_RecordsSetTheTimeHighWordThreadAndSectionForTheRecordsAfterThem()
+    {
+        string folder = AnalyzerTestData.TempFolder();
+        try
+        {
+            long start = AnalyzerTestData.StartHighTime;
+            uint low = (uint)start & 0xFFFFFFF0u;
+            // thread 1 (StartThreadID): ExtendedTriad enter at +16 with the high word; TripleValue
+            // enter on thread 9; NegativePair exit on thread 9 one high word (2^32 ticks) later;
+            // then a section change (LeafValue 1) leaves thread 1's call open; NegativeTriple
+            // exit on thread 1 in the new section.
+            global::d.a output = Load(folder,
+                new uint[] { (low + 16) | 1, 1, AnalyzerTestData.Main },
+                new uint[] { (low + 32) | 2, AnalyzerTestData.Work, 9 },
+                new uint[] { (low + 48) | 5, 2 },
+                new uint[] { (1u << 4) | 8, 2 },
+                new uint[] { (low + 64) | 0, AnalyzerTestData.Fib },
+                new uint[] { (low + 80) | 7, 2, 9 });
+            ArrayList calls = output.CallTree.Children;
+            Assert.Equal(3, calls.Count);
+            CallTreeNode main = (CallTreeNode)calls[0];
+            Assert.Equal(1u, main.nodeData.Thread);
+            Assert.Equal(16, main.nodeData.StartTicks);
+            CallTreeNode work = (CallTreeNode)calls[1];
+            Assert.Equal(9u, work.nodeData.Thread);
+            Assert.Equal(32, work.nodeData.StartTicks);
+            Assert.Equal((1L << 32) + 48, work.nodeData.EndTicks);
+            CallTreeNode fib = (CallTreeNode)calls[2];
+            Assert.Equal(9u, fib.nodeData.Thread);
+            Assert.True(fib.IsSectionOddNumber);
+            Assert.Equal((1L << 32) + 64, fib.nodeData.StartTicks);
+            Assert.Equal((1L << 32) + 80, fib.nodeData.EndTicks);
+            Assert.Equal((1L << 32) + 80, output.EndTicks);
+
+            // a record cut off by the end of the words, and a tag beyond the 12 kinds, fail
+            Assert.Throws<ArgumentException>(() => Load(folder, new uint[] { low | 3, 1 }));
+            Assert.Throws<IndexOutOfRangeException>(() => Load(folder, new uint[] { low | 12 }));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+}
