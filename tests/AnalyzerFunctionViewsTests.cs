@@ -241,7 +241,7 @@ public class AnalyzerFunctionViewsTests
             Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, function, "*Work*"));
             // an Included rule takes its matches out of the list (the model's filter, 013)
             Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, included, true));
-            Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, calls, "1-2"));
+            Assert.Equal("Range: [min];[max]", AnalyzerTestData.MessageOf(() => Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, calls, "1-2"))));
             Assert.Equal("*", Cell(grid, rule, "columnFilterNumberOfCalls"));
             Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, calls, "1;"));
             Assert.Equal("1;", Cell(grid, rule, "columnFilterNumberOfCalls"));

@@ -93,6 +93,38 @@ public static class AnalyzerTestData
         return data.Value == null ? "" : string.Format(data.Format ?? "{0}", data.Value);
     }
 
+    // runs an action that shows a message box and returns the box's text (closing it when its
+    // modal loop on this thread is idle; no timer: Mono's X11 timers race with other window threads)
+    public static string MessageOf(Action action)
+    {
+        string text = null;
+        Thread thread = Thread.CurrentThread;
+        EventHandler idle = delegate
+        {
+            if (Thread.CurrentThread != thread || text != null)
+                return;
+            foreach (Form open in Application.OpenForms)
+            {
+                if (open.GetType().Name != "MessageBoxForm" || !open.Visible)
+                    continue;
+                FieldInfo field = open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                text = field == null ? open.Text : (string)field.GetValue(open);
+                open.Close();
+                return;
+            }
+        };
+        Application.Idle += idle;
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Application.Idle -= idle;
+        }
+        return text;
+    }
+
     public static string TempFolder()
     {
         string folder = Path.Combine(Path.GetTempPath(), "analyzer-" + Guid.NewGuid().ToString("N"));

@@ -8,7 +8,6 @@ using App.Ui;
 using CallTracing;
 using CallTreeModel;
 using Infralution.Controls.VirtualTree;
-using velnotec.SpeedTrace.Migration.TraceOutputV1_1;
 using velnotec.SpeedTrace.TraceAnalyzer;
 using Xunit;
 using AppContext = App.Ui.AppContext;
@@ -44,14 +43,6 @@ public class AnalyzerTraceViewTests : IDisposable
         Application.DoEvents();
         trace = AnalyzerTestData.Field<TraceView>(form, "traceView");
         stacks = AnalyzerTestData.Field<CallTreeView>(form, "callTreeView");
-        // the output's project asks for arguments and return values, as every shell project does
-        ProjectTargetComputerTargetProcess process = AppContext.TraceOutput.Project.TargetComputer[0].TargetProcess[0];
-        process.CallbackAPI = new ProjectTargetComputerTargetProcessCallbackAPI();
-        process.CallbackAPI.CallbackAPIParameters = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParameters();
-        process.CallbackAPI.CallbackAPIParameters.AccessArguments = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParametersAccessArguments();
-        process.CallbackAPI.CallbackAPIParameters.AccessArguments.Enabled = true;
-        process.CallbackAPI.CallbackAPIParameters.AccessReturnValue = new ProjectTargetComputerTargetProcessCallbackAPICallbackAPIParametersAccessReturnValue();
-        process.CallbackAPI.CallbackAPIParameters.AccessReturnValue.Enabled = true;
         // their tabs are chosen, as a user does
         trace.Activate();
         stacks.Activate();
@@ -123,32 +114,6 @@ public class AnalyzerTraceViewTests : IDisposable
     {
         Column edited = Col(grid, column);
         view.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { grid, new SetCellValueEventArgs(grid.RootRow.ChildRowByIndex(row), edited, value) });
-    }
-
-    // runs an action that shows a message box and returns the box's text (closing it)
-    static string MessageOf(Action action)
-    {
-        string text = null;
-        Timer timer = new Timer();
-        timer.Interval = 50;
-        timer.Tick += delegate
-        {
-            foreach (Form open in Application.OpenForms)
-            {
-                if (open.GetType().Name != "MessageBoxForm")
-                    continue;
-                FieldInfo field = open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                text = field == null ? open.Text : (string)field.GetValue(open);
-                timer.Stop();
-                open.Close();
-                return;
-            }
-        };
-        timer.Start();
-        action();
-        timer.Stop();
-        timer.Dispose();
-        return text;
     }
 
     static string Copied(object view, string item)
@@ -223,6 +188,17 @@ public class AnalyzerTraceViewTests : IDisposable
         trace.RecentSearchStrings = null;
         trace.LoadUISettings(MainForm.ConfigDir);
         Assert.Equal(new object[] { "work" }, trace.RecentSearchStrings.ToArray());
+        // the Find dialog tells when the string is not found (an empty one as a whole word), else
+        // it marks the first match and closes
+        Form dialog = (Form)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("App.Ui.FindDialog"), trace);
+        dialog.GetType().GetProperty("ItemList").SetValue(dialog, trace.RecentSearchStrings);
+        dialog.Show();
+        Field<CheckBox>(dialog, "checkBoxUseWholeWorld").Checked = true;
+        Assert.Equal("Search string not found", AnalyzerTestData.MessageOf(() => Field<Button>(dialog, "buttonOK").PerformClick()));
+        Field<CheckBox>(dialog, "checkBoxUseWholeWorld").Checked = false;
+        Field<Button>(dialog, "buttonOK").PerformClick();
+        Assert.True(dialog.IsDisposed);
+        Assert.Equal(1, ((CallTreeNode)traceTree.SelectedItem).NodeId);
 
         navigator = stacks;
         Assert.True(navigator.MarkFirst("*fib*", false, true, false));
@@ -246,8 +222,8 @@ public class AnalyzerTraceViewTests : IDisposable
         Edit(grid, trace, "FilterGrid_SetCellValue", 0, "Included", true);
         Edit(grid, trace, "FilterGrid_SetCellValue", 1, "filterCallNumber", ";3");
         Assert.Equal(";3", Cell(grid, RowAt(grid, 1), "filterCallNumber"));
-        // a range that is not "[min];[max]" is refused (reported by MainForm.ReportException)
-        Edit(grid, trace, "FilterGrid_SetCellValue", 1, "filterCallNumber", "3");
+        // a range that is not "[min];[max]" is refused with the model's message
+        Assert.Equal("Range: [min];[max]", AnalyzerTestData.MessageOf(() => Edit(grid, trace, "FilterGrid_SetCellValue", 1, "filterCallNumber", "3")));
         Assert.Equal(";3", Cell(grid, RowAt(grid, 1), "filterCallNumber"));
         // the first row moves down, then up again
         grid.SelectedRow = RowAt(grid, 0);
@@ -312,11 +288,11 @@ public class AnalyzerTraceViewTests : IDisposable
         Assert.Equal("30.00", Cell(traceTree, RowAt(traceTree, 0, 1), "RelativeTime"));
         Assert.Equal("40.00", Cell(traceTree, RowAt(traceTree, 0, 1), "RelativeEndTime"));
         Select(traceTree, RowAt(traceTree, 0, 0), RowAt(traceTree, 0, 1));
-        Assert.Equal("Time span between call 5 and call 6: 30.00", MessageOf(() => Click(trace, "calculateTimeSpanMenuItem")));
+        Assert.Equal("Time span between call 5 and call 6: 30.00", AnalyzerTestData.MessageOf(() => Click(trace, "calculateTimeSpanMenuItem")));
         // with one call selected the span goes to the next call chosen
         Select(traceTree, RowAt(traceTree, 1));
         Click(trace, "calculateTimeSpanMenuItem");
-        Assert.Equal("Time span between call 2 and call 5: 5.00", MessageOf(() => Select(traceTree, RowAt(traceTree, 0, 0))));
+        Assert.Equal("Time span between call 2 and call 5: 5.00", AnalyzerTestData.MessageOf(() => Select(traceTree, RowAt(traceTree, 0, 0))));
 
         // focus on a branch and leave it
         Select(traceTree, RowAt(traceTree, 1));
@@ -427,6 +403,13 @@ public class AnalyzerTraceViewTests : IDisposable
         form.ShowNamespaces = false;
         Assert.Equal("Program.Work(int)", Cell(traceTree, RowAt(traceTree, 0, 0), "Function"));
         form.ShowSignatures = false;
+        Assert.Equal("Program.Main", Cell(stackTree, RowAt(stackTree, 0), "columnFunctionName"));
+        // Percentage: the times as parts of the trace's 100 ms; Show Module Paths: the module after the name
+        Click(form, "MenuDisplayPercent");
+        Assert.Equal("Total Time [%]", Col(traceTree, "Total").Caption);
+        Assert.Equal("20.00", Cell(traceTree, RowAt(traceTree, 0, 0), "Total"));
+        Click(form, "MenuNsdmShowMode");
+        Assert.Equal("Program.Work [" + typeof(AnalyzerTestData).Assembly.Location + "]", Cell(traceTree, RowAt(traceTree, 0, 0), "Function"));
         Assert.Equal("Program.Main", Cell(stackTree, RowAt(stackTree, 0), "columnFunctionName"));
 
         // sorting: the Trace view only when allowed, by the clicked column

@@ -102,7 +102,7 @@ public class ShellWindowsCollection
 /// xvfb); each test works on a fresh storage folder, the workspace read anew from it.
 /// </summary>
 [Collection("Shell windows")]
-public class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDisposable
+public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDisposable
 {
     static readonly string BinDir = ShellFixture.BinDir;
     readonly string root = Path.Combine(Path.GetTempPath(), "shelljobs-" + Guid.NewGuid().ToString("N"));

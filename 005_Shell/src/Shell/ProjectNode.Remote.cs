@@ -61,11 +61,20 @@ namespace Shell
 		private static object Send(object message, int timeout)
 		{
 			object answer;
-			if (!Messenger.SendAndWait(ServerEndPoint, message, out answer, timeout))
+			bool answered;
+			try
 			{
-				return null;
+				answered = Messenger.SendAndWait(ServerEndPoint, message, out answer, timeout);
 			}
-			return answer;
+			catch (ObjectDisposedException)
+			{
+				// Mono raises Application.ApplicationExit whenever a thread's message loop ends,
+				// as when the in-process analyzer's window closes, and the messenger closes its
+				// socket on it: a new messenger takes its place.
+				messenger = null;
+				answered = Messenger.SendAndWait(ServerEndPoint, message, out answer, timeout);
+			}
+			return answered ? answer : null;
 		}
 
 		private object Command(string command)

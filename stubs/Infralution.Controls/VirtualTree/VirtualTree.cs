@@ -1246,6 +1246,10 @@ namespace Infralution.Controls.VirtualTree
 			{
 				args.ContextMenu.Show(this, p);
 			}
+			else if (ContextMenuStrip != null)
+			{
+				ContextMenuStrip.Show(this, p);
+			}
 		}
 
 		protected override void WndProc(ref Message m)

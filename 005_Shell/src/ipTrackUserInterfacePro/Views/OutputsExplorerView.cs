@@ -425,6 +425,7 @@ namespace ipTrackUserInterfacePro.Views
             {
                 OpenFileDialog dialog = new OpenFileDialog();
                 dialog.Filter = "Trace outputs (*.prf)|*.prf|All files (*.*)|*.*";
+                dialog.InitialDirectory = ProjectStorage.StoragePaths.OutputDir;
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
                     AddExistingOutput(dialog.FileName);
@@ -452,6 +453,7 @@ namespace ipTrackUserInterfacePro.Views
                     SaveFileDialog dialog = new SaveFileDialog();
                     dialog.Filter = "Trace outputs (*.prf)|*.prf";
                     dialog.FileName = node.Text;
+                    dialog.InitialDirectory = node.Path;
                     if (dialog.ShowDialog() == DialogResult.OK)
                     {
                         File.Copy(node.GetFullFileName(), dialog.FileName, true);

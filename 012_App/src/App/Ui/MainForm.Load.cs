@@ -26,13 +26,26 @@ namespace App.Ui
         public bool ShowSignatures { get; set; }
 
         /// <summary>
-        /// Reports an exception to the trace listeners and the error output; the callers that
-        /// tell the user show their own message.
+        /// the views show function names with their module paths
+        /// </summary>
+        public bool ShowModulePaths { get; set; }
+
+        /// <summary>
+        /// length of the opened trace in ticks: the Percentage display shows times as parts of it
+        /// </summary>
+        private long traceTicks;
+
+        /// <summary>
+        /// Reports an exception to the trace listeners and the error output; an input the code
+        /// refuses (an ArgumentException, e.g. a filter range that is not "[min];[max]") is told
+        /// to the user with its message.
         /// </summary>
         public static void ReportException(Exception ex)
         {
             System.Diagnostics.Trace.WriteLine(ex.ToString());
             Console.Error.WriteLine(ex);
+            if (ex is ArgumentException)
+                ErrorReporter.A(ex.Message);
         }
 
         /// <summary>
@@ -46,6 +59,7 @@ namespace App.Ui
                 CleanUpViews();
                 global::d.a output = TraceFile.Load(file, new TraceRangeHandler(MainForm_LoadProgress), LoadProgress);
                 AppContext.TraceOutput = output.TraceOutput;
+                traceTicks = output.EndTicks - output.StartTicks;
                 foreach (Content content in contentList)
                 {
                     IMainView view = content as IMainView;
@@ -121,7 +135,8 @@ namespace App.Ui
 
         private void MenuEventDisplayPercent_Click(object sender, EventArgs e)
         {
-            MenuDisplayPercent.Checked = !MenuDisplayPercent.Checked;
+            MenuDisplayS.Checked = MenuDisplayAuto.Checked = MenuDisplayM.Checked = MenuDisplayU.Checked = MenuDisplayN.Checked = false;
+            MenuDisplayPercent.Checked = true;
             DisplayElementMenuChanged();
         }
 
@@ -141,7 +156,8 @@ namespace App.Ui
 
         private void MenuEventShowModule_Click(object sender, EventArgs e)
         {
-            MenuNsdmShowMode.Checked = !MenuNsdmShowMode.Checked;
+            ShowModulePaths = !ShowModulePaths;
+            MenuNsdmShowMode.Checked = ShowModulePaths;
             DisplayElementMenuChanged();
         }
     }

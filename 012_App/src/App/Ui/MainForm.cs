@@ -410,6 +410,12 @@ namespace App.Ui
                 item.UnitName = "ns";
                 item.UnitValue = 0.000000001;
             }
+            else if (MenuDisplayPercent.Checked && traceTicks > 0)
+            {
+                // a hundredth of the trace's length in seconds: FormatDuration then gives percent
+                item.UnitName = "%";
+                item.UnitValue = traceTicks / (double)CallTreeModel.CallTreeNode.tickFrequency / 100;
+            }
             return item;
         }
 

@@ -656,7 +656,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 				case "AbsoluteEndTime": e.CellData.Value = call.AbsoluteEndTime; e.CellData.Format = "{0:HH:mm:ss.fffffff}"; break;
 				case "Thread": e.CellData.Value = call.nodeData.Thread; break;
 				case "FunctionResult": e.CellData.Value = call.FunctionResultAsText; break;
-				case "Function": e.CellData.Value = TraceView.FunctionText(call.Name); break;
+				case "Function": e.CellData.Value = TraceView.FunctionText(call.Name, call.FunctionInfo); break;
 				case "FunctionArguments": e.CellData.Value = call.FunctionArguments == null ? "" : string.Join(", ", Array.ConvertAll(call.FunctionArguments, Convert.ToString)); break;
 				case "Total": e.CellData.Value = MainForm.FormatDuration(call.GetExclusiveTime(ref complete), CallTreeModel.CallTreeNode.tickFrequency, unit); break;
 				case "Own": e.CellData.Value = MainForm.FormatDuration(call.GetSelfTime(ref complete), CallTreeModel.CallTreeNode.tickFrequency, unit); break;

@@ -198,7 +198,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             long calls = Math.Max(1, data.Calls);
             switch (key)
             {
-                case "FunctionName": cellData.Value = TraceView.FunctionText(row.Name); break;
+                case "FunctionName": cellData.Value = TraceView.FunctionText(row.Name, row.FunctionInfo); break;
                 case "Number":
                 case "NumberOfCalls": cellData.Value = data.Calls; break;
                 case "SumTotalTime": cellData.Value = FormatTime(data.MethodTime.Value); break;

@@ -455,6 +455,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private void SaveRecentSearchStrings()
 		{
+			// at a first start the settings folder is made here, as MainForm makes it on closing
+			Directory.CreateDirectory(MainForm.ConfigDir);
 			Stream stream = File.Create(RecentSearchStringsFilename);
 			if (stream != null)
 			{
@@ -2637,7 +2639,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			if (column == relativeEndTimeColumn) return (record.nodeData.EndTicks == 0) ? null : (object)(record.nodeData.EndTicks - ZeroTicks);
 			if (column == threadColumn) return record.nodeData.Thread;
 			if (column == returnValueColumn) return StripLengthPrefix(record.FunctionResultAsText);
-			if (column == functionColumn) return FunctionText(record.Name);
+			if (column == functionColumn) return FunctionText(record.Name, record.FunctionInfo);
 			if (column == argumentsColumn) return (record.FunctionArguments == null) ? null : string.Join(", ", Array.ConvertAll(record.FunctionArguments, argument => Convert.ToString(StripLengthPrefix(argument))));
 			if (column == callsInBranchColumn) return record.visibleChildCount;
 			if (column == totalTimeColumn) return record.GetExclusiveTime(ref complete);
@@ -2693,8 +2695,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			else e.CellData.Value = "*";
 		}
 
-		// a function name as the View menu's Show Namespaces and Show Signatures ask for it
-		internal static string FunctionText(string name)
+		// a function name as the View menu's Show Namespaces, Show Signatures and Show Module
+		// Paths ask for it
+		internal static string FunctionText(string name, CallTreeModel.FunctionInfo function)
 		{
 			MainForm form = App.Ui.AppContext.FormMain;
 			if (form == null)
@@ -2708,7 +2711,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			{
 				head = head.Substring(head.LastIndexOf('.', method - 1) + 1);
 			}
-			return (form.ShowSignatures && signature > 0) ? head + name.Substring(signature) : head;
+			head = (form.ShowSignatures && signature > 0) ? head + name.Substring(signature) : head;
+			return (form.ShowModulePaths && function.a() != "") ? head + " [" + function.a() + "]" : head;
 		}
 
 		internal static string RangeText(bool hasMinimum, object minimum, bool hasMaximum, object maximum)

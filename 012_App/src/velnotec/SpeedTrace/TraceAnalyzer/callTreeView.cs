@@ -1976,7 +1976,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             switch (e.Column.Name)
             {
                 case "columnThread": e.CellData.Value = data.ThreadKey; break;
-                case "columnFunctionName": e.CellData.Value = TraceView.FunctionText(node.Name); break;
+                case "columnFunctionName": e.CellData.Value = TraceView.FunctionText(node.Name, node.FunctionInfo); break;
                 case "columnNumberOfCalls": e.CellData.Value = data.Calls; break;
                 case "columnSumTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value); break;
                 case "columnSumOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value); break;
