@@ -5,4 +5,13 @@ cd "$(dirname "$0")"
 for m in stubs/*/Makefile; do [ -f "$m" ] && make -s -C "$(dirname "$m")"; done
 dotnet build App.sln -v q -nologo
 export MONO_IOMAP=all MONO_WINFORMS_XIM_STYLE=disabled
-xvfb-run -a mono "$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" bin/tests.dll -noshadow -parallel none "$@"
+xunit="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+# Mono's X11 layer now and then crashes a process whose windows live on several threads, so each
+# class that opens windows runs in a process of its own, and a run that dies before the runner's
+# summary (a crash, not a failed test) is tried once more.
+once() { xvfb-run -a mono "$xunit" bin/tests.dll -noshadow -parallel none "$@" 2>&1 | tee /tmp/xunit-run.log; }
+run() { once "$@" || { grep -q "TEST EXECUTION SUMMARY" /tmp/xunit-run.log && return 1; echo "runner crashed; once more"; pkill -f velnotec.SpeedTrace.Server.exe; pkill -x tracedproc; once "$@"; }; }
+[ $# -gt 0 ] && { run "$@"; exit; }
+windows="AnalyzerTests AnalyzerTraceViewTests AnalyzerFunctionViewsTests ShellTests ShellTraceTests ShellProjectJobsTests"
+run $(for c in $windows; do echo -noclass $c; done)
+for c in $windows; do run -class $c; done
