@@ -2003,57 +2003,14 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         // the rules in 010's ProfileFilter schema, in priority order (times in seconds, -1: open end)
         internal void SaveFilter(string fileName)
         {
-            velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter filter = velnotec.SpeedTrace.Migration.ProfileFilterMigration.emptyObject();
-            ArrayList entries = new ArrayList();
-            foreach (FilterEntry rule in htFilteringRules.Values)
-            {
-                velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry entry = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry();
-                entry.Included = rule.IncludeMatches;
-                entry.Excluded = rule.ExcludeMatches;
-                entry.FunctionPattern = rule.NameFilter;
-                entry.ModulePath = rule.ModuleFilter;
-                ulong thread;
-                entry.Thread = ulong.TryParse(rule.ThreadFilter, out thread) ? thread : 0;
-                entry.RangeNumberOfCalls = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntryRangeNumberOfCalls();
-                entry.RangeNumberOfCalls.Minimum = rule.DateRange.MinimumValue;
-                entry.RangeNumberOfCalls.Maximum = rule.DateRange.MaximumValue;
-                entry.RangeSUMTotalTime = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntryRangeSUMTotalTime();
-                entry.RangeSUMTotalTime.Minimum = rule.DurationRange.MinimumDuration;
-                entry.RangeSUMTotalTime.Maximum = rule.DurationRange.MaximumDuration;
-                entries.Add(entry);
-            }
-            filter.ProfileFilterEntry = (velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry[])entries.ToArray(typeof(velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry));
-            using (StreamWriter writer = new StreamWriter(fileName))
-                new System.Xml.Serialization.XmlSerializer(typeof(velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter)).Serialize(writer, filter);
+            CallTreeView.SaveProfileFilter(fileName, htFilteringRules.Values);
         }
 
         internal void LoadFilter(string fileName)
         {
-            velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter filter = velnotec.SpeedTrace.Migration.ProfileFilterMigration.fromXml(fileName);
             htFilteringRules.Clear();
-            if (filter.ProfileFilterEntry != null)
-            {
-                foreach (velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry entry in filter.ProfileFilterEntry)
-                {
-                    FilterEntry rule = new FilterEntry();
-                    rule.IncludeMatches = entry.Included;
-                    rule.ExcludeMatches = entry.Excluded;
-                    rule.NameFilter = entry.FunctionPattern == null ? "*" : entry.FunctionPattern;
-                    rule.ModuleFilter = entry.ModulePath == null ? "*" : entry.ModulePath;
-                    rule.ThreadFilter = entry.Thread == 0 ? "*" : entry.Thread.ToString();
-                    if (entry.RangeNumberOfCalls != null)
-                    {
-                        rule.DateRange.MinimumValue = entry.RangeNumberOfCalls.Minimum;
-                        rule.DateRange.MaximumValue = entry.RangeNumberOfCalls.Maximum;
-                    }
-                    if (entry.RangeSUMTotalTime != null)
-                    {
-                        rule.DurationRange.MinimumDuration = entry.RangeSUMTotalTime.Minimum;
-                        rule.DurationRange.MaximumDuration = entry.RangeSUMTotalTime.Maximum;
-                    }
-                    htFilteringRules.Add(1 + htFilteringRules.Count, rule);
-                }
-            }
+            foreach (FilterEntry rule in CallTreeView.LoadProfileFilter(fileName))
+                htFilteringRules.Add(1 + htFilteringRules.Count, rule);
             myFilter.UpdateRows();
             myFilter_SelectionChanged(this, null);
         }

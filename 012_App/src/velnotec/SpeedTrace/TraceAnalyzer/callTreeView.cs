@@ -2113,9 +2113,24 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         // the filter rows in 010's ProfileFilter schema, in priority order (times in seconds, -1: open end)
         internal void SaveFilter(string fileName)
         {
+            SaveProfileFilter(fileName, sortedRequestDataSource.Values);
+        }
+
+        internal void LoadFilter(string fileName)
+        {
+            sortedRequestDataSource.Clear();
+            foreach (FilterEntry rule in LoadProfileFilter(fileName))
+                sortedRequestDataSource.Add(1 + sortedRequestDataSource.Count, rule);
+            myFilter.UpdateRows();
+            this_FilterViewSelectionChanged(this, null);
+        }
+
+        // the rules in 010's ProfileFilter schema, which this view and the Functions view share
+        internal static void SaveProfileFilter(string fileName, System.Collections.IEnumerable rules)
+        {
             velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter filter = velnotec.SpeedTrace.Migration.ProfileFilterMigration.emptyObject();
             List<velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry> entries = new List<velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry>();
-            foreach (FilterEntry rule in sortedRequestDataSource.Values)
+            foreach (FilterEntry rule in rules)
             {
                 velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry entry = new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry();
                 entry.Included = rule.IncludeMatches;
@@ -2137,10 +2152,10 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 new System.Xml.Serialization.XmlSerializer(typeof(velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter)).Serialize(writer, filter);
         }
 
-        internal void LoadFilter(string fileName)
+        internal static List<FilterEntry> LoadProfileFilter(string fileName)
         {
             velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilter filter = velnotec.SpeedTrace.Migration.ProfileFilterMigration.fromXml(fileName);
-            sortedRequestDataSource.Clear();
+            List<FilterEntry> rules = new List<FilterEntry>();
             foreach (velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry entry in filter.ProfileFilterEntry ?? new velnotec.SpeedTrace.Migration.ProfileFilterV1_1.ProfileFilterProfileFilterEntry[0])
             {
                 FilterEntry rule = new FilterEntry();
@@ -2159,10 +2174,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                     rule.DurationRange.MinimumDuration = entry.RangeSUMTotalTime.Minimum;
                     rule.DurationRange.MaximumDuration = entry.RangeSUMTotalTime.Maximum;
                 }
-                sortedRequestDataSource.Add(1 + sortedRequestDataSource.Count, rule);
+                rules.Add(rule);
             }
-            myFilter.UpdateRows();
-            this_FilterViewSelectionChanged(this, null);
+            return rules;
         }
 
         private void contextMenuCallTree_Popup(object sender, EventArgs e)
