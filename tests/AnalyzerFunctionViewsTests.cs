@@ -35,7 +35,7 @@ public class AnalyzerFunctionViewsTests
                 try
                 {
                     AppContext.GetSource = false;
-                    EndProgressWindows();
+                    AnalyzerTestData.EndProgressWindows();
                     functions = Field<FunctionView>(form, "functionView");
                     callerCallee = Field<CallerCalleeView>(form, "callerCalleeView");
                     callHistory = Field<CallHistoryView>(form, "callHistoryView");
@@ -92,15 +92,6 @@ public class AnalyzerFunctionViewsTests
         foreach (object item in tree.RootRow.ChildItems)
             texts.Add(Cell(tree, RowOf(tree, item), column));
         return texts;
-    }
-
-    // The progress windows' threads (one per main window, never ended) are ended once the output
-    // is open: Mono's X11 driver loses clipboard events and timers to such threads.
-    static void EndProgressWindows()
-    {
-        foreach (Form open in new ArrayList(Application.OpenForms))
-            if (open is ProgressForm)
-                open.Invoke(new MethodInvoker(open.Close));
     }
 
     CallHistoryTree Tree(object view, string name)
@@ -361,6 +352,9 @@ public class AnalyzerFunctionViewsTests
             Call(form, "MenuEventShowNamespace_Click", null, EventArgs.Empty);
             Call(form, "MenuEventShowSignature_Click", null, EventArgs.Empty);
             Assert.Equal("Program.Work", Cell(tree, RowOf(tree, FunctionRow(AnalyzerTestData.Work)), "columnFunctionName"));
+            form.ShowCallerCallee(AnalyzerTestData.Fib, 0);
+            CallHistoryTree self = Tree(callerCallee, "treeFunction");
+            Assert.Equal("Program.Fib", Cell(self, self.RootRow.ChildRowByIndex(0), "columnFunctionName"));
             functions.ProcessUnitChange(0, "");
             Assert.Equal("SUM Total Time", Col(tree, "columnSumTotalTime").Caption);
             Assert.Equal("30.00 ms", Cell(tree, RowOf(tree, FunctionRow(AnalyzerTestData.Work)), "columnSumTotalTime"));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -113,6 +114,44 @@ public static class AnalyzerTestData
                 return;
             }
         };
+        WhileIdle(idle, action);
+        return text;
+    }
+
+    // Answers the modal dialogs that an action opens on this thread, in their order, as a user
+    // does: an answer that is a button's text clicks it, else it is typed as a file dialog's file
+    // name and opened.
+    public static void Answer(Action action, params string[] answers)
+    {
+        Queue<string> queue = new Queue<string>(answers);
+        EventHandler idle = delegate
+        {
+            foreach (Form open in new List<Form>(Application.OpenForms.Cast<Form>()))
+            {
+                if (queue.Count == 0 || !open.Visible || !open.Modal)
+                    continue;
+                Button button = Descendants(open).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text == queue.Peek());
+                ComboBox name = Descendants(open).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                if (button == null && name != null)
+                {
+                    name.Text = queue.Peek();
+                    button = Descendants(open).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open");
+                }
+                if (button != null)
+                {
+                    queue.Dequeue();
+                    button.PerformClick();
+                    return;
+                }
+            }
+        };
+        WhileIdle(idle, action);
+        Xunit.Assert.Equal(new string[0], queue.ToArray());
+    }
+
+    // runs an action with a handler of the idle times of its modal loops
+    static void WhileIdle(EventHandler idle, Action action)
+    {
         Application.Idle += idle;
         try
         {
@@ -122,7 +161,25 @@ public static class AnalyzerTestData
         {
             Application.Idle -= idle;
         }
-        return text;
+    }
+
+    static IEnumerable<Control> Descendants(Control control)
+    {
+        foreach (Control child in control.Controls)
+        {
+            yield return child;
+            foreach (Control descendant in Descendants(child))
+                yield return descendant;
+        }
+    }
+
+    // The progress windows' threads (one per main window, never ended) are ended once the output
+    // is open: Mono's X11 driver loses clipboard events and timers to such threads.
+    public static void EndProgressWindows()
+    {
+        foreach (Form open in new List<Form>(Application.OpenForms.Cast<Form>()))
+            if (open is ProgressForm)
+                open.Invoke(new MethodInvoker(open.Close));
     }
 
     public static string TempFolder()

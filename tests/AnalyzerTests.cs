@@ -1,11 +1,14 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Windows.Forms;
 using System.Xml;
 using App.Ui;
 using CallTracing;
 using CallTreeModel;
 using Infralution.Controls.VirtualTree;
+using Mono.Cecil;
+using Mono.Cecil.Cil;
 using velnotec.SpeedTrace.TraceAnalyzer;
 using velnotec.SpeedTrace.TraceProcessing;
 using Xunit;
@@ -127,6 +130,66 @@ public class AnalyzerTests
                     form.SourceView.Method = AnalyzerTestData.Fib;
                     Assert.Equal("Source: N/A", form.SourceView.Text);
                     Assert.Null(tree.DataSource);
+                }
+                finally
+                {
+                    form.Close();
+                }
+            });
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void Source_ResolvesAMissingSymbolFileAndSourceFileThroughItsDialogsAndCopiesThePath()
+    {
+        string folder = AnalyzerTestData.TempFolder();
+        try
+        {
+            // a copy of Work's module whose symbol file lies in another folder and names a source
+            // file that is not there
+            string location = typeof(AnalyzerTestData).Assembly.Location;
+            string module = Path.Combine(folder, "tests.dll");
+            string pdb = Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "symbols")).FullName, "tests.pdb");
+            string source = Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "sources")).FullName, "AnalyzerTestData.cs");
+            string prf = AnalyzerTestData.Write(folder);
+            using (ModuleDefinition original = ModuleDefinition.ReadModule(location, new ReaderParameters { ReadSymbols = true }))
+            {
+                MethodDefinition work = (MethodDefinition)original.LookupToken(typeof(AnalyzerTestData).GetMethod("WorkSource").MetadataToken);
+                string name = string.Format("{0}@{1:X8}", location, work.MetadataToken.ToUInt32());
+                Document document = work.DebugInformation.SequencePoints[0].Document;
+                File.Copy(document.Url, source);
+                document.Url = Path.Combine(folder, "gone", "AnalyzerTestData.cs");
+                original.Write(module, new WriterParameters { WriteSymbols = true });
+                // the copy's tokens are those that the writer gave
+                File.WriteAllText(prf, File.ReadAllText(prf).Replace(name, string.Format("{0}@{1:X8}", module, work.MetadataToken.ToUInt32())));
+            }
+            File.Move(Path.ChangeExtension(module, ".pdb"), pdb);
+            AnalyzerTestData.RunUi(() =>
+            {
+                MainForm form = AnalyzerTestData.Open(prf, folder);
+                try
+                {
+                    AnalyzerTestData.EndProgressWindows();
+                    SourceView view = form.SourceView;
+                    ToolStripMenuItem resolve = AnalyzerTestData.Field<ToolStripMenuItem>(view, "resolveSourceToolStripMenuItem");
+                    view.Method = AnalyzerTestData.Work;
+                    Assert.Equal("Source: N/A", view.Text);
+                    AnalyzerTestData.Answer(resolve.PerformClick, "Skip");
+                    Assert.Equal("Source: N/A", view.Text);
+
+                    AnalyzerTestData.Answer(resolve.PerformClick, "Browse", pdb, "Browse", source);
+                    Assert.Equal("Source: AnalyzerTestData.cs", view.Text);
+                    AnalyzerTestData.Field<ToolStripMenuItem>(view, "copyFilePathToolStripMenuItem").PerformClick();
+                    Assert.Equal(source, Clipboard.GetText());
+
+                    // the source folder is kept for the module: the next load asks nothing
+                    view.Method = AnalyzerTestData.Fib;
+                    view.Method = AnalyzerTestData.Work;
+                    Assert.Equal("Source: AnalyzerTestData.cs", view.Text);
                 }
                 finally
                 {

@@ -8,9 +8,18 @@ using System.Windows.Forms;
 
 namespace Infralution.Controls
 {
-	/// <summary>A push button; the stand-in draws it as a plain button.</summary>
+	/// <summary>
+	/// A push button; the stand-in draws it as a plain button, and draws the text over the whole
+	/// button where it is too low for the plain button's text margins.
+	/// </summary>
 	public class ThemedButton : Button
 	{
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+			if (Image == null && ClientSize.Height - 8 < Font.Height)
+				TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText);
+		}
 	}
 
 	/// <summary>A menu item that carries an icon.</summary>

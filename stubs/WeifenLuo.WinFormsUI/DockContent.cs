@@ -129,6 +129,16 @@ namespace WeifenLuo.WinFormsUI
             return GetType().ToString();
         }
 
+        /// <summary>
+        /// Mono scales the controls to its font when the form loads, after the panel gave the form
+        /// its size: the content's own resize layout runs once more on the scaled controls.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            OnResize(EventArgs.Empty);
+        }
+
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);

@@ -188,7 +188,7 @@ namespace App.Model
 
         public string ToDisplayString()
         {
-            return Node.Name;
+            return velnotec.SpeedTrace.TraceAnalyzer.TraceView.FunctionText(Node.Name, Node.FunctionInfo);
         }
 
         public Hashtable GetCallers()
