@@ -21,6 +21,7 @@ namespace WeifenLuo.WinFormsUI
         public DockContent()
         {
             m_dockHandler = new DockContentHandler(this, new GetPersistStringCallback(GetPersistString));
+            AutoScale = false;
         }
 
         public DockContentHandler DockHandler
@@ -127,16 +128,6 @@ namespace WeifenLuo.WinFormsUI
         protected virtual string GetPersistString()
         {
             return GetType().ToString();
-        }
-
-        /// <summary>
-        /// Mono scales the controls to its font when the form loads, after the panel gave the form
-        /// its size: the content's own resize layout runs once more on the scaled controls.
-        /// </summary>
-        protected override void OnLoad(EventArgs e)
-        {
-            base.OnLoad(e);
-            OnResize(EventArgs.Empty);
         }
 
         protected override void OnTextChanged(EventArgs e)

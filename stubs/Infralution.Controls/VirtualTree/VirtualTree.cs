@@ -381,6 +381,7 @@ namespace Infralution.Controls.VirtualTree
 				}
 			}
 			rowList = null;
+			topRowIndex = Math.Max(FirstRowIndex, topRowIndex);
 			if (IsHandleCreated)
 			{
 				topRowIndex = Math.Max(FirstRowIndex, Math.Min(topRowIndex, LastRowIndex - PageRows + 1));
