@@ -318,7 +318,6 @@ namespace Infralution.Controls.VirtualTree
 		/// <summary>Asks all shown rows' children and cell data again.</summary>
 		public virtual void UpdateRows()
 		{
-			EndEdit();
 			if (rootRow != null)
 			{
 				rootRow.Reload();
@@ -335,6 +334,8 @@ namespace Infralution.Controls.VirtualTree
 				focusRow = null;
 			}
 			RowsChanged();
+			// hiding the editor repaints at once: the rows are asked again before
+			EndEdit();
 		}
 
 		public virtual void UpdateRows(bool refresh)
