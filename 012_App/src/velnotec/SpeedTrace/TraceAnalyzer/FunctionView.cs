@@ -1972,32 +1972,12 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         private void themedButtonSaveFilter_Click(object sender, EventArgs e)
         {
-            try
-            {
-                SaveFileDialog dialog = new SaveFileDialog();
-                dialog.Filter = "profile filter files (*.xml)|*.xml";
-                if (dialog.ShowDialog() == DialogResult.OK)
-                    SaveFilter(dialog.FileName);
-            }
-            catch (Exception exception)
-            {
-                MainForm.ReportException(exception);
-            }
+            TraceView.WithFilterFile(new SaveFileDialog(), "profile filter files (*.xml)|*.xml", SaveFilter);
         }
 
         private void themedButtonLoadFilter_Click(object sender, EventArgs e)
         {
-            try
-            {
-                OpenFileDialog dialog = new OpenFileDialog();
-                dialog.Filter = "profile filter files (*.xml)|*.xml";
-                if (dialog.ShowDialog() == DialogResult.OK)
-                    LoadFilter(dialog.FileName);
-            }
-            catch (Exception exception)
-            {
-                MainForm.ReportException(exception);
-            }
+            TraceView.WithFilterFile(new OpenFileDialog(), "profile filter files (*.xml)|*.xml", LoadFilter);
         }
 
         // the rules in 010's ProfileFilter schema, in priority order (times in seconds, -1: open end)

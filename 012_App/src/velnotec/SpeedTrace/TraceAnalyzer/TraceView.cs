@@ -2772,30 +2772,24 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private void SaveFilter_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				SaveFileDialog dialog = new SaveFileDialog();
-				dialog.Filter = "trace filter files (*.xml)|*.xml";
-				if (dialog.ShowDialog() == DialogResult.OK)
-				{
-					SaveFilter(dialog.FileName);
-				}
-			}
-			catch (Exception ex)
-			{
-				MainForm.ReportException(ex);
-			}
+			WithFilterFile(new SaveFileDialog(), "trace filter files (*.xml)|*.xml", SaveFilter);
 		}
 
 		private void LoadFilter_Click(object sender, EventArgs e)
 		{
+			WithFilterFile(new OpenFileDialog(), "trace filter files (*.xml)|*.xml", LoadFilter);
+		}
+
+		// asks for a filter file with the dialog and hands its name on: the Save and Load buttons
+		// of the filter grids
+		internal static void WithFilterFile(FileDialog dialog, string filter, Action<string> use)
+		{
 			try
 			{
-				OpenFileDialog dialog = new OpenFileDialog();
-				dialog.Filter = "trace filter files (*.xml)|*.xml";
+				dialog.Filter = filter;
 				if (dialog.ShowDialog() == DialogResult.OK)
 				{
-					LoadFilter(dialog.FileName);
+					use(dialog.FileName);
 				}
 			}
 			catch (Exception ex)

@@ -2082,32 +2082,12 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         private void themedButtonSaveFilter_Click(object sender, EventArgs e)
         {
-            try
-            {
-                SaveFileDialog dialog = new SaveFileDialog();
-                dialog.Filter = "profile filter files (*.xml)|*.xml";
-                if (dialog.ShowDialog() == DialogResult.OK)
-                    SaveFilter(dialog.FileName);
-            }
-            catch (Exception saveFilterException)
-            {
-                MainForm.ReportException(saveFilterException);
-            }
+            TraceView.WithFilterFile(new SaveFileDialog(), "profile filter files (*.xml)|*.xml", SaveFilter);
         }
 
         private void themedButtonLoadFilter_Click(object sender, EventArgs e)
         {
-            try
-            {
-                OpenFileDialog dialog = new OpenFileDialog();
-                dialog.Filter = "profile filter files (*.xml)|*.xml";
-                if (dialog.ShowDialog() == DialogResult.OK)
-                    LoadFilter(dialog.FileName);
-            }
-            catch (Exception loadFilterException)
-            {
-                MainForm.ReportException(loadFilterException);
-            }
+            TraceView.WithFilterFile(new OpenFileDialog(), "profile filter files (*.xml)|*.xml", LoadFilter);
         }
 
         // the filter rows in 010's ProfileFilter schema, in priority order (times in seconds, -1: open end)
