@@ -74,6 +74,24 @@ public static class AnalyzerTestData
         return form;
     }
 
+    // Opens the analyzer's window on a thread of its own (RunUi, Open), runs the body on it and
+    // closes it.
+    public static void OnWindow(string prf, string configHome, Action<MainForm> body)
+    {
+        RunUi(() =>
+        {
+            MainForm form = Open(prf, configHome);
+            try
+            {
+                body(form);
+            }
+            finally
+            {
+                form.Close();
+            }
+        });
+    }
+
     // a private field of the analyzer's classes, e.g. Field<SummaryView>(form, "summaryView")
     public static T Field<T>(object owner, string name)
     {

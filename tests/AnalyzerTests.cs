@@ -41,61 +41,53 @@ public class AnalyzerTests
         try
         {
             string prf = AnalyzerTestData.Write(folder);
-            AnalyzerTestData.RunUi(() =>
+            AnalyzerTestData.OnWindow(prf, folder, form =>
             {
-                MainForm form = AnalyzerTestData.Open(prf, folder);
-                try
-                {
-                    Assert.Equal(3, AppContext.TraceOutput.Methods.Length);
-                    SummaryView summary = AnalyzerTestData.Field<SummaryView>(form, "summaryView");
-                    Assert.False(summary.IsHidden);
+                Assert.Equal(3, AppContext.TraceOutput.Methods.Length);
+                SummaryView summary = AnalyzerTestData.Field<SummaryView>(form, "summaryView");
+                Assert.False(summary.IsHidden);
 
-                    // the model the load built: thread 1 Main calls Work twice, thread 2 Main calls
-                    // Fib, which calls itself
-                    global::d.a output = AnalyzerTestData.Field<global::d.a>(summary, "output");
-                    Assert.Same(output.CallTree, CallTreeNode.Root);
-                    Assert.Equal(new ArrayList { 1u, 2u }, output.Threads);
-                    CallTreeNode main = (CallTreeNode)output.CallTree.Children[0];
-                    Assert.Equal("TestApp.Program.Main()", main.Name);
-                    CallTreeNode work = (CallTreeNode)main.Children[0];
-                    Assert.Equal(new object[] { 5 }, work.FunctionArguments);
-                    Assert.Equal(42, work.FunctionResult);
-                    Assert.Equal(10 * 16, work.nodeData.StartTicks);
-                    Assert.Equal(2u, Row(output, 1, AnalyzerTestData.Work).Data.Calls);
-                    Assert.Equal(30 * 16, Row(output, 1, AnalyzerTestData.Work).Data.MethodTime.Value);
-                    CallNode fib = Row(output, 2, AnalyzerTestData.Fib);
-                    Assert.Equal(2u, fib.Data.Calls);
-                    Assert.Equal(1u, fib.Data.RecursiveCalls);
-                    Assert.Equal(14 * 16, fib.Data.MethodTime.Value);
+                // the model the load built: thread 1 Main calls Work twice, thread 2 Main calls
+                // Fib, which calls itself
+                global::d.a output = AnalyzerTestData.Field<global::d.a>(summary, "output");
+                Assert.Same(output.CallTree, CallTreeNode.Root);
+                Assert.Equal(new ArrayList { 1u, 2u }, output.Threads);
+                CallTreeNode main = (CallTreeNode)output.CallTree.Children[0];
+                Assert.Equal("TestApp.Program.Main()", main.Name);
+                CallTreeNode work = (CallTreeNode)main.Children[0];
+                Assert.Equal(new object[] { 5 }, work.FunctionArguments);
+                Assert.Equal(42, work.FunctionResult);
+                Assert.Equal(10 * 16, work.nodeData.StartTicks);
+                Assert.Equal(2u, Row(output, 1, AnalyzerTestData.Work).Data.Calls);
+                Assert.Equal(30 * 16, Row(output, 1, AnalyzerTestData.Work).Data.MethodTime.Value);
+                CallNode fib = Row(output, 2, AnalyzerTestData.Fib);
+                Assert.Equal(2u, fib.Data.Calls);
+                Assert.Equal(1u, fib.Data.RecursiveCalls);
+                Assert.Equal(14 * 16, fib.Data.MethodTime.Value);
 
-                    // the Summary shows the rows and values of that model, in milliseconds
-                    VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(summary, "virtualTreeSummary");
-                    Column name = AnalyzerTestData.Field<Column>(summary, "columnCategory");
-                    Column value = AnalyzerTestData.Field<Column>(summary, "columnVal");
-                    Row performance = Child(tree.RootRow, "PerformanceInfo");
-                    Row calls = Child(performance, "NumberOfCalls");
-                    Assert.Equal(4, calls.NumChildren);
-                    CallNode top = (CallNode)calls.ChildRowByIndex(0).Item;
-                    Assert.Equal(2u, top.Data.Calls);
-                    Assert.Equal(top.Name, AnalyzerTestData.Cell(tree, calls.ChildRowByIndex(0), name));
-                    Assert.Equal("2", AnalyzerTestData.Cell(tree, calls.ChildRowByIndex(0), value));
-                    Row total = Child(performance, "SumTotalTime");
-                    Assert.Equal("TestApp.Program.Main()", AnalyzerTestData.Cell(tree, total.ChildRowByIndex(0), name));
-                    Assert.Equal("100.00", AnalyzerTestData.Cell(tree, total.ChildRowByIndex(0), value));
-                    Row own = Child(performance, "SumOwnTime");
-                    CallNode ownTop = (CallNode)own.ChildRowByIndex(0).Item;
-                    Assert.Equal((ownTop.Data.OwnTime.Value / 16.0).ToString("N2"), AnalyzerTestData.Cell(tree, own.ChildRowByIndex(0), value));
-                    Row general = Child(tree.RootRow, "GeneralInfo");
-                    Row system = Child(general, "System");
-                    Assert.Equal("testhost", AnalyzerTestData.Cell(tree, Child(system, "MachineName"), value));
-                    Row trace = Child(general, "Trace");
-                    Assert.Equal("TestApp.exe", AnalyzerTestData.Cell(tree, Child(trace, "TargetProcess"), value));
-                    Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0).AddMilliseconds(100).ToString(), AnalyzerTestData.Cell(tree, Child(trace, "EndTime"), value));
-                }
-                finally
-                {
-                    form.Close();
-                }
+                // the Summary shows the rows and values of that model, in milliseconds
+                VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(summary, "virtualTreeSummary");
+                Column name = AnalyzerTestData.Field<Column>(summary, "columnCategory");
+                Column value = AnalyzerTestData.Field<Column>(summary, "columnVal");
+                Row performance = Child(tree.RootRow, "PerformanceInfo");
+                Row calls = Child(performance, "NumberOfCalls");
+                Assert.Equal(4, calls.NumChildren);
+                CallNode top = (CallNode)calls.ChildRowByIndex(0).Item;
+                Assert.Equal(2u, top.Data.Calls);
+                Assert.Equal(top.Name, AnalyzerTestData.Cell(tree, calls.ChildRowByIndex(0), name));
+                Assert.Equal("2", AnalyzerTestData.Cell(tree, calls.ChildRowByIndex(0), value));
+                Row total = Child(performance, "SumTotalTime");
+                Assert.Equal("TestApp.Program.Main()", AnalyzerTestData.Cell(tree, total.ChildRowByIndex(0), name));
+                Assert.Equal("100.00", AnalyzerTestData.Cell(tree, total.ChildRowByIndex(0), value));
+                Row own = Child(performance, "SumOwnTime");
+                CallNode ownTop = (CallNode)own.ChildRowByIndex(0).Item;
+                Assert.Equal((ownTop.Data.OwnTime.Value / 16.0).ToString("N2"), AnalyzerTestData.Cell(tree, own.ChildRowByIndex(0), value));
+                Row general = Child(tree.RootRow, "GeneralInfo");
+                Row system = Child(general, "System");
+                Assert.Equal("testhost", AnalyzerTestData.Cell(tree, Child(system, "MachineName"), value));
+                Row trace = Child(general, "Trace");
+                Assert.Equal("TestApp.exe", AnalyzerTestData.Cell(tree, Child(trace, "TargetProcess"), value));
+                Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0).AddMilliseconds(100).ToString(), AnalyzerTestData.Cell(tree, Child(trace, "EndTime"), value));
             });
         }
         finally
@@ -111,30 +103,22 @@ public class AnalyzerTests
         try
         {
             string prf = AnalyzerTestData.Write(folder);
-            AnalyzerTestData.RunUi(() =>
+            AnalyzerTestData.OnWindow(prf, folder, form =>
             {
-                MainForm form = AnalyzerTestData.Open(prf, folder);
-                try
-                {
-                    form.SourceView.Method = AnalyzerTestData.Work;
-                    Assert.Equal("Source: AnalyzerTestData.cs", form.SourceView.Text);
-                    VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(form.SourceView, "virtualTreeSourceCode");
-                    SourceData source = (SourceData)tree.DataSource;
-                    int line = Array.FindIndex(source.Lines, l => l.Contains("return n * 2;")) + 1;
-                    Assert.True(line > 1);
-                    Assert.Equal(line, tree.RootRow.ChildRowByIndex(line - 1).RowIndex);
-                    Assert.Contains(line, source.HighlightedRows.ToArray());
-                    Assert.Equal(source.Lines.Length, tree.RootRow.NumChildren);
+                form.SourceView.Method = AnalyzerTestData.Work;
+                Assert.Equal("Source: AnalyzerTestData.cs", form.SourceView.Text);
+                VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(form.SourceView, "virtualTreeSourceCode");
+                SourceData source = (SourceData)tree.DataSource;
+                int line = Array.FindIndex(source.Lines, l => l.Contains("return n * 2;")) + 1;
+                Assert.True(line > 1);
+                Assert.Equal(line, tree.RootRow.ChildRowByIndex(line - 1).RowIndex);
+                Assert.Contains(line, source.HighlightedRows.ToArray());
+                Assert.Equal(source.Lines.Length, tree.RootRow.NumChildren);
 
-                    // a function whose module is not known shows no source
-                    form.SourceView.Method = AnalyzerTestData.Fib;
-                    Assert.Equal("Source: N/A", form.SourceView.Text);
-                    Assert.Null(tree.DataSource);
-                }
-                finally
-                {
-                    form.Close();
-                }
+                // a function whose module is not known shows no source
+                form.SourceView.Method = AnalyzerTestData.Fib;
+                Assert.Equal("Source: N/A", form.SourceView.Text);
+                Assert.Null(tree.DataSource);
             });
         }
         finally
@@ -168,33 +152,25 @@ public class AnalyzerTests
                 File.WriteAllText(prf, File.ReadAllText(prf).Replace(name, string.Format("{0}@{1:X8}", module, work.MetadataToken.ToUInt32())));
             }
             File.Move(Path.ChangeExtension(module, ".pdb"), pdb);
-            AnalyzerTestData.RunUi(() =>
+            AnalyzerTestData.OnWindow(prf, folder, form =>
             {
-                MainForm form = AnalyzerTestData.Open(prf, folder);
-                try
-                {
-                    AnalyzerTestData.EndProgressWindows();
-                    SourceView view = form.SourceView;
-                    ToolStripMenuItem resolve = AnalyzerTestData.Field<ToolStripMenuItem>(view, "resolveSourceToolStripMenuItem");
-                    view.Method = AnalyzerTestData.Work;
-                    Assert.Equal("Source: N/A", view.Text);
-                    AnalyzerTestData.Answer(resolve.PerformClick, "Skip");
-                    Assert.Equal("Source: N/A", view.Text);
+                AnalyzerTestData.EndProgressWindows();
+                SourceView view = form.SourceView;
+                ToolStripMenuItem resolve = AnalyzerTestData.Field<ToolStripMenuItem>(view, "resolveSourceToolStripMenuItem");
+                view.Method = AnalyzerTestData.Work;
+                Assert.Equal("Source: N/A", view.Text);
+                AnalyzerTestData.Answer(resolve.PerformClick, "Skip");
+                Assert.Equal("Source: N/A", view.Text);
 
-                    AnalyzerTestData.Answer(resolve.PerformClick, "Browse", pdb, "Browse", source);
-                    Assert.Equal("Source: AnalyzerTestData.cs", view.Text);
-                    AnalyzerTestData.Field<ToolStripMenuItem>(view, "copyFilePathToolStripMenuItem").PerformClick();
-                    Assert.Equal(source, Clipboard.GetText());
+                AnalyzerTestData.Answer(resolve.PerformClick, "Browse", pdb, "Browse", source);
+                Assert.Equal("Source: AnalyzerTestData.cs", view.Text);
+                AnalyzerTestData.Field<ToolStripMenuItem>(view, "copyFilePathToolStripMenuItem").PerformClick();
+                Assert.Equal(source, Clipboard.GetText());
 
-                    // the source folder is kept for the module: the next load asks nothing
-                    view.Method = AnalyzerTestData.Fib;
-                    view.Method = AnalyzerTestData.Work;
-                    Assert.Equal("Source: AnalyzerTestData.cs", view.Text);
-                }
-                finally
-                {
-                    form.Close();
-                }
+                // the source folder is kept for the module: the next load asks nothing
+                view.Method = AnalyzerTestData.Fib;
+                view.Method = AnalyzerTestData.Work;
+                Assert.Equal("Source: AnalyzerTestData.cs", view.Text);
             });
         }
         finally
@@ -226,18 +202,10 @@ public class AnalyzerTests
             foreach (string view in new string[] { "SummaryView", "TraceView", "CallTreeView", "FunctionView" })
                 Assert.Equal("False", ((XmlElement)saved.SelectSingleNode("//Content[@PersistString='velnotec.SpeedTrace.TraceAnalyzer." + view + "']")).GetAttribute("IsHidden"));
 
-            AnalyzerTestData.RunUi(() =>
+            AnalyzerTestData.OnWindow(null, folder, form =>
             {
-                MainForm form = AnalyzerTestData.Open(null, folder);
-                try
-                {
-                    Assert.True(form.SourceView.IsHidden);
-                    Assert.False(AnalyzerTestData.Field<SummaryView>(form, "summaryView").IsHidden);
-                }
-                finally
-                {
-                    form.Close();
-                }
+                Assert.True(form.SourceView.IsHidden);
+                Assert.False(AnalyzerTestData.Field<SummaryView>(form, "summaryView").IsHidden);
             });
         }
         finally
@@ -253,28 +221,20 @@ public class AnalyzerTests
         try
         {
             string prf = AnalyzerTestData.Write(folder);
-            AnalyzerTestData.RunUi(() =>
+            AnalyzerTestData.OnWindow(null, folder, form =>
             {
-                MainForm form = AnalyzerTestData.Open(null, folder);
-                try
-                {
-                    int completed = 0;
-                    form.LoadCompleted += (s, e) => completed++;
-                    Assert.Equal(0, AppContext.Run(new string[] { prf, "/sourceoff" }, false));
-                    Assert.Equal(1, completed);
-                    Assert.False(AppContext.GetSource);
-                    Assert.Equal("TraceAnalyzer (" + prf + ")", form.Text);
-                    Assert.NotNull(AppContext.TraceOutput);
+                int completed = 0;
+                form.LoadCompleted += (s, e) => completed++;
+                Assert.Equal(0, AppContext.Run(new string[] { prf, "/sourceoff" }, false));
+                Assert.Equal(1, completed);
+                Assert.False(AppContext.GetSource);
+                Assert.Equal("TraceAnalyzer (" + prf + ")", form.Text);
+                Assert.NotNull(AppContext.TraceOutput);
 
-                    // a load that is still running makes another Run return -1
-                    form.LoadCompleted += (s, e) => Assert.Equal(-1, AppContext.Run(new string[] { prf }, false));
-                    Assert.Equal(0, AppContext.Run(new string[] { prf }, false));
-                    Assert.Equal(2, completed);
-                }
-                finally
-                {
-                    form.Close();
-                }
+                // a load that is still running makes another Run return -1
+                form.LoadCompleted += (s, e) => Assert.Equal(-1, AppContext.Run(new string[] { prf }, false));
+                Assert.Equal(0, AppContext.Run(new string[] { prf }, false));
+                Assert.Equal(2, completed);
             });
         }
         finally
