@@ -29,26 +29,19 @@ public class AnalyzerFunctionViewsTests
         folder = AnalyzerTestData.TempFolder();
         try
         {
-            AnalyzerTestData.RunUi(() =>
+            AnalyzerTestData.OnWindow(AnalyzerTestData.Write(folder), folder, opened =>
             {
-                form = AnalyzerTestData.Open(AnalyzerTestData.Write(folder), folder);
-                try
-                {
-                    AppContext.GetSource = false;
-                    AnalyzerTestData.EndProgressWindows();
-                    functions = Field<FunctionView>(form, "functionView");
-                    callerCallee = Field<CallerCalleeView>(form, "callerCalleeView");
-                    callHistory = Field<CallHistoryView>(form, "callHistoryView");
-                    callstackHistory = Field<CallstackHistoryView>(form, "callstackHistoryView");
-                    foreach (IMainView view in new IMainView[] { functions, callerCallee, callHistory, callstackHistory })
-                        view.ProcessUnitChange(0.001, "ms");
-                    body();
-                    Application.DoEvents();
-                }
-                finally
-                {
-                    form.Close();
-                }
+                form = opened;
+                AppContext.GetSource = false;
+                AnalyzerTestData.EndProgressWindows();
+                functions = Field<FunctionView>(form, "functionView");
+                callerCallee = Field<CallerCalleeView>(form, "callerCalleeView");
+                callHistory = Field<CallHistoryView>(form, "callHistoryView");
+                callstackHistory = Field<CallstackHistoryView>(form, "callstackHistoryView");
+                foreach (IMainView view in new IMainView[] { functions, callerCallee, callHistory, callstackHistory })
+                    view.ProcessUnitChange(0.001, "ms");
+                body();
+                Application.DoEvents();
             });
         }
         finally
