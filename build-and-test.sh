@@ -10,7 +10,7 @@ xunit="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')x
 # class that opens windows runs in a process of its own, and a run that dies before the runner's
 # summary (a crash, not a failed test) is tried once more.
 once() { xvfb-run -a mono "$xunit" bin/tests.dll -noshadow -parallel none "$@" 2>&1 | tee /tmp/xunit-run.log; }
-run() { once "$@" || { grep -q "TEST EXECUTION SUMMARY" /tmp/xunit-run.log && return 1; echo "runner crashed; once more"; pkill -f velnotec.SpeedTrace.Server.exe || true; pkill -x tracedproc || true; once "$@"; }; }
+run() { once "$@" || { grep -q "TEST EXECUTION SUMMARY" /tmp/xunit-run.log && return 1; echo "runner crashed; once more"; sleep 3; pkill -f velnotec.SpeedTrace.Server.exe || true; pkill -x tracedproc || true; once "$@"; }; }
 [ $# -gt 0 ] && { run "$@"; exit; }
 windows="AnalyzerTests AnalyzerTraceViewTests AnalyzerFunctionViewsTests ShellTests ShellTraceTests ShellProjectJobsTests"
 run $(for c in $windows; do echo -noclass $c; done)
