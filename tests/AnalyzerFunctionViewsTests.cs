@@ -258,6 +258,21 @@ public class AnalyzerFunctionViewsTests
     }
 
     [Fact]
+    public void Filter_ARuleOnTheThreadKeepsTheRowsItDoesNotMatch()
+    {
+        Run(() =>
+        {
+            CallHistoryTree grid = Tree(functions, "myFilter");
+            Call(functions, "themedButtonAddFilter_Click", null, EventArgs.Empty);
+            Row rule = grid.RootRow.ChildRowByIndex(0);
+            Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, Col(grid, "columnFilterIncluded"), true));
+            Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, Col(grid, "columnFilterThread"), "2"));
+            Call(functions, "FilteringOKButton_Click", null, EventArgs.Empty);
+            Assert.Equal(new ArrayList { "1", "1" }, Texts(Tree(functions, "myFunctionTree"), "columnThread"));
+        });
+    }
+
+    [Fact]
     public void Navigation_BetweenFunctionsCallerCalleeAndCallHistory()
     {
         Run(() =>

@@ -243,6 +243,25 @@ public class AnalyzerTests
         }
     }
 
+    [Fact]
+    public void Start_WithAFileThatIsNotATraceOutputSaysTheOpenFailed()
+    {
+        string folder = AnalyzerTestData.TempFolder();
+        try
+        {
+            AnalyzerTestData.RunUi(() =>
+            {
+                MainForm form = null;
+                Assert.StartsWith("Open ouput failed", AnalyzerTestData.MessageOf(() => form = AnalyzerTestData.Open(Path.Combine(folder, "missing.prf"), folder)));
+                form.Close();
+            });
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
     static global::d.a Load(string folder, params uint[][] records)
     {
         ArrayList words = new ArrayList();

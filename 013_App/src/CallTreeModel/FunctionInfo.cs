@@ -96,7 +96,7 @@ public partial class CallNode {
 	/// Name pattern (on the full path unless stripSignature), number of calls, total time,
 	/// thread and module of the entry must all fit. Only a path mismatch clears descend.
 	/// </summary>
-	internal bool MatchFilter(global::App.Filters.FilterEntry entry, string path, bool stripSignature, ref bool descend) {
+	public bool MatchFilter(global::App.Filters.FilterEntry entry, string path, bool stripSignature, ref bool descend) {
 		bool ignored = true;
 		if(stripSignature) {
 			if(!PatternMatcher.Match(entry.NameFilter, this.Name, ref ignored))

@@ -60,7 +60,7 @@ namespace C
 
         /// <summary>
         /// applies the filter rules to the function rows as the call graph does: the first active
-        /// rule whose name pattern matches decides, a row matched by an "excluded" rule stays and
+        /// rule that matches the row (name, calls, total time, thread and module) decides, a row matched by an "excluded" rule stays and
         /// one matched by an "included" rule is filtered out; a row no rule matches stays
         /// </summary>
         public void FilterFunctionCallTree(bool applyFilter)
@@ -80,7 +80,7 @@ namespace C
                     if (rule == null || !rule.IsActive)
                         continue;
                     bool canExtend = false;
-                    if (PatternMatcher.Match(rule.NameFilter, row.Name, ref canExtend))
+                    if (row.MatchFilter(rule, null, true, ref canExtend))
                     {
                         keep = rule.ExcludeMatches;
                         break;

@@ -86,7 +86,7 @@ namespace App.Ui
         }
 
         /// <summary>
-        /// empties every view before another output is opened
+        /// empties every view, the Source view too, before another output is opened
         /// </summary>
         public void CleanUpViews()
         {
@@ -96,6 +96,7 @@ namespace App.Ui
                 if (view != null)
                     view.CleanUp();
             }
+            srcView.Method = null;
         }
 
         /// <summary>

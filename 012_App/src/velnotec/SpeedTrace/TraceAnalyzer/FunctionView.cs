@@ -1041,13 +1041,15 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         /// </summary>
         public void CleanUp()
         {
-            // Resetting the view drops the data, bookmarks, rules and the sort comparer. The grids
-            // are then refreshed so they show empty lists.
+            // Resetting the view drops the data, bookmarks and rules, and the new sort comparer
+            // follows the sort the grid shows. The grids are then refreshed so they show empty
+            // lists.
             m_FunctionTable = null;
             m_ThreadTable = null;
             oclFunctionList = null;
             bookmarkTable.Clear();
             m_oFunctionDataColumnComparer = new App.ComApi.ColumnComparer();
+            FunctionTableSortColumnChanged(this, EventArgs.Empty);
             m_oTraceFile = null;
             htFilteringRules.Clear();
             myFunctionTree.DataSource = null;

@@ -79,11 +79,20 @@ namespace velnotec.SpeedTrace.TraceProcessing
 
         /// <summary>
         /// loads a trace output into the model; askRange (may be null) can narrow the words
-        /// loaded, progress (may be null) gets the percentage done
+        /// loaded, progress (may be null) gets the percentage done; a file that is not a trace
+        /// output is refused with an ArgumentException
         /// </summary>
         public static global::d.a Load(string file, TraceRangeHandler askRange, App.Ui.LoadProgressHandler progress)
         {
-            TraceOutput output = TraceOutputMigration.fromXml(file);
+            TraceOutput output;
+            try
+            {
+                output = TraceOutputMigration.fromXml(file);
+            }
+            catch (Exception ex)
+            {
+                throw new ArgumentException(ex.Message, ex);
+            }
             uint[] words = ReadWords(RawDataPath(file));
             TraceOutputTraceItems items = output.TraceItems != null ? output.TraceItems : new TraceOutputTraceItems();
             long count = words.Length;
