@@ -223,7 +223,6 @@ public class TraceServerTests
             Assert.True(server.WaitForState(traced, Msg.EnumState.Recording, Wait));
             Assert.Equal(Msg.EnumState.Stopped, ((UDP_RSState)server.Command(Msg.s_Stop)).RemoteServerState);
             Recording recording = server.Transfer();
-            Assert.IsType<UDP_Ack>(server.Command(Msg.s_AbortTransfer));
             string[] printed = End(traced);
 
             Assert.Equal(Lines(printed, "METHOD"), recording.Methods.Select(m => m.ID + " " + m.Name));

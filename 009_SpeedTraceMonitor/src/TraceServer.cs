@@ -261,13 +261,6 @@ namespace SpeedTraceMonitor
 				Array.Copy(debugLines, block * BlockSize, data.DebugLines, 0, count);
 				return data;
 			}
-			if ( command[0] == Msg.s_AbortTransfer )
-			{
-				methods = null;
-				traceValues = null;
-				debugLines = null;
-				return new UDP_Ack();
-			}
 			return null;
 		}
 		#endregion // OnCommand

@@ -28,8 +28,6 @@ namespace App.Ui
         /// </summary>
         public static double A(long ticks, long frequency)
         {
-            if (frequency == 0)
-                return 0;
             return ticks * (1000000000.0 / frequency);
         }
 

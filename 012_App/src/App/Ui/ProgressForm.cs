@@ -36,7 +36,7 @@ namespace App.Ui
 
         public int Maximum { get { return progressBar.Maximum; } set { progressBar.Maximum = value; } }
 
-        public int Value { get { return progressBar.Value; } set { progressBar.Value = Math.Max(progressBar.Minimum, Math.Min(progressBar.Maximum, value)); } }
+        public int Value { get { return progressBar.Value; } set { progressBar.Value = value; } }
 
         public int Step { get { return progressBar.Step; } set { progressBar.Step = value; } }
 

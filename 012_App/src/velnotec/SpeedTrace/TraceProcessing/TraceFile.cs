@@ -94,9 +94,9 @@ namespace velnotec.SpeedTrace.TraceProcessing
                 throw new ArgumentException(ex.Message, ex);
             }
             uint[] words = ReadWords(RawDataPath(file));
-            TraceOutputTraceItems items = output.TraceItems != null ? output.TraceItems : new TraceOutputTraceItems();
+            TraceOutputTraceItems items = output.TraceItems;
             long count = words.Length;
-            if (items.TraceEndIndexSpecified && items.TraceEndIndex > 0 && items.TraceEndIndex < count)
+            if (items.TraceEndIndexSpecified)
                 count = items.TraceEndIndex;
             double startValue = 0, stopValue = 100;
             if (askRange != null)
@@ -118,7 +118,7 @@ namespace velnotec.SpeedTrace.TraceProcessing
             Keys.SynchronizationPair pair = new Keys.SynchronizationPair();
             pair.CounterTicks = items.StartHighTime;
             pair.Timestamp = File.GetLastWriteTime(file);
-            if (output.SynchroTime != null && output.SynchroTime.Time != null && output.SynchroTime.Ticks != null)
+            if (output.SynchroTime != null)
             {
                 pair.CounterTicks = output.SynchroTime.Ticks.count;
                 pair.Timestamp = output.SynchroTime.Time.value;
@@ -207,7 +207,7 @@ namespace velnotec.SpeedTrace.TraceProcessing
                 if (!data.Threads.Contains(thread))
                     data.Threads.Add(thread);
 
-                int done = (int)(position * 100L / Math.Max(1L, count));
+                int done = (int)(position * 100L / count);
                 if (progress != null && done / 10 != percent / 10)
                 {
                     App.Ui.EventArgsFactory e = new App.Ui.EventArgsFactory();
