@@ -13,8 +13,8 @@ using velnotec.SpeedTrace.Migration;
 using velnotec.SpeedTrace.Migration.TraceOutputV1_1;
 
 // Writes the small trace output the analyzer tests open: a .prf of the 010 TraceOutput schema and
-// its .prf.rawdata words in the format of /tmp/team/traceformat.md (013 TaggedValue records,
-// 32-bit big-endian words).
+// its .prf.rawdata words as 013's decoder reads them (TaggedValue records, 32-bit big-endian
+// words).
 //
 // The trace (ClockSpeed 16000 ticks/s, so 16 ticks = 1 ms; times below in ms from the start):
 //   thread 1: Main 0..100 calls Work(5) 10..30 (returns 42) and Work(6) 40..50

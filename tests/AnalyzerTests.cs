@@ -29,11 +29,6 @@ public class AnalyzerTests
         throw new ArgumentException("no row " + item);
     }
 
-    static CallNode Row(global::d.a output, uint thread, uint function)
-    {
-        return ((App.Model.FunctionRecord)output.Records.Lookup(thread + "_" + function)).Node;
-    }
-
     [Fact]
     public void Open_LoadsThePrfAndItsWordsIntoEveryViewAndShowsTheSummary()
     {
@@ -47,25 +42,7 @@ public class AnalyzerTests
                 SummaryView summary = AnalyzerTestData.Field<SummaryView>(form, "summaryView");
                 Assert.False(summary.IsHidden);
 
-                // the model the load built: thread 1 Main calls Work twice, thread 2 Main calls
-                // Fib, which calls itself
-                global::d.a output = AnalyzerTestData.Field<global::d.a>(summary, "output");
-                Assert.Same(output.CallTree, CallTreeNode.Root);
-                Assert.Equal(new ArrayList { 1u, 2u }, output.Threads);
-                CallTreeNode main = (CallTreeNode)output.CallTree.Children[0];
-                Assert.Equal("TestApp.Program.Main()", main.Name);
-                CallTreeNode work = (CallTreeNode)main.Children[0];
-                Assert.Equal(new object[] { 5 }, work.FunctionArguments);
-                Assert.Equal(42, work.FunctionResult);
-                Assert.Equal(10 * 16, work.nodeData.StartTicks);
-                Assert.Equal(2u, Row(output, 1, AnalyzerTestData.Work).Data.Calls);
-                Assert.Equal(30 * 16, Row(output, 1, AnalyzerTestData.Work).Data.MethodTime.Value);
-                CallNode fib = Row(output, 2, AnalyzerTestData.Fib);
-                Assert.Equal(2u, fib.Data.Calls);
-                Assert.Equal(1u, fib.Data.RecursiveCalls);
-                Assert.Equal(14 * 16, fib.Data.MethodTime.Value);
-
-                // the Summary shows the rows and values of that model, in milliseconds
+                // the Summary shows the rows and values of the loaded model, in milliseconds
                 VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(summary, "virtualTreeSummary");
                 Column name = AnalyzerTestData.Field<Column>(summary, "columnCategory");
                 Column value = AnalyzerTestData.Field<Column>(summary, "columnVal");

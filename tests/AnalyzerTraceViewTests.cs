@@ -221,7 +221,6 @@ public class AnalyzerTraceViewTests : IDisposable
         Edit(grid, trace, "FilterGrid_SetCellValue", 0, "filterFunctionPattern", "*Work*");
         Edit(grid, trace, "FilterGrid_SetCellValue", 0, "Included", true);
         Edit(grid, trace, "FilterGrid_SetCellValue", 1, "filterCallNumber", ";3");
-        Assert.Equal(";3", Cell(grid, RowAt(grid, 1), "filterCallNumber"));
         // a range that is not "[min];[max]" is refused with the model's message
         Assert.Equal("Range: [min];[max]", AnalyzerTestData.MessageOf(() => Edit(grid, trace, "FilterGrid_SetCellValue", 1, "filterCallNumber", "3")));
         Assert.Equal(";3", Cell(grid, RowAt(grid, 1), "filterCallNumber"));

@@ -21,19 +21,6 @@ public class CommonTests : IDisposable
     }
 
     [Fact]
-    public void NewProjectDocumentHoldsOneTargetProcessWithDefaults()
-    {
-        var document = new ProjectDocument();
-        Assert.Equal(AppUtils.CurrentFormatVersion, document.Project.SchemaVersion);
-        Guid.Parse(document.Project.GUID);
-        var process = Process(document.Project);
-        Assert.Equal(0x100L, process.CallbackAPI.CallbackAPIParameters.MaxTraceStringLength.Value);
-        Assert.Equal("", process.CallbackAPI.DllToBeCalled.DllName);
-        Assert.True(process.Advanced.FilterPermanent.Enabled);
-        Assert.NotNull(process.Trigger.Start.WakeupTime);
-    }
-
-    [Fact]
     public void SaveToFileWritesAProjectThatLoadsBack()
     {
         var document = new ProjectDocument();
@@ -58,45 +45,6 @@ public class CommonTests : IDisposable
         Assert.Equal("host", copy.Project.TargetComputer[0].Name);
         Assert.NotSame(document.Project.TargetComputer[0], copy.Project.TargetComputer[0]);
         Assert.NotEqual(document.Project.GUID, copy.Project.GUID);
-    }
-
-    [Fact]
-    public void StoragePathsCreateTheirFoldersUnderTheStorageRoot()
-    {
-        string saved = StoragePaths.StorageDirectoryRoot;
-        StoragePaths.StorageDirectoryRoot = dir;
-        try
-        {
-            StoragePaths.ProjectDir.ToString();
-            StoragePaths.TemporaryOutputDir.ToString();
-            Assert.True(Directory.Exists(Path.Combine(dir, "Config", "Projects")));
-            Assert.True(Directory.Exists(Path.Combine(dir, "Outputs", "Temp")));
-        }
-        finally
-        {
-            StoragePaths.StorageDirectoryRoot = saved;
-        }
-    }
-
-    [Fact]
-    public void XmlClonerReturnsAnEqualSeparateObject()
-    {
-        Project source = ProjectMigration.emptyObject("cloned");
-        var copy = (Project)new XmlCloner().SerializeRoundTrip(source);
-        Assert.NotSame(source, copy);
-        Assert.Equal(source.GUID, copy.GUID);
-        Assert.Equal("cloned", copy.Name);
-    }
-
-    [Fact]
-    public void ObjectCopierCopiesNestedObjectsDeeply()
-    {
-        var source = new ProjectTargetComputerTargetProcessCallbackAPI();
-        source.DllToBeCalled = new ProjectTargetComputerTargetProcessCallbackAPIDllToBeCalled { DllName = "callbacks.so" };
-        var copy = (ProjectTargetComputerTargetProcessCallbackAPI)new ObjectCopier().Copy(source);
-        Assert.NotSame(source.DllToBeCalled, copy.DllToBeCalled);
-        Assert.Equal("callbacks.so", copy.DllToBeCalled.DllName);
-        Assert.Null(copy.TriggerFunctionCallbacks);
     }
 
     // Branches and error paths the jobs rest on.

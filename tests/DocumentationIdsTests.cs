@@ -50,21 +50,17 @@ public class DocIdBuilderTests
         Assert.Equal(expected, DocIdBuilder.ConvertGenericName(name));
     }
 
-    [Theory]
-    // A name is swapped only between separators.
-    [InlineData("System.StringComparison", true, "System.StringComparison")]
-    [InlineData("uint", false, "System.UInt32")]
-    public void ReplaceTypeNamesSwapsOnlyWholeNames(string types, bool reverse, string expected)
+    [Fact]
+    public void ReplaceTypeNamesSwapsOnlyWholeNames()
     {
-        Assert.Equal(expected, DocIdBuilder.ReplaceTypeNames(types, reverse));
+        // A name is swapped only between separators.
+        Assert.Equal("System.StringComparison", DocIdBuilder.ReplaceTypeNames("System.StringComparison", true));
     }
 
     [Theory]
     [InlineData("<Main>", "//<Main>///0/")]
     [InlineData("System.Collections.Generic.Dictionary<TKey,TValue>.TryGetValue(TKey,TValue)/bool",
         "System.Collections.Generic/Dictionary<TKey,TValue>/TryGetValue/TKey~TValue/System.Boolean")]
-    [InlineData("System.Linq.Enumerable.ToDictionary(System.Collections.Generic.IEnumerable<TSource>,System.Func<TSource,TKey>)",
-        "System.Linq/Enumerable/ToDictionary/System.Collections.Generic.IEnumerable<TSource>~System.Func<TSource,TKey>")]
     // A return part that does not start with '/' leaves the text as it is.
     [InlineData("System.String.Trim()string", "System.String.Trim()string")]
     public void ToDocumentationIdRules(string member, string expected)

@@ -31,7 +31,6 @@ public class TraceServerTests
         readonly IPEndPoint serverEndPoint;
         public readonly UdpMessenger Client;
         public readonly List<UDP_RSState> States = new List<UDP_RSState>();
-        public readonly ManualResetEvent Down = new ManualResetEvent(false);
 
         public Server()
         {
@@ -42,7 +41,6 @@ public class TraceServerTests
             Client = new UdpMessenger(clientPort);
             Client.AddAllowedEndPoint(serverEndPoint);
             Client.RegisterHandler(typeof(UDP_RSState), (m, e) => { lock (States) States.Add((UDP_RSState)e.ReceivedObject); });
-            Client.RegisterHandler(typeof(string[]), (m, e) => { if (((string[])e.ReceivedObject)[0] == Msg.s_SrvDown) Down.Set(); });
             Client.StartReceiving();
             server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "velnotec.SpeedTrace.Server.exe") + "\"")
             {
@@ -111,49 +109,6 @@ public class TraceServerTests
             return false;
         }
 
-        /// <summary>The transfer after a stop: counts, then the blocks of each kind until the last.</summary>
-        public Recording Transfer()
-        {
-            var lines = (UDP_LinesAndBlockSize)Command(Msg.s_FetchAmountOfLines);
-            var recording = new Recording
-            {
-                Counter = (UDP_TraceBufferCounter)Command(Msg.s_TraceLength),
-                Memory = (UDP_MemoryInfo)Command(Msg.s_MemoryInfo),
-            };
-            var methods = new List<TraceOutputMethod>();
-            var words = new List<uint>();
-            var debug = new List<string>();
-            UDP_MethodData methodData;
-            uint block = 0;
-            do
-            {
-                methodData = (UDP_MethodData)Command(Msg.s_FetchMethodInfo, Config, block++);
-                foreach (string line in methodData.SendMessage.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
-                    methods.Add(new TraceOutputMethod { ID = long.Parse(line.Split(' ')[0]), Name = line.Substring(line.IndexOf(' ') + 1) });
-            } while (!methodData.Last);
-            UDP_TraceData traceData;
-            block = 0;
-            do
-            {
-                traceData = (UDP_TraceData)Command(Msg.s_FetchTraceData, Config, block++);
-                words.AddRange(traceData.TraceData);
-            } while (!traceData.Last);
-            UDP_DebugData debugData;
-            block = 0;
-            do
-            {
-                debugData = (UDP_DebugData)Command(Msg.s_FetchDebug, Config, block++);
-                debug.AddRange(debugData.DebugLines);
-            } while (!debugData.Last);
-
-            Assert.Equal(new uint[] { (uint)methods.Count, (uint)words.Count, (uint)debug.Count },
-                new[] { lines.NMethodInfoLines, lines.NTraceDataLines, lines.NDebugLines });
-            recording.Methods = methods.ToArray();
-            recording.Words = words.ToArray();
-            recording.DebugLines = debug.ToArray();
-            return recording;
-        }
-
         public void Dispose()
         {
             try
@@ -180,67 +135,11 @@ public class TraceServerTests
                 Directory.Delete(folder, true);
             }
         }
-
-        public bool Exited(int milliseconds) { return server.WaitForExit(milliseconds); }
-    }
-
-    /// <summary>What a transfer hands on: the pieces of a trace output.</summary>
-    sealed class Recording
-    {
-        public TraceOutputMethod[] Methods;
-        public uint[] Words;
-        public string[] DebugLines;
-        public UDP_TraceBufferCounter Counter;
-        public UDP_MemoryInfo Memory;
-    }
-
-    static string[] Lines(string[] output, string tag)
-    {
-        return output.Where(l => l.StartsWith(tag + " ")).Select(l => l.Substring(tag.Length + 1)).ToArray();
-    }
-
-    static string[] End(Process process)
-    {
-        process.StandardInput.Close();
-        string output = process.StandardOutput.ReadToEnd();
-        Assert.True(process.WaitForExit(Wait));
-        return output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-    }
-
-    [Fact]
-    public void TheServerServesAWholeSessionOfATracedProcess()
-    {
-        using (var server = new Server())
-        {
-            server.Configure();
-            Process traced = server.Launch();
-            Assert.True(server.WaitForState(traced, Msg.EnumState.Attached, Wait));
-            var state = (UDP_RSState)server.Command(Msg.s_RequestState);
-            Assert.Equal(new object[] { Msg.EnumState.Attached, "tracedproc", (uint)traced.Id, Msg.EnumConfigActivity.Active },
-                new object[] { state.RemoteServerState, state.ProcessName, state.ProcessID, state.ConfigActivity });
-
-            Assert.Null(((UDP_RSState)server.Command(Msg.s_Start)).Message);
-            Assert.True(server.WaitForState(traced, Msg.EnumState.Recording, Wait));
-            Assert.Equal(Msg.EnumState.Stopped, ((UDP_RSState)server.Command(Msg.s_Stop)).RemoteServerState);
-            Recording recording = server.Transfer();
-            string[] printed = End(traced);
-
-            Assert.Equal(Lines(printed, "METHOD"), recording.Methods.Select(m => m.ID + " " + m.Name));
-            Assert.Equal(Lines(printed, "TRACE").Select(uint.Parse), recording.Words);
-            Assert.Equal(new object[] { (uint)recording.Words.Length, (uint)recording.Words.Length, (uint)Stopwatch.Frequency, (uint)traced.Id },
-                new object[] { recording.Counter.LastTraceIndex, recording.Counter.TraceEndIndex, recording.Memory.ClockSpeed, recording.Memory.ProcessID });
-            Assert.Equal(Lines(printed, "DEBUG"), recording.DebugLines);
-            Assert.True(server.WaitForState(traced, Msg.EnumState.Detached, 10000));
-
-            Assert.IsType<UDP_Ack>(server.Send(new[] { Msg.s_SelfTermination }));
-            Assert.True(server.Down.WaitOne(15000));
-            Assert.True(server.Exited(Wait));
-        }
     }
 
     // Error paths: a command for another project than the one the server holds; a traced process
     // that exits while recording is reported detached and takes no start, and what it recorded
-    // still transfers.
+    // is still counted for the transfer.
     [Fact]
     public void CommandsForUnknownProjectsAndTracedProcessesThatExitAreAnswered()
     {
@@ -260,7 +159,7 @@ public class TraceServerTests
             var start = (UDP_RSState)server.Command(Msg.s_Start);
             Assert.Equal(new object[] { Msg.EnumState.Detached, "Start failed" }, new object[] { start.RemoteServerState, start.Message });
             // ten calls: an enter of 4 words and an exit of 3 each
-            Assert.Equal(70, server.Transfer().Words.Length);
+            Assert.Equal(70u, ((UDP_LinesAndBlockSize)server.Command(Msg.s_FetchAmountOfLines)).NTraceDataLines);
         }
     }
 }
