@@ -170,51 +170,29 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             FunctionRecord record = e.Row.Item as FunctionRecord;
             if (record == null)
                 return;
-            string key = GetColumnKey(e.Column.Name);
-            if (key == "Thread")
-                e.CellData.Value = record.Node.Data.ThreadKey;
-            else if (key == "FunctionName")
+            // the function selector shows the record; the other columns are named as in the
+            // Functions view
+            if (e.Column.Name == "columnFunctionName")
                 e.CellData.Value = record;
             else
-                SetRowCellData(record.Node, key, e.CellData);
+                TraceView.SetCallNodeCell(record.Node, e.Column.Name, e.CellData, unit);
         }
 
         private void treeParents_GetCellData(object sender, GetCellDataEventArgs e)
         {
-            SetRowCellData(e.Row.Item as CallTracing.CallNode, GetColumnKey(e.Column.Name), e.CellData);
+            SetRowCellData(e.Row.Item as CallTracing.CallNode, e.Column, e.CellData);
         }
 
         private void treeChildren_GetCellData(object sender, GetCellDataEventArgs e)
         {
-            SetRowCellData(e.Row.Item as CallTracing.CallNode, GetColumnKey(e.Column.Name), e.CellData);
+            SetRowCellData(e.Row.Item as CallTracing.CallNode, e.Column, e.CellData);
         }
 
-        // the values of a row by its column key; the times in the chosen unit
-        private void SetRowCellData(CallTracing.CallNode row, string key, CellData cellData)
+        // a caller's or callee's cell: its column is named as in the Functions view, with "Of..."
+        // after it
+        private void SetRowCellData(CallTracing.CallNode row, Column column, CellData cellData)
         {
-            if (row == null)
-                return;
-            App.ComCalls.A data = row.Data;
-            long calls = Math.Max(1, data.Calls);
-            switch (key)
-            {
-                case "FunctionName": cellData.Value = TraceView.FunctionText(row.Name, row.FunctionInfo); break;
-                case "Number":
-                case "NumberOfCalls": cellData.Value = data.Calls; break;
-                case "SumTotalTime": cellData.Value = FormatTime(data.MethodTime.Value); break;
-                case "SumOwnTime": cellData.Value = FormatTime(data.OwnTime.Value); break;
-                case "MinTotalTime": cellData.Value = FormatTime(data.MethodTime.MinValue); break;
-                case "MaxTotalTime": cellData.Value = FormatTime(data.MethodTime.MaxValue); break;
-                case "AvgTotalTime": cellData.Value = FormatTime(data.MethodTime.Value / calls); break;
-                case "MinOwnTime": cellData.Value = FormatTime(data.OwnTime.MinValue); break;
-                case "MaxOwnTime": cellData.Value = FormatTime(data.OwnTime.MaxValue); break;
-                case "AvgOwnTime": cellData.Value = FormatTime(data.OwnTime.Value / calls); break;
-            }
-        }
-
-        private string FormatTime(long ticks)
-        {
-            return MainForm.FormatDuration(ticks, CallTreeModel.CallTreeNode.tickFrequency, unit);
+            TraceView.SetCallNodeCell(row, "column" + GetColumnKey(column.Name), cellData, unit);
         }
 
         private void treeParents_SortColumnChanged(object sender, EventArgs e)
@@ -270,7 +248,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                     if (tree == treeFunction)
                         treeFunction_GetCellData(tree, new GetCellDataEventArgs(row, column, cellData));
                     else
-                        SetRowCellData(item as CallTracing.CallNode, GetColumnKey(column.Name), cellData);
+                        SetRowCellData(item as CallTracing.CallNode, column, cellData);
                     text.Append(cellData.Value).Append('\t');
                 }
                 text.Append(Environment.NewLine);

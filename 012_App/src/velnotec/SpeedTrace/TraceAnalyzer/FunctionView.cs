@@ -1861,29 +1861,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             CallTracing.CallNode node = e.Row.Item as CallTracing.CallNode;
             if (node == null)
                 return;
-            App.ComCalls.A data = node.Data;
-            uint calls = Math.Max(1, data.Calls);
-            switch (e.Column.Name)
-            {
-                case "columnThread": e.CellData.Value = data.ThreadKey; break;
-                case "columnFunctionName": e.CellData.Value = TraceView.FunctionText(node.Name, node.FunctionInfo); break;
-                case "columnNumberOfCalls": e.CellData.Value = data.Calls; break;
-                case "columnNumberOfRecursiveCalls": e.CellData.Value = data.RecursiveCalls; break;
-                case "columnSumTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value); break;
-                case "columnSumOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value); break;
-                case "columnMinTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MinValue); break;
-                case "columnMaxTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MaxValue); break;
-                case "columnAvgTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value / calls); break;
-                case "columnMinOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MinValue); break;
-                case "columnMaxOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MaxValue); break;
-                case "columnAvgOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value / calls); break;
-                case "columnModulePath": e.CellData.Value = node.FunctionInfo.a(); break;
-            }
-        }
-
-        private string FormatTime(long ticks)
-        {
-            return MainForm.FormatDuration(ticks, CallTreeModel.CallTreeNode.tickFrequency, dZoomFactor);
+            // the recursive calls are a column of this view only
+            if (e.Column.Name == "columnNumberOfRecursiveCalls")
+                e.CellData.Value = node.Data.RecursiveCalls;
+            else
+                TraceView.SetCallNodeCell(node, e.Column.Name, e.CellData, dZoomFactor);
         }
 
         private void FunctionTableSortColumnChanged(object sender, EventArgs e)

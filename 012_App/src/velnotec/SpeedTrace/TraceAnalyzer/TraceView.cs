@@ -2695,6 +2695,38 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			else e.CellData.Value = "*";
 		}
 
+		// a cell of a CallNode row by the column's name in the Functions view (e.g.
+		// "columnSumTotalTime"), the times in the unit timeFactor (0: automatic): the rows of the
+		// Functions, Call Stacks and Caller/Callee views
+		internal static void SetCallNodeCell(CallTracing.CallNode node, string columnName, Infralution.Controls.VirtualTree.CellData cellData, double timeFactor)
+		{
+			if (node == null)
+			{
+				return;
+			}
+			App.ComCalls.A data = node.Data;
+			switch (columnName)
+			{
+				case "columnThread": cellData.Value = data.ThreadKey; break;
+				case "columnFunctionName": cellData.Value = FunctionText(node.Name, node.FunctionInfo); break;
+				case "columnNumberOfCalls": cellData.Value = data.Calls; break;
+				case "columnSumTotalTime": cellData.Value = FormatTime(data.MethodTime.Value, timeFactor); break;
+				case "columnSumOwnTime": cellData.Value = FormatTime(data.OwnTime.Value, timeFactor); break;
+				case "columnMinTotalTime": cellData.Value = FormatTime(data.MethodTime.MinValue, timeFactor); break;
+				case "columnMaxTotalTime": cellData.Value = FormatTime(data.MethodTime.MaxValue, timeFactor); break;
+				case "columnAvgTotalTime": cellData.Value = FormatTime(data.MethodTime.Value / data.Calls, timeFactor); break;
+				case "columnMinOwnTime": cellData.Value = FormatTime(data.OwnTime.MinValue, timeFactor); break;
+				case "columnMaxOwnTime": cellData.Value = FormatTime(data.OwnTime.MaxValue, timeFactor); break;
+				case "columnAvgOwnTime": cellData.Value = FormatTime(data.OwnTime.Value / data.Calls, timeFactor); break;
+				case "columnModulePath": cellData.Value = node.FunctionInfo.a(); break;
+			}
+		}
+
+		private static string FormatTime(long ticks, double timeFactor)
+		{
+			return MainForm.FormatDuration(ticks, CallTreeNode.tickFrequency, timeFactor);
+		}
+
 		// a function name as the View menu's Show Namespaces, Show Signatures and Show Module
 		// Paths ask for it
 		internal static string FunctionText(string name, CallTreeModel.FunctionInfo function)

@@ -1961,33 +1961,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 e.RowBinding = objectRowBindingWeakVisible;
         }
 
-        private string FormatTime(long ticks)
-        {
-            return MainForm.FormatDuration(ticks, CallTreeModel.CallTreeNode.tickFrequency, timeUnit);
-        }
-
         private void this_GetCellData(object sender, GetCellDataEventArgs e)
         {
-            CallNode node = e.Row.Item as CallNode;
-            if (node == null)
-                return;
-            App.ComCalls.A data = node.Data;
-            uint calls = Math.Max(1, data.Calls);
-            switch (e.Column.Name)
-            {
-                case "columnThread": e.CellData.Value = data.ThreadKey; break;
-                case "columnFunctionName": e.CellData.Value = TraceView.FunctionText(node.Name, node.FunctionInfo); break;
-                case "columnNumberOfCalls": e.CellData.Value = data.Calls; break;
-                case "columnSumTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value); break;
-                case "columnSumOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value); break;
-                case "columnMinTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MinValue); break;
-                case "columnMaxTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MaxValue); break;
-                case "columnAvgTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value / calls); break;
-                case "columnMinOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MinValue); break;
-                case "columnMaxOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MaxValue); break;
-                case "columnAvgOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value / calls); break;
-                case "columnModulePath": e.CellData.Value = node.FunctionInfo.a(); break;
-            }
+            TraceView.SetCallNodeCell(e.Row.Item as CallNode, e.Column.Name, e.CellData, timeUnit);
         }
 
         private void this_ExpandProgress(Row row, ref bool cancel)
