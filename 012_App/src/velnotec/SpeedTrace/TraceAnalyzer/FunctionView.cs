@@ -1907,26 +1907,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             FilterEntry entry = e.Row.Item as FilterEntry;
             if (entry == null)
                 return;
-            switch (e.Column.Name)
-            {
-                case "columnFilterPriority": e.CellData.Value = htFilteringRules.IndexOfValue(entry) + 1; break;
-                case "columnFilterIncluded": e.CellData.Value = entry.IncludeMatches; break;
-                case "columnFilterExcluded": e.CellData.Value = entry.ExcludeMatches; break;
-                case "columnFilterFunction": e.CellData.Value = entry.NameFilter; break;
-                case "columnFilterNumberOfCalls": e.CellData.Value = RangeText(entry.DateRange.MinimumValue, entry.DateRange.MaximumValue, ""); break;
-                case "columnFilterThread": e.CellData.Value = entry.ThreadFilter; break;
-                case "columnFilterSumTotalTime": e.CellData.Value = RangeText(entry.DurationRange.MinimumDuration, entry.DurationRange.MaximumDuration, " s"); break;
-                case "columnFilterSumOwnTime": e.CellData.Value = "*"; break;
-                case "columnFilterModulePath": e.CellData.Value = entry.ModuleFilter; break;
-            }
-        }
-
-        // "min;max" with an empty side for an open end (-1), "*" for no limit
-        private static string RangeText(double minimum, double maximum, string unit)
-        {
-            if (minimum == -1 && maximum == -1)
-                return "*";
-            return (minimum == -1 ? "" : minimum + unit) + ";" + (maximum == -1 ? "" : maximum + unit);
+            // the rules' times are in seconds here, whatever the unit of the function rows
+            if (e.Column.Name == "columnFilterPriority")
+                e.CellData.Value = htFilteringRules.IndexOfValue(entry) + 1;
+            else
+                e.CellData.Value = TraceView.FilterCellValue(entry, e.Column.Name, 0);
         }
 
         // an invalid range throws, and the row keeps its old value
@@ -1934,18 +1919,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         {
             try
             {
-                FilterEntry entry = (FilterEntry)e.Row.Item;
-                string text = Convert.ToString(e.Value);
-                switch (e.Column.Name)
-                {
-                    case "columnFilterIncluded": entry.IncludeMatches = Convert.ToBoolean(e.Value); break;
-                    case "columnFilterExcluded": entry.ExcludeMatches = Convert.ToBoolean(e.Value); break;
-                    case "columnFilterFunction": entry.NameFilter = SplitFunctionFullPathName(text); break;
-                    case "columnFilterNumberOfCalls": entry.DateRange = FilterEntry.IntegerRange.Parse(text); break;
-                    case "columnFilterThread": entry.ThreadFilter = text; break;
-                    case "columnFilterSumTotalTime": entry.DurationRange = FilterEntry.DurationRange2.Parse(text, 0); break;
-                    case "columnFilterModulePath": entry.ModuleFilter = text; break;
-                }
+                // a function pattern is taken without a "[...]" suffix in this view
+                object value = (e.Column.Name == "columnFilterFunction") ? SplitFunctionFullPathName(Convert.ToString(e.Value)) : e.Value;
+                TraceView.SetFilterCell((FilterEntry)e.Row.Item, e.Column.Name, value, 0);
                 myFilter.UpdateRowData();
             }
             catch (Exception exception)

@@ -2684,15 +2684,77 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			Infralution.Controls.VirtualTree.Column column = e.Column;
 			if (column == priorityColumn) e.CellData.Value = filterEntries.Keys[filterEntries.IndexOfValue(entry)];
-			else if (column == includedColumn) e.CellData.Value = entry.IncludeMatches;
-			else if (column == excludedColumn) e.CellData.Value = entry.ExcludeMatches;
-			else if (column == filterFunctionColumn) e.CellData.Value = entry.NameFilter;
-			else if (column == filterThreadColumn) e.CellData.Value = entry.ThreadFilter;
-			else if (column == filterModuleColumn) e.CellData.Value = entry.ModuleFilter;
-			else if (column == filterCallNumberColumn) e.CellData.Value = RangeText(entry.DateRange.HasMinimum, entry.DateRange.MinimumValue, entry.DateRange.HasMaximum, entry.DateRange.MaximumValue);
 			else if (column == filterAbsoluteTimeColumn) e.CellData.Value = RangeText(entry.CountRange.HasMinimum, entry.CountRange.MinimumDate.ToString("HH:mm:ss.fffffff"), entry.CountRange.HasMaximum, entry.CountRange.MaximumDate.ToString("HH:mm:ss.fffffff"));
-			else if (column == filterTotalTimeColumn) e.CellData.Value = RangeText(entry.DurationRange.HasMinimum, DurationText(entry.DurationRange.MinimumDuration, timeFactor), entry.DurationRange.HasMaximum, DurationText(entry.DurationRange.MaximumDuration, timeFactor));
-			else e.CellData.Value = "*";
+			else e.CellData.Value = FilterCellValue(entry, column.Name, timeFactor);
+		}
+
+		// a cell of a filter rule by the column's name in this view's filter grid or in the Call
+		// Stacks and Functions views' ("columnFilter..."); the priority and the columns only one
+		// view has, the view fills in itself
+		internal static object FilterCellValue(FilterEntry entry, string columnName, double timeFactor)
+		{
+			switch (columnName)
+			{
+				case "Included":
+				case "columnFilterIncluded": return entry.IncludeMatches;
+				case "Excluded":
+				case "columnFilterExcluded": return entry.ExcludeMatches;
+				case "filterFunctionPattern":
+				case "columnFilterFunction": return entry.NameFilter;
+				case "filterThread":
+				case "columnFilterThread": return entry.ThreadFilter;
+				case "filterModulePath":
+				case "columnFilterModulePath": return entry.ModuleFilter;
+				case "filterCallNumber":
+				case "columnFilterNumberOfCalls": return RangeText(entry.DateRange.HasMinimum, entry.DateRange.MinimumValue, entry.DateRange.HasMaximum, entry.DateRange.MaximumValue);
+				case "filterTotalTime":
+				case "columnFilterSumTotalTime": return RangeText(entry.DurationRange.HasMinimum, DurationText(entry.DurationRange.MinimumDuration, timeFactor), entry.DurationRange.HasMaximum, DurationText(entry.DurationRange.MaximumDuration, timeFactor));
+				default: return "*";
+			}
+		}
+
+		// an edited cell of a filter rule, by the column's name as FilterCellValue reads it; an
+		// invalid range throws, and the rule keeps its old value
+		internal static void SetFilterCell(FilterEntry entry, string columnName, object value, double timeFactor)
+		{
+			string text = Convert.ToString(value);
+			switch (columnName)
+			{
+				case "Included":
+				case "columnFilterIncluded": entry.IncludeMatches = (bool)value; break;
+				case "Excluded":
+				case "columnFilterExcluded": entry.ExcludeMatches = (bool)value; break;
+				case "filterFunctionPattern":
+				case "columnFilterFunction": entry.NameFilter = text; break;
+				case "filterThread":
+				case "columnFilterThread": entry.ThreadFilter = text; break;
+				case "filterModulePath":
+				case "columnFilterModulePath": entry.ModuleFilter = text; break;
+				case "filterCallNumber":
+				case "columnFilterNumberOfCalls": entry.DateRange = FilterEntry.IntegerRange.Parse(text); break;
+				case "filterTotalTime":
+				case "columnFilterSumTotalTime": entry.DurationRange = FilterEntry.DurationRange2.Parse(text, timeFactor); break;
+			}
+		}
+
+		// the Remove button of this view's and the Call Stacks view's filter grids: the selected
+		// rules leave the list, the others are renumbered and the grid and its buttons updated
+		internal static void RemoveSelectedFilters(Infralution.Controls.VirtualTree.VirtualTree grid, FilterList<FilterEntry> entries, Action renumber, Action updateButtons)
+		{
+			try
+			{
+				foreach (FilterEntry item in grid.SelectedItems)
+				{
+					entries.RemoveAt(entries.IndexOfValue(item));
+				}
+				renumber();
+				grid.UpdateRows();
+				updateButtons();
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
 		}
 
 		// a cell of a CallNode row by the column's name in the Functions view (e.g.
@@ -2766,16 +2828,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			try
 			{
 				FilterEntry entry = (FilterEntry)e.Row.Item;
-				Infralution.Controls.VirtualTree.Column column = e.Column;
-				string text = Convert.ToString(e.Value);
-				if (column == includedColumn) entry.IncludeMatches = (bool)e.Value;
-				else if (column == excludedColumn) entry.ExcludeMatches = (bool)e.Value;
-				else if (column == filterFunctionColumn) entry.NameFilter = text;
-				else if (column == filterThreadColumn) entry.ThreadFilter = text;
-				else if (column == filterModuleColumn) entry.ModuleFilter = text;
-				else if (column == filterCallNumberColumn) entry.DateRange = FilterEntry.IntegerRange.Parse(text);
-				else if (column == filterAbsoluteTimeColumn) entry.CountRange = FilterEntry.DateTimeRange.Parse(text, CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceStartTime), CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceEndTime));
-				else if (column == filterTotalTimeColumn) entry.DurationRange = FilterEntry.DurationRange2.Parse(text, timeFactor);
+				if (e.Column == filterAbsoluteTimeColumn) entry.CountRange = FilterEntry.DateTimeRange.Parse(Convert.ToString(e.Value), CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceStartTime), CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceEndTime));
+				else SetFilterCell(entry, e.Column.Name, e.Value, timeFactor);
 				filterGrid.UpdateRowData();
 			}
 			catch (Exception ex)
@@ -2786,20 +2840,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private void RemoveFilter_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				foreach (FilterEntry item in filterGrid.SelectedItems)
-				{
-					filterEntries.RemoveAt(filterEntries.IndexOfValue(item));
-				}
-				RenumberFilterEntries();
-				filterGrid.UpdateRows();
-				UpdateFilterButtons(this, null);
-			}
-			catch (Exception ex)
-			{
-				MainForm.ReportException(ex);
-			}
+			RemoveSelectedFilters(filterGrid, filterEntries, RenumberFilterEntries, () => UpdateFilterButtons(this, null));
 		}
 
 		private void SaveFilter_Click(object sender, EventArgs e)

@@ -1984,36 +1984,17 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             FilterEntry entry = e.Row.Item as FilterEntry;
             if (entry == null)
                 return;
-            switch (e.Column.Name)
-            {
-                case "columnFilterPriority": e.CellData.Value = sortedRequestDataSource.Keys[sortedRequestDataSource.IndexOfValue(entry)]; break;
-                case "columnFilterIncluded": e.CellData.Value = entry.IncludeMatches; break;
-                case "columnFilterExcluded": e.CellData.Value = entry.ExcludeMatches; break;
-                case "columnFilterFunction": e.CellData.Value = entry.NameFilter; break;
-                case "columnFilterThread": e.CellData.Value = entry.ThreadFilter; break;
-                case "columnFilterModulePath": e.CellData.Value = entry.ModuleFilter; break;
-                case "columnFilterNumberOfCalls": e.CellData.Value = TraceView.RangeText(entry.DateRange.HasMinimum, entry.DateRange.MinimumValue, entry.DateRange.HasMaximum, entry.DateRange.MaximumValue); break;
-                case "columnFilterSumTotalTime": e.CellData.Value = TraceView.RangeText(entry.DurationRange.HasMinimum, TraceView.DurationText(entry.DurationRange.MinimumDuration, timeUnit), entry.DurationRange.HasMaximum, TraceView.DurationText(entry.DurationRange.MaximumDuration, timeUnit)); break;
-                default: e.CellData.Value = "*"; break;
-            }
+            if (e.Column.Name == "columnFilterPriority")
+                e.CellData.Value = sortedRequestDataSource.Keys[sortedRequestDataSource.IndexOfValue(entry)];
+            else
+                e.CellData.Value = TraceView.FilterCellValue(entry, e.Column.Name, timeUnit);
         }
 
         private void this_SetCellValue(object sender, SetCellValueEventArgs e)
         {
             try
             {
-                FilterEntry entry = (FilterEntry)e.Row.Item;
-                string text = Convert.ToString(e.Value);
-                switch (e.Column.Name)
-                {
-                    case "columnFilterIncluded": entry.IncludeMatches = (bool)e.Value; break;
-                    case "columnFilterExcluded": entry.ExcludeMatches = (bool)e.Value; break;
-                    case "columnFilterFunction": entry.NameFilter = text; break;
-                    case "columnFilterThread": entry.ThreadFilter = text; break;
-                    case "columnFilterModulePath": entry.ModuleFilter = text; break;
-                    case "columnFilterNumberOfCalls": entry.DateRange = FilterEntry.IntegerRange.Parse(text); break;
-                    case "columnFilterSumTotalTime": entry.DurationRange = FilterEntry.DurationRange2.Parse(text, timeUnit); break;
-                }
+                TraceView.SetFilterCell((FilterEntry)e.Row.Item, e.Column.Name, e.Value, timeUnit);
                 myFilter.UpdateRowData();
             }
             catch (Exception setCellException)
@@ -2024,20 +2005,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         private void themedButtonRemoveFilter_Click(object sender, EventArgs e)
         {
-            try
-            {
-                foreach (FilterEntry item in myFilter.SelectedItems)
-                {
-                    sortedRequestDataSource.RemoveAt(sortedRequestDataSource.IndexOfValue(item));
-                }
-                refreshPriorityOfFilterItem();
-                myFilter.UpdateRows();
-                this_FilterViewSelectionChanged(this, null);
-            }
-            catch (Exception removeFilterException)
-            {
-                MainForm.ReportException(removeFilterException);
-            }
+            TraceView.RemoveSelectedFilters(myFilter, sortedRequestDataSource, refreshPriorityOfFilterItem, () => this_FilterViewSelectionChanged(this, null));
         }
 
         private void themedButtonApplyFilter_Click(object sender, EventArgs e)
