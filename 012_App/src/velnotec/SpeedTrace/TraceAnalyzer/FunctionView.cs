@@ -1841,12 +1841,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         // dZoomFactor holds the time unit (0: automatic); the time columns show it in their caption
         public void ProcessUnitChange(double unit, string unitName)
         {
-            string strUnit = (unitName != null && unitName.Length > 0) ? " [" + unitName + "]" : null;
-            dZoomFactor = (strUnit == null) ? 0.0 : unit;
-            foreach (Column column in new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime })
-            {
-                column.Caption = SplitFunctionFullPathName(column.Caption).TrimEnd() + strUnit;
-            }
+            dZoomFactor = TraceView.ShowTimeUnit(new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime }, unit, unitName);
             myFunctionTree.UpdateRowData();
         }
 

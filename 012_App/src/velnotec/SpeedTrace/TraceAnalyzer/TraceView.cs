@@ -428,7 +428,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 		}
 
-		private string StripBracketSuffix(string text)
+		private static string StripBracketSuffix(string text)
 		{
 			int index = text.IndexOf("[");
 			if (index > 0)
@@ -2579,19 +2579,27 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		public void ProcessUnitChange(double unitSelector, string newValue)
 		{
+			timeFactor = ShowTimeUnit(new Infralution.Controls.VirtualTree.Column[] { relativeTimeColumn, relativeEndTimeColumn, totalTimeColumn, ownTimeColumn, filterTotalTimeColumn }, unitSelector, newValue);
+			traceTree.UpdateRows();
+			filterGrid.UpdateRows();
+		}
+
+		// the unit's name in brackets after the captions of the time columns (of this view, the Call
+		// Stacks view and the Functions view); the factor the times are then shown in (0: automatic)
+		internal static double ShowTimeUnit(Infralution.Controls.VirtualTree.Column[] timeColumns, double unitSelector, string newValue)
+		{
 			string unit = null;
-			timeFactor = 0;
+			double factor = 0;
 			if (newValue != null && newValue.Length > 0)
 			{
 				unit = " [" + newValue + "]";
-				timeFactor = unitSelector;
+				factor = unitSelector;
 			}
-			foreach (Infralution.Controls.VirtualTree.Column column in new Infralution.Controls.VirtualTree.Column[] { relativeTimeColumn, relativeEndTimeColumn, totalTimeColumn, ownTimeColumn, filterTotalTimeColumn })
+			foreach (Infralution.Controls.VirtualTree.Column column in timeColumns)
 			{
 				column.Caption = StripBracketSuffix(column.Caption) + unit;
 			}
-			traceTree.UpdateRows();
-			filterGrid.UpdateRows();
+			return factor;
 		}
 
 		public bool MarkAll(string searchString, bool matchCase, bool exactMatch, bool searchInBranch)

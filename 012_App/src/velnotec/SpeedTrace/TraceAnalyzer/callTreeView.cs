@@ -1845,17 +1845,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         public void ProcessUnitChange(double unitSelector, string newValue)
         {
-            string unit = null;
-            timeUnit = 0;
-            if (newValue != null && newValue.Length > 0)
-            {
-                unit = " [" + newValue + "]";
-                timeUnit = unitSelector;
-            }
-            foreach (Column column in new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime, columnFilterSumTotalTime, columnFilterSumOwnTime })
-            {
-                column.Caption = substringBeforeBracket(column.Caption) + unit;
-            }
+            timeUnit = TraceView.ShowTimeUnit(new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime, columnFilterSumTotalTime, columnFilterSumOwnTime }, unitSelector, newValue);
             myCallTree.UpdateRows();
             myFilter.UpdateRows();
         }
