@@ -2980,44 +2980,34 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private void ViewCallerCallee_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
-				if (record != null)
-				{
-					App.Ui.AppContext.FormMain.ShowCallerCallee(record.nodeData.NameId, record.nodeData.Thread);
-				}
-			}
-			catch (Exception ex)
-			{
-				MainForm.ReportException(ex);
-			}
+			ShowSelectedFunction(traceTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowCallerCallee(function, thread));
 		}
 
 		private void ShowInFunctionView_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
-				if (record != null)
-				{
-					App.Ui.AppContext.FormMain.ShowFunctions(record.nodeData.NameId);
-				}
-			}
-			catch (Exception ex)
-			{
-				MainForm.ReportException(ex);
-			}
+			ShowSelectedFunction(traceTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowFunctions(function));
 		}
 
 		private void ViewCallHistory_Click(object sender, EventArgs e)
 		{
+			ShowSelectedFunction(traceTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowCallHistory(function));
+		}
+
+		// the navigation items of this view's and the Call Stacks view's context menus: show gets
+		// the function and thread of the selected row (a CallTreeNode here, a CallNode there)
+		internal static void ShowSelectedFunction(object row, Action<uint, uint> show)
+		{
 			try
 			{
-				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
+				CallTreeNode record = row as CallTreeNode;
+				CallTracing.CallNode node = row as CallTracing.CallNode;
 				if (record != null)
 				{
-					App.Ui.AppContext.FormMain.ShowCallHistory(record.nodeData.NameId);
+					show(record.nodeData.NameId, record.nodeData.Thread);
+				}
+				else if (node != null)
+				{
+					show(node.Data.FunctionId, node.Data.ThreadKey);
 				}
 			}
 			catch (Exception ex)

@@ -2219,16 +2219,12 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         private void itemViewCallerCallee_Click(object sender, EventArgs e)
         {
-            CallNode node = myCallTree.SelectedItem as CallNode;
-            if (node != null)
-                App.Ui.AppContext.FormMain.ShowCallerCallee(node.Data.FunctionId, node.Data.ThreadKey);
+            TraceView.ShowSelectedFunction(myCallTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowCallerCallee(function, thread));
         }
 
         private void itemShowInFunctionView_Click(object sender, EventArgs e)
         {
-            CallNode node = myCallTree.SelectedItem as CallNode;
-            if (node != null)
-                App.Ui.AppContext.FormMain.ShowFunctions(node.Data.FunctionId);
+            TraceView.ShowSelectedFunction(myCallTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowFunctions(function));
         }
 
         private void itemViewCallStackHistory_Click(object sender, EventArgs e)
