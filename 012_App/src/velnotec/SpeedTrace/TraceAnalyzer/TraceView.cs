@@ -2944,10 +2944,16 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			UpdateFilterButtons(this, null);
 		}
 
-		private static string GetCallStack(CallTreeNode record)
+		// the function names of a row and its callers up to the root, a line each: a row of this
+		// view (CallTreeNode) or of the Call Stacks view (CallNode)
+		internal static string GetCallStack(object row)
 		{
 			StringBuilder text = new StringBuilder();
-			for (CallTreeNode node = record; node != null && node.Parent != null; node = node.Parent)
+			for (CallTreeNode node = row as CallTreeNode; node != null && node.Parent != null; node = node.Parent)
+			{
+				text.AppendLine(node.Name);
+			}
+			for (CallTracing.CallNode node = row as CallTracing.CallNode; node != null && node.Parent != null; node = node.Parent)
 			{
 				text.AppendLine(node.Name);
 			}

@@ -2108,11 +2108,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         private void itemCopyCallStack_Click(object sender, EventArgs e)
         {
-            StringBuilder text = new StringBuilder();
-            for (CallNode node = myCallTree.SelectedItem as CallNode; node != null && node.Parent != null; node = node.Parent)
-                text.AppendLine(node.Name);
+            string text = TraceView.GetCallStack(myCallTree.SelectedItem);
             if (text.Length > 0)
-                Clipboard.SetDataObject(text.ToString());
+                Clipboard.SetDataObject(text);
         }
 
         private void itemCopyCallStackPattern_Click(object sender, EventArgs e)
