@@ -1841,12 +1841,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         // dZoomFactor holds the time unit (0: automatic); the time columns show it in their caption
         public void ProcessUnitChange(double unit, string unitName)
         {
-            string strUnit = (unitName != null && unitName.Length > 0) ? " [" + unitName + "]" : null;
-            dZoomFactor = (strUnit == null) ? 0.0 : unit;
-            foreach (Column column in new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime })
-            {
-                column.Caption = SplitFunctionFullPathName(column.Caption).TrimEnd() + strUnit;
-            }
+            dZoomFactor = TraceView.ShowTimeUnit(new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime }, unit, unitName);
             myFunctionTree.UpdateRowData();
         }
 
@@ -1861,29 +1856,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             CallTracing.CallNode node = e.Row.Item as CallTracing.CallNode;
             if (node == null)
                 return;
-            App.ComCalls.A data = node.Data;
-            uint calls = Math.Max(1, data.Calls);
-            switch (e.Column.Name)
-            {
-                case "columnThread": e.CellData.Value = data.ThreadKey; break;
-                case "columnFunctionName": e.CellData.Value = TraceView.FunctionText(node.Name, node.FunctionInfo); break;
-                case "columnNumberOfCalls": e.CellData.Value = data.Calls; break;
-                case "columnNumberOfRecursiveCalls": e.CellData.Value = data.RecursiveCalls; break;
-                case "columnSumTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value); break;
-                case "columnSumOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value); break;
-                case "columnMinTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MinValue); break;
-                case "columnMaxTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MaxValue); break;
-                case "columnAvgTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value / calls); break;
-                case "columnMinOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MinValue); break;
-                case "columnMaxOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MaxValue); break;
-                case "columnAvgOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value / calls); break;
-                case "columnModulePath": e.CellData.Value = node.FunctionInfo.a(); break;
-            }
-        }
-
-        private string FormatTime(long ticks)
-        {
-            return MainForm.FormatDuration(ticks, CallTreeModel.CallTreeNode.tickFrequency, dZoomFactor);
+            // the recursive calls are a column of this view only
+            if (e.Column.Name == "columnNumberOfRecursiveCalls")
+                e.CellData.Value = node.Data.RecursiveCalls;
+            else
+                TraceView.SetCallNodeCell(node, e.Column.Name, e.CellData, dZoomFactor);
         }
 
         private void FunctionTableSortColumnChanged(object sender, EventArgs e)
@@ -1925,26 +1902,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             FilterEntry entry = e.Row.Item as FilterEntry;
             if (entry == null)
                 return;
-            switch (e.Column.Name)
-            {
-                case "columnFilterPriority": e.CellData.Value = htFilteringRules.IndexOfValue(entry) + 1; break;
-                case "columnFilterIncluded": e.CellData.Value = entry.IncludeMatches; break;
-                case "columnFilterExcluded": e.CellData.Value = entry.ExcludeMatches; break;
-                case "columnFilterFunction": e.CellData.Value = entry.NameFilter; break;
-                case "columnFilterNumberOfCalls": e.CellData.Value = RangeText(entry.DateRange.MinimumValue, entry.DateRange.MaximumValue, ""); break;
-                case "columnFilterThread": e.CellData.Value = entry.ThreadFilter; break;
-                case "columnFilterSumTotalTime": e.CellData.Value = RangeText(entry.DurationRange.MinimumDuration, entry.DurationRange.MaximumDuration, " s"); break;
-                case "columnFilterSumOwnTime": e.CellData.Value = "*"; break;
-                case "columnFilterModulePath": e.CellData.Value = entry.ModuleFilter; break;
-            }
-        }
-
-        // "min;max" with an empty side for an open end (-1), "*" for no limit
-        private static string RangeText(double minimum, double maximum, string unit)
-        {
-            if (minimum == -1 && maximum == -1)
-                return "*";
-            return (minimum == -1 ? "" : minimum + unit) + ";" + (maximum == -1 ? "" : maximum + unit);
+            // the rules' times are in seconds here, whatever the unit of the function rows
+            if (e.Column.Name == "columnFilterPriority")
+                e.CellData.Value = htFilteringRules.IndexOfValue(entry) + 1;
+            else
+                e.CellData.Value = TraceView.FilterCellValue(entry, e.Column.Name, 0);
         }
 
         // an invalid range throws, and the row keeps its old value
@@ -1952,18 +1914,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         {
             try
             {
-                FilterEntry entry = (FilterEntry)e.Row.Item;
-                string text = Convert.ToString(e.Value);
-                switch (e.Column.Name)
-                {
-                    case "columnFilterIncluded": entry.IncludeMatches = Convert.ToBoolean(e.Value); break;
-                    case "columnFilterExcluded": entry.ExcludeMatches = Convert.ToBoolean(e.Value); break;
-                    case "columnFilterFunction": entry.NameFilter = SplitFunctionFullPathName(text); break;
-                    case "columnFilterNumberOfCalls": entry.DateRange = FilterEntry.IntegerRange.Parse(text); break;
-                    case "columnFilterThread": entry.ThreadFilter = text; break;
-                    case "columnFilterSumTotalTime": entry.DurationRange = FilterEntry.DurationRange2.Parse(text, 0); break;
-                    case "columnFilterModulePath": entry.ModuleFilter = text; break;
-                }
+                // a function pattern is taken without a "[...]" suffix in this view
+                object value = (e.Column.Name == "columnFilterFunction") ? SplitFunctionFullPathName(Convert.ToString(e.Value)) : e.Value;
+                TraceView.SetFilterCell((FilterEntry)e.Row.Item, e.Column.Name, value, 0);
                 myFilter.UpdateRowData();
             }
             catch (Exception exception)

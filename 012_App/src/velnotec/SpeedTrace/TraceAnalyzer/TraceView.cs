@@ -428,7 +428,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 		}
 
-		private string StripBracketSuffix(string text)
+		private static string StripBracketSuffix(string text)
 		{
 			int index = text.IndexOf("[");
 			if (index > 0)
@@ -2579,19 +2579,27 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		public void ProcessUnitChange(double unitSelector, string newValue)
 		{
+			timeFactor = ShowTimeUnit(new Infralution.Controls.VirtualTree.Column[] { relativeTimeColumn, relativeEndTimeColumn, totalTimeColumn, ownTimeColumn, filterTotalTimeColumn }, unitSelector, newValue);
+			traceTree.UpdateRows();
+			filterGrid.UpdateRows();
+		}
+
+		// the unit's name in brackets after the captions of the time columns (of this view, the Call
+		// Stacks view and the Functions view); the factor the times are then shown in (0: automatic)
+		internal static double ShowTimeUnit(Infralution.Controls.VirtualTree.Column[] timeColumns, double unitSelector, string newValue)
+		{
 			string unit = null;
-			timeFactor = 0;
+			double factor = 0;
 			if (newValue != null && newValue.Length > 0)
 			{
 				unit = " [" + newValue + "]";
-				timeFactor = unitSelector;
+				factor = unitSelector;
 			}
-			foreach (Infralution.Controls.VirtualTree.Column column in new Infralution.Controls.VirtualTree.Column[] { relativeTimeColumn, relativeEndTimeColumn, totalTimeColumn, ownTimeColumn, filterTotalTimeColumn })
+			foreach (Infralution.Controls.VirtualTree.Column column in timeColumns)
 			{
 				column.Caption = StripBracketSuffix(column.Caption) + unit;
 			}
-			traceTree.UpdateRows();
-			filterGrid.UpdateRows();
+			return factor;
 		}
 
 		public bool MarkAll(string searchString, bool matchCase, bool exactMatch, bool searchInBranch)
@@ -2684,15 +2692,109 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			}
 			Infralution.Controls.VirtualTree.Column column = e.Column;
 			if (column == priorityColumn) e.CellData.Value = filterEntries.Keys[filterEntries.IndexOfValue(entry)];
-			else if (column == includedColumn) e.CellData.Value = entry.IncludeMatches;
-			else if (column == excludedColumn) e.CellData.Value = entry.ExcludeMatches;
-			else if (column == filterFunctionColumn) e.CellData.Value = entry.NameFilter;
-			else if (column == filterThreadColumn) e.CellData.Value = entry.ThreadFilter;
-			else if (column == filterModuleColumn) e.CellData.Value = entry.ModuleFilter;
-			else if (column == filterCallNumberColumn) e.CellData.Value = RangeText(entry.DateRange.HasMinimum, entry.DateRange.MinimumValue, entry.DateRange.HasMaximum, entry.DateRange.MaximumValue);
 			else if (column == filterAbsoluteTimeColumn) e.CellData.Value = RangeText(entry.CountRange.HasMinimum, entry.CountRange.MinimumDate.ToString("HH:mm:ss.fffffff"), entry.CountRange.HasMaximum, entry.CountRange.MaximumDate.ToString("HH:mm:ss.fffffff"));
-			else if (column == filterTotalTimeColumn) e.CellData.Value = RangeText(entry.DurationRange.HasMinimum, DurationText(entry.DurationRange.MinimumDuration, timeFactor), entry.DurationRange.HasMaximum, DurationText(entry.DurationRange.MaximumDuration, timeFactor));
-			else e.CellData.Value = "*";
+			else e.CellData.Value = FilterCellValue(entry, column.Name, timeFactor);
+		}
+
+		// a cell of a filter rule by the column's name in this view's filter grid or in the Call
+		// Stacks and Functions views' ("columnFilter..."); the priority and the columns only one
+		// view has, the view fills in itself
+		internal static object FilterCellValue(FilterEntry entry, string columnName, double timeFactor)
+		{
+			switch (columnName)
+			{
+				case "Included":
+				case "columnFilterIncluded": return entry.IncludeMatches;
+				case "Excluded":
+				case "columnFilterExcluded": return entry.ExcludeMatches;
+				case "filterFunctionPattern":
+				case "columnFilterFunction": return entry.NameFilter;
+				case "filterThread":
+				case "columnFilterThread": return entry.ThreadFilter;
+				case "filterModulePath":
+				case "columnFilterModulePath": return entry.ModuleFilter;
+				case "filterCallNumber":
+				case "columnFilterNumberOfCalls": return RangeText(entry.DateRange.HasMinimum, entry.DateRange.MinimumValue, entry.DateRange.HasMaximum, entry.DateRange.MaximumValue);
+				case "filterTotalTime":
+				case "columnFilterSumTotalTime": return RangeText(entry.DurationRange.HasMinimum, DurationText(entry.DurationRange.MinimumDuration, timeFactor), entry.DurationRange.HasMaximum, DurationText(entry.DurationRange.MaximumDuration, timeFactor));
+				default: return "*";
+			}
+		}
+
+		// an edited cell of a filter rule, by the column's name as FilterCellValue reads it; an
+		// invalid range throws, and the rule keeps its old value
+		internal static void SetFilterCell(FilterEntry entry, string columnName, object value, double timeFactor)
+		{
+			string text = Convert.ToString(value);
+			switch (columnName)
+			{
+				case "Included":
+				case "columnFilterIncluded": entry.IncludeMatches = (bool)value; break;
+				case "Excluded":
+				case "columnFilterExcluded": entry.ExcludeMatches = (bool)value; break;
+				case "filterFunctionPattern":
+				case "columnFilterFunction": entry.NameFilter = text; break;
+				case "filterThread":
+				case "columnFilterThread": entry.ThreadFilter = text; break;
+				case "filterModulePath":
+				case "columnFilterModulePath": entry.ModuleFilter = text; break;
+				case "filterCallNumber":
+				case "columnFilterNumberOfCalls": entry.DateRange = FilterEntry.IntegerRange.Parse(text); break;
+				case "filterTotalTime":
+				case "columnFilterSumTotalTime": entry.DurationRange = FilterEntry.DurationRange2.Parse(text, timeFactor); break;
+			}
+		}
+
+		// the Remove button of this view's and the Call Stacks view's filter grids: the selected
+		// rules leave the list, the others are renumbered and the grid and its buttons updated
+		internal static void RemoveSelectedFilters(Infralution.Controls.VirtualTree.VirtualTree grid, FilterList<FilterEntry> entries, Action renumber, Action updateButtons)
+		{
+			try
+			{
+				foreach (FilterEntry item in grid.SelectedItems)
+				{
+					entries.RemoveAt(entries.IndexOfValue(item));
+				}
+				renumber();
+				grid.UpdateRows();
+				updateButtons();
+			}
+			catch (Exception ex)
+			{
+				MainForm.ReportException(ex);
+			}
+		}
+
+		// a cell of a CallNode row by the column's name in the Functions view (e.g.
+		// "columnSumTotalTime"), the times in the unit timeFactor (0: automatic): the rows of the
+		// Functions, Call Stacks and Caller/Callee views
+		internal static void SetCallNodeCell(CallTracing.CallNode node, string columnName, Infralution.Controls.VirtualTree.CellData cellData, double timeFactor)
+		{
+			if (node == null)
+			{
+				return;
+			}
+			App.ComCalls.A data = node.Data;
+			switch (columnName)
+			{
+				case "columnThread": cellData.Value = data.ThreadKey; break;
+				case "columnFunctionName": cellData.Value = FunctionText(node.Name, node.FunctionInfo); break;
+				case "columnNumberOfCalls": cellData.Value = data.Calls; break;
+				case "columnSumTotalTime": cellData.Value = FormatTime(data.MethodTime.Value, timeFactor); break;
+				case "columnSumOwnTime": cellData.Value = FormatTime(data.OwnTime.Value, timeFactor); break;
+				case "columnMinTotalTime": cellData.Value = FormatTime(data.MethodTime.MinValue, timeFactor); break;
+				case "columnMaxTotalTime": cellData.Value = FormatTime(data.MethodTime.MaxValue, timeFactor); break;
+				case "columnAvgTotalTime": cellData.Value = FormatTime(data.MethodTime.Value / data.Calls, timeFactor); break;
+				case "columnMinOwnTime": cellData.Value = FormatTime(data.OwnTime.MinValue, timeFactor); break;
+				case "columnMaxOwnTime": cellData.Value = FormatTime(data.OwnTime.MaxValue, timeFactor); break;
+				case "columnAvgOwnTime": cellData.Value = FormatTime(data.OwnTime.Value / data.Calls, timeFactor); break;
+				case "columnModulePath": cellData.Value = node.FunctionInfo.a(); break;
+			}
+		}
+
+		private static string FormatTime(long ticks, double timeFactor)
+		{
+			return MainForm.FormatDuration(ticks, CallTreeNode.tickFrequency, timeFactor);
 		}
 
 		// a function name as the View menu's Show Namespaces, Show Signatures and Show Module
@@ -2734,16 +2836,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			try
 			{
 				FilterEntry entry = (FilterEntry)e.Row.Item;
-				Infralution.Controls.VirtualTree.Column column = e.Column;
-				string text = Convert.ToString(e.Value);
-				if (column == includedColumn) entry.IncludeMatches = (bool)e.Value;
-				else if (column == excludedColumn) entry.ExcludeMatches = (bool)e.Value;
-				else if (column == filterFunctionColumn) entry.NameFilter = text;
-				else if (column == filterThreadColumn) entry.ThreadFilter = text;
-				else if (column == filterModuleColumn) entry.ModuleFilter = text;
-				else if (column == filterCallNumberColumn) entry.DateRange = FilterEntry.IntegerRange.Parse(text);
-				else if (column == filterAbsoluteTimeColumn) entry.CountRange = FilterEntry.DateTimeRange.Parse(text, CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceStartTime), CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceEndTime));
-				else if (column == filterTotalTimeColumn) entry.DurationRange = FilterEntry.DurationRange2.Parse(text, timeFactor);
+				if (e.Column == filterAbsoluteTimeColumn) entry.CountRange = FilterEntry.DateTimeRange.Parse(Convert.ToString(e.Value), CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceStartTime), CallTreeNode.ConvertToDateTime(CallTreeNode.RelativeTraceEndTime));
+				else SetFilterCell(entry, e.Column.Name, e.Value, timeFactor);
 				filterGrid.UpdateRowData();
 			}
 			catch (Exception ex)
@@ -2754,20 +2848,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private void RemoveFilter_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				foreach (FilterEntry item in filterGrid.SelectedItems)
-				{
-					filterEntries.RemoveAt(filterEntries.IndexOfValue(item));
-				}
-				RenumberFilterEntries();
-				filterGrid.UpdateRows();
-				UpdateFilterButtons(this, null);
-			}
-			catch (Exception ex)
-			{
-				MainForm.ReportException(ex);
-			}
+			RemoveSelectedFilters(filterGrid, filterEntries, RenumberFilterEntries, () => UpdateFilterButtons(this, null));
 		}
 
 		private void SaveFilter_Click(object sender, EventArgs e)
@@ -2863,10 +2944,16 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 			UpdateFilterButtons(this, null);
 		}
 
-		private static string GetCallStack(CallTreeNode record)
+		// the function names of a row and its callers up to the root, a line each: a row of this
+		// view (CallTreeNode) or of the Call Stacks view (CallNode)
+		internal static string GetCallStack(object row)
 		{
 			StringBuilder text = new StringBuilder();
-			for (CallTreeNode node = record; node != null && node.Parent != null; node = node.Parent)
+			for (CallTreeNode node = row as CallTreeNode; node != null && node.Parent != null; node = node.Parent)
+			{
+				text.AppendLine(node.Name);
+			}
+			for (CallTracing.CallNode node = row as CallTracing.CallNode; node != null && node.Parent != null; node = node.Parent)
 			{
 				text.AppendLine(node.Name);
 			}
@@ -2899,44 +2986,34 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
 		private void ViewCallerCallee_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
-				if (record != null)
-				{
-					App.Ui.AppContext.FormMain.ShowCallerCallee(record.nodeData.NameId, record.nodeData.Thread);
-				}
-			}
-			catch (Exception ex)
-			{
-				MainForm.ReportException(ex);
-			}
+			ShowSelectedFunction(traceTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowCallerCallee(function, thread));
 		}
 
 		private void ShowInFunctionView_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
-				if (record != null)
-				{
-					App.Ui.AppContext.FormMain.ShowFunctions(record.nodeData.NameId);
-				}
-			}
-			catch (Exception ex)
-			{
-				MainForm.ReportException(ex);
-			}
+			ShowSelectedFunction(traceTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowFunctions(function));
 		}
 
 		private void ViewCallHistory_Click(object sender, EventArgs e)
 		{
+			ShowSelectedFunction(traceTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowCallHistory(function));
+		}
+
+		// the navigation items of this view's and the Call Stacks view's context menus: show gets
+		// the function and thread of the selected row (a CallTreeNode here, a CallNode there)
+		internal static void ShowSelectedFunction(object row, Action<uint, uint> show)
+		{
 			try
 			{
-				CallTreeNode record = traceTree.SelectedItem as CallTreeNode;
+				CallTreeNode record = row as CallTreeNode;
+				CallTracing.CallNode node = row as CallTracing.CallNode;
 				if (record != null)
 				{
-					App.Ui.AppContext.FormMain.ShowCallHistory(record.nodeData.NameId);
+					show(record.nodeData.NameId, record.nodeData.Thread);
+				}
+				else if (node != null)
+				{
+					show(node.Data.FunctionId, node.Data.ThreadKey);
 				}
 			}
 			catch (Exception ex)

@@ -1845,17 +1845,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         public void ProcessUnitChange(double unitSelector, string newValue)
         {
-            string unit = null;
-            timeUnit = 0;
-            if (newValue != null && newValue.Length > 0)
-            {
-                unit = " [" + newValue + "]";
-                timeUnit = unitSelector;
-            }
-            foreach (Column column in new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime, columnFilterSumTotalTime, columnFilterSumOwnTime })
-            {
-                column.Caption = substringBeforeBracket(column.Caption) + unit;
-            }
+            timeUnit = TraceView.ShowTimeUnit(new Column[] { columnSumTotalTime, columnSumOwnTime, columnMinTotalTime, columnMaxTotalTime, columnAvgTotalTime, columnMinOwnTime, columnMaxOwnTime, columnAvgOwnTime, columnFilterSumTotalTime, columnFilterSumOwnTime }, unitSelector, newValue);
             myCallTree.UpdateRows();
             myFilter.UpdateRows();
         }
@@ -1961,33 +1951,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
                 e.RowBinding = objectRowBindingWeakVisible;
         }
 
-        private string FormatTime(long ticks)
-        {
-            return MainForm.FormatDuration(ticks, CallTreeModel.CallTreeNode.tickFrequency, timeUnit);
-        }
-
         private void this_GetCellData(object sender, GetCellDataEventArgs e)
         {
-            CallNode node = e.Row.Item as CallNode;
-            if (node == null)
-                return;
-            App.ComCalls.A data = node.Data;
-            uint calls = Math.Max(1, data.Calls);
-            switch (e.Column.Name)
-            {
-                case "columnThread": e.CellData.Value = data.ThreadKey; break;
-                case "columnFunctionName": e.CellData.Value = TraceView.FunctionText(node.Name, node.FunctionInfo); break;
-                case "columnNumberOfCalls": e.CellData.Value = data.Calls; break;
-                case "columnSumTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value); break;
-                case "columnSumOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value); break;
-                case "columnMinTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MinValue); break;
-                case "columnMaxTotalTime": e.CellData.Value = FormatTime(data.MethodTime.MaxValue); break;
-                case "columnAvgTotalTime": e.CellData.Value = FormatTime(data.MethodTime.Value / calls); break;
-                case "columnMinOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MinValue); break;
-                case "columnMaxOwnTime": e.CellData.Value = FormatTime(data.OwnTime.MaxValue); break;
-                case "columnAvgOwnTime": e.CellData.Value = FormatTime(data.OwnTime.Value / calls); break;
-                case "columnModulePath": e.CellData.Value = node.FunctionInfo.a(); break;
-            }
+            TraceView.SetCallNodeCell(e.Row.Item as CallNode, e.Column.Name, e.CellData, timeUnit);
         }
 
         private void this_ExpandProgress(Row row, ref bool cancel)
@@ -2008,36 +1974,17 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             FilterEntry entry = e.Row.Item as FilterEntry;
             if (entry == null)
                 return;
-            switch (e.Column.Name)
-            {
-                case "columnFilterPriority": e.CellData.Value = sortedRequestDataSource.Keys[sortedRequestDataSource.IndexOfValue(entry)]; break;
-                case "columnFilterIncluded": e.CellData.Value = entry.IncludeMatches; break;
-                case "columnFilterExcluded": e.CellData.Value = entry.ExcludeMatches; break;
-                case "columnFilterFunction": e.CellData.Value = entry.NameFilter; break;
-                case "columnFilterThread": e.CellData.Value = entry.ThreadFilter; break;
-                case "columnFilterModulePath": e.CellData.Value = entry.ModuleFilter; break;
-                case "columnFilterNumberOfCalls": e.CellData.Value = TraceView.RangeText(entry.DateRange.HasMinimum, entry.DateRange.MinimumValue, entry.DateRange.HasMaximum, entry.DateRange.MaximumValue); break;
-                case "columnFilterSumTotalTime": e.CellData.Value = TraceView.RangeText(entry.DurationRange.HasMinimum, TraceView.DurationText(entry.DurationRange.MinimumDuration, timeUnit), entry.DurationRange.HasMaximum, TraceView.DurationText(entry.DurationRange.MaximumDuration, timeUnit)); break;
-                default: e.CellData.Value = "*"; break;
-            }
+            if (e.Column.Name == "columnFilterPriority")
+                e.CellData.Value = sortedRequestDataSource.Keys[sortedRequestDataSource.IndexOfValue(entry)];
+            else
+                e.CellData.Value = TraceView.FilterCellValue(entry, e.Column.Name, timeUnit);
         }
 
         private void this_SetCellValue(object sender, SetCellValueEventArgs e)
         {
             try
             {
-                FilterEntry entry = (FilterEntry)e.Row.Item;
-                string text = Convert.ToString(e.Value);
-                switch (e.Column.Name)
-                {
-                    case "columnFilterIncluded": entry.IncludeMatches = (bool)e.Value; break;
-                    case "columnFilterExcluded": entry.ExcludeMatches = (bool)e.Value; break;
-                    case "columnFilterFunction": entry.NameFilter = text; break;
-                    case "columnFilterThread": entry.ThreadFilter = text; break;
-                    case "columnFilterModulePath": entry.ModuleFilter = text; break;
-                    case "columnFilterNumberOfCalls": entry.DateRange = FilterEntry.IntegerRange.Parse(text); break;
-                    case "columnFilterSumTotalTime": entry.DurationRange = FilterEntry.DurationRange2.Parse(text, timeUnit); break;
-                }
+                TraceView.SetFilterCell((FilterEntry)e.Row.Item, e.Column.Name, e.Value, timeUnit);
                 myFilter.UpdateRowData();
             }
             catch (Exception setCellException)
@@ -2048,20 +1995,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         private void themedButtonRemoveFilter_Click(object sender, EventArgs e)
         {
-            try
-            {
-                foreach (FilterEntry item in myFilter.SelectedItems)
-                {
-                    sortedRequestDataSource.RemoveAt(sortedRequestDataSource.IndexOfValue(item));
-                }
-                refreshPriorityOfFilterItem();
-                myFilter.UpdateRows();
-                this_FilterViewSelectionChanged(this, null);
-            }
-            catch (Exception removeFilterException)
-            {
-                MainForm.ReportException(removeFilterException);
-            }
+            TraceView.RemoveSelectedFilters(myFilter, sortedRequestDataSource, refreshPriorityOfFilterItem, () => this_FilterViewSelectionChanged(this, null));
         }
 
         private void themedButtonApplyFilter_Click(object sender, EventArgs e)
@@ -2174,11 +2108,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         private void itemCopyCallStack_Click(object sender, EventArgs e)
         {
-            StringBuilder text = new StringBuilder();
-            for (CallNode node = myCallTree.SelectedItem as CallNode; node != null && node.Parent != null; node = node.Parent)
-                text.AppendLine(node.Name);
+            string text = TraceView.GetCallStack(myCallTree.SelectedItem);
             if (text.Length > 0)
-                Clipboard.SetDataObject(text.ToString());
+                Clipboard.SetDataObject(text);
         }
 
         private void itemCopyCallStackPattern_Click(object sender, EventArgs e)
@@ -2285,16 +2217,12 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         private void itemViewCallerCallee_Click(object sender, EventArgs e)
         {
-            CallNode node = myCallTree.SelectedItem as CallNode;
-            if (node != null)
-                App.Ui.AppContext.FormMain.ShowCallerCallee(node.Data.FunctionId, node.Data.ThreadKey);
+            TraceView.ShowSelectedFunction(myCallTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowCallerCallee(function, thread));
         }
 
         private void itemShowInFunctionView_Click(object sender, EventArgs e)
         {
-            CallNode node = myCallTree.SelectedItem as CallNode;
-            if (node != null)
-                App.Ui.AppContext.FormMain.ShowFunctions(node.Data.FunctionId);
+            TraceView.ShowSelectedFunction(myCallTree.SelectedItem, (function, thread) => App.Ui.AppContext.FormMain.ShowFunctions(function));
         }
 
         private void itemViewCallStackHistory_Click(object sender, EventArgs e)
