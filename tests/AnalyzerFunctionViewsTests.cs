@@ -8,6 +8,7 @@ using CallTracing;
 using Infralution.Controls.VirtualTree;
 using velnotec.SpeedTrace.TraceAnalyzer;
 using Xunit;
+using static AnalyzerTestData;
 using AppContext = App.Ui.AppContext;
 
 // The analyzer's (012) Functions, Caller/Callee, Call History and Call Stack History views on the
@@ -50,28 +51,9 @@ public class AnalyzerFunctionViewsTests
         }
     }
 
-    static T Field<T>(object owner, string name)
-    {
-        return AnalyzerTestData.Field<T>(owner, name);
-    }
-
     static object Call(object owner, string name, params object[] arguments)
     {
         return owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(owner, arguments);
-    }
-
-    // the text of a cell as the grid shows it
-    static string Cell(VirtualTree tree, Row row, string column)
-    {
-        return AnalyzerTestData.Cell(tree, row, Col(tree, column));
-    }
-
-    static Column Col(VirtualTree tree, string name)
-    {
-        foreach (Column column in tree.Columns)
-            if (column.Name == name)
-                return column;
-        return null;
     }
 
     static Row RowOf(VirtualTree tree, object item)

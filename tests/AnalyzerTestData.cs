@@ -105,11 +105,19 @@ public static class AnalyzerTestData
     }
 
     // the text a tree-grid cell shows (GetBinding, then GetCellData, as the grid paints it)
-    public static string Cell(VirtualTree tree, Row row, Column column)
+    public static string Cell(VirtualTree tree, Row row, string column)
     {
         object binding = typeof(VirtualTree).GetMethod("BindingOf", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { row });
-        CellData data = (CellData)typeof(VirtualTree).GetMethod("CellDataOf", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { row, column, binding });
+        CellData data = (CellData)typeof(VirtualTree).GetMethod("CellDataOf", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { row, Col(tree, column), binding });
         return data.Value == null ? "" : string.Format(data.Format ?? "{0}", data.Value);
+    }
+
+    public static Column Col(VirtualTree tree, string name)
+    {
+        foreach (Column column in tree.Columns)
+            if (column.Name == name)
+                return column;
+        throw new ArgumentException(name);
     }
 
     // runs an action that shows a message box and returns the box's text (closing it when its

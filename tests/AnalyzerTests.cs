@@ -44,8 +44,7 @@ public class AnalyzerTests
 
                 // the Summary shows the rows and values of the loaded model, in milliseconds
                 VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(summary, "virtualTreeSummary");
-                Column name = AnalyzerTestData.Field<Column>(summary, "columnCategory");
-                Column value = AnalyzerTestData.Field<Column>(summary, "columnVal");
+                const string name = "columnCategory", value = "columnVal";
                 Row performance = Child(tree.RootRow, "PerformanceInfo");
                 Row calls = Child(performance, "NumberOfCalls");
                 Assert.Equal(4, calls.NumChildren);

@@ -10,6 +10,7 @@ using CallTreeModel;
 using Infralution.Controls.VirtualTree;
 using velnotec.SpeedTrace.TraceAnalyzer;
 using Xunit;
+using static AnalyzerTestData;
 using AppContext = App.Ui.AppContext;
 
 // The analyzer's (012) Trace and Call Stacks views on the test trace output of AnalyzerTestData,
@@ -41,14 +42,14 @@ public class AnalyzerTraceViewTests : IDisposable
         AppContext.FormMain = form;
         form.Show();
         Application.DoEvents();
-        trace = AnalyzerTestData.Field<TraceView>(form, "traceView");
-        stacks = AnalyzerTestData.Field<CallTreeView>(form, "callTreeView");
+        trace = Field<TraceView>(form, "traceView");
+        stacks = Field<CallTreeView>(form, "callTreeView");
         // their tabs are chosen, as a user does
         trace.Activate();
         stacks.Activate();
         Application.DoEvents();
-        traceTree = AnalyzerTestData.Field<CallHistoryTree>(trace, "traceTree");
-        stackTree = AnalyzerTestData.Field<CallHistoryTree>(stacks, "myCallTree");
+        traceTree = Field<CallHistoryTree>(trace, "traceTree");
+        stackTree = Field<CallHistoryTree>(stacks, "myCallTree");
     }
 
     public void Dispose()
@@ -63,16 +64,6 @@ public class AnalyzerTraceViewTests : IDisposable
         AppContext.FileName = null;
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
         Directory.Delete(folder, true);
-    }
-
-    static string Cell(VirtualTree tree, Row row, string column)
-    {
-        return AnalyzerTestData.Cell(tree, row, Col(tree, column));
-    }
-
-    static T Field<T>(object owner, string name)
-    {
-        return AnalyzerTestData.Field<T>(owner, name);
     }
 
     // clicks a menu item or button of a view
@@ -100,14 +91,6 @@ public class AnalyzerTraceViewTests : IDisposable
             rows[i].EnsureVisible();
             select.Invoke(tree, new object[] { rows[i], i == 0 ? System.Windows.Forms.Keys.None : System.Windows.Forms.Keys.Control });
         }
-    }
-
-    static Column Col(VirtualTree tree, string name)
-    {
-        foreach (Column column in tree.Columns)
-            if (column.Name == name)
-                return column;
-        throw new ArgumentException(name);
     }
 
     static void Edit(VirtualTree grid, object view, string handler, int row, string column, object value)
