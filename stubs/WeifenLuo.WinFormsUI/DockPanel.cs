@@ -79,8 +79,9 @@ namespace WeifenLuo.WinFormsUI
                 base.OnFormClosing(e);
                 if (!Dropping && e.CloseReason == CloseReason.UserClosing)
                 {
+                    // Closed once the title bar's click is done: closing disposes this window.
                     e.Cancel = true;
-                    m_handler.Close();
+                    BeginInvoke(new MethodInvoker(m_handler.Close));
                 }
             }
         }
