@@ -326,6 +326,24 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
     }
 
     [Fact]
+    public void AfterExcludeTheNextSelectedProjectShowsItsPages()
+    {
+        // the shell's trace log, where it writes the exceptions it catches
+        File.WriteAllText(Path.Combine(shell.LogDir, "Config.ini"), "SpeedTrace=true\n");
+        shell.Run(delegate
+        {
+            ProjectNode kept = NewSavedProject();
+            NewSavedProject();
+            Answer(DialogResult.Yes);
+            Call(workspace, "excludeSelectedNode");
+            Select(0);
+            Pump();
+            Assert.False(form.FindProjectView(kept.Configuration.Project).IsHidden);
+        });
+        Assert.DoesNotContain(Directory.GetFiles(shell.LogDir, "SpeedTrace_*"), f => File.ReadAllText(f).Contains("Exception"));
+    }
+
+    [Fact]
     public void DeleteRemovesTheProjectWithItsFileOnlyWhenConfirmed()
     {
         shell.Run(delegate

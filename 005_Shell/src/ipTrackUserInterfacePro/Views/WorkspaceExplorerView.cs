@@ -1612,6 +1612,7 @@ namespace ipTrackUserInterfacePro.Views
                                 // The dictionary entry and the tree node are removed together to
                                 // keep projectsByNode in step with the tree.
                                 projectsByNode.Remove(projectNode);
+                                previousNode = null;
                                 projectNode.Remove();
                                 projectNode = null;
                                 if (workspaceRootNode.Nodes.Count == 0)
@@ -1746,6 +1747,7 @@ namespace ipTrackUserInterfacePro.Views
                                 view.Close();
                             }
                             projectsByNode.Remove(projectNode);
+                            previousNode = null;
                             projectNode.Remove();
                             projectNode = null;
                             if (workspaceRootNode.Nodes.Count == 0)
