@@ -29,6 +29,14 @@ public class MigrationTests
     }
 
     [Fact]
+    public void AVersion10ProjectFileIsRead()
+    {
+        var p = ProjectMigration.emptyObject("old");
+        p.SchemaVersion = "1.0";
+        Assert.Equal(p.GUID, ProjectMigration.fromXml(Write(p)).GUID);
+    }
+
+    [Fact]
     public void TraceOutputFileIsReadBack()
     {
         var t = TraceOutputMigration.emptyObject();

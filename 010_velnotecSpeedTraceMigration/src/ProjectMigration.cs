@@ -17,13 +17,13 @@ namespace velnotec.SpeedTrace.Migration
         public static velnotec.SpeedTrace.Migration.TraceOutputV1_1.Project fromXml(string FileName)
         {
             AppUtils pfile = new AppUtils(FileName);
-            // Version 1.0 is accepted here, unlike the filter loaders. Its data is read with a
-            // serializer built for TraceOutput and then cast to Project.
+            // Version 1.0 is accepted here, unlike the filter loaders. Its data is read as a
+            // Project and handed to fromObject.
             if (pfile.SchemaVersion == "1.0")
             {
                 Project rProjectSchema = null;
 
-				System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(TraceOutput));
+				System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(Project));
                 System.IO.StreamReader fs = new System.IO.StreamReader(FileName);
                 rProjectSchema = (Project)serializer.Deserialize(fs.BaseStream);
                 fs.Close();
