@@ -309,6 +309,8 @@ namespace Shell
 			// The path held in AssemblyString when the form loads is the one opened, so callers
 			// set it before showing the form.
 			this.LoadAssembly(assemblyString);
+			// Mono lays the filter box out at its text box's preferred width (1-2 px when empty)
+			toolStripFilter.Control.MinimumSize = new System.Drawing.Size(400, 0);
 		}
 
 		private void virtualTree_CellDoubleClick(object u, System.EventArgs v)
