@@ -328,12 +328,12 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
     [Fact]
     public void AfterExcludeTheNextSelectedProjectShowsItsPages()
     {
-        // the shell's trace log, where it writes the exceptions it catches
-        File.WriteAllText(Path.Combine(shell.LogDir, "Config.ini"), "SpeedTrace=true\n");
         shell.Run(delegate
         {
             ProjectNode kept = NewSavedProject();
             NewSavedProject();
+            // the shell's trace log, where it writes the exceptions it catches
+            File.WriteAllText(Path.Combine(shell.LogDir, "Config.ini"), "SpeedTrace=true\n");
             Answer(DialogResult.Yes);
             Call(workspace, "excludeSelectedNode");
             Select(0);
@@ -402,6 +402,25 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
             Project saved = ProjectMigration.fromXml(node.GetConfigPath());
             Assert.Equal("buildhost", saved.TargetComputer[0].Name);
             Assert.Equal(7, saved.TargetComputer[0].TargetProcess[0].Trigger.Start.Arming.MethodBased.CallstackStartEvent.NumberOfCalls);
+        });
+    }
+
+    [Fact]
+    public void AUnitAndABufferSizeChosenOnThePagesAreWhatSaveWrites()
+    {
+        shell.Run(delegate
+        {
+            ProjectNode node = NewSavedProject();
+            Call(workspace, "propertiesWorkspaceMenuItem_Click", null, EventArgs.Empty);
+            PropertyPagesView view = form.FindProjectView(node.Configuration.Project);
+            ((ComboBox)Get(view, "comboBoxStartDelay")).SelectedItem = "sec.";
+            ((NumericUpDown)Get(view, "numericUpDownGlobalMemorySize")).Value = 50000;
+            Call(view, "ControlValidated", null, EventArgs.Empty);
+
+            Assert.True((bool)Call(workspace, "saveProject", node));
+            ProjectTargetComputerTargetProcess saved = ProjectMigration.fromXml(node.GetConfigPath()).TargetComputer[0].TargetProcess[0];
+            Assert.Equal(ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Seconds, saved.Trigger.Start.WakeupTime.Unit);
+            Assert.Equal(50000, saved.Advanced.GlobalMemorySize);
         });
     }
 

@@ -245,50 +245,48 @@ namespace Shell
         }
 
         /// <summary>
-        /// Writes what the pages show into the project. A value the pages show as loaded stays as
-        /// the project has it, so an untouched page changes nothing (an absent name stays absent,
-        /// a number outside a box's range stays as it is).
+        /// Writes what the pages show into the project.
         /// </summary>
         private void StoreControls(Project project)
         {
             ProjectTargetComputer computer = project.TargetComputer[0];
             ProjectTargetComputerTargetProcess process = computer.TargetProcess[0];
             Ensure(process);
-            computer.Name = Keep(computer.Name, textBoxComputer.Text);
-            process.Name = Keep(process.Name, checkBoxCareForProcessName.Checked ? textBoxProcess.Text : "");
+            computer.Name = textBoxComputer.Text;
+            process.Name = checkBoxCareForProcessName.Checked ? textBoxProcess.Text : "";
 
             process.StartCommand.Enabled = startCommandEnabledCheck.Checked;
-            process.StartCommand.Location = Keep(process.StartCommand.Location, textBoxStartCommand.Text);
-            process.StartCommand.Arguments = Keep(process.StartCommand.Arguments, textBoxStartCommandArguments.Text);
+            process.StartCommand.Location = textBoxStartCommand.Text;
+            process.StartCommand.Arguments = textBoxStartCommandArguments.Text;
             process.StartCommand.AutoRun = checkBoxAutoRun.Checked;
 
-            process.TraceBuffer.Limit = (long)Keep(process.TraceBuffer.Limit, numericUpDownBufferSize);
+            process.TraceBuffer.Limit = (long)numericUpDownBufferSize.Value;
             process.TraceBuffer.Kind = radioButtonTrace.Checked ? ProjectTargetComputerTargetProcessTraceBufferKind.Limited : ProjectTargetComputerTargetProcessTraceBufferKind.WrapAround;
 
             ProjectTargetComputerTargetProcessTriggerStart triggerStart = process.Trigger.Start;
             triggerStart.Arming.Immediate = radioButtonAutomatically.Checked;
-            triggerStart.WakeupTime.Value = Keep(triggerStart.WakeupTime.Value, numericUpDownDelayStart);
-            triggerStart.WakeupTime.Unit = Keep(triggerStart.WakeupTime.Unit, comboBoxStartDelay);
+            triggerStart.WakeupTime.Value = (double)numericUpDownDelayStart.Value;
+            triggerStart.WakeupTime.Unit = ParseStartDelayUnit(comboBoxStartDelay.Text);
             ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEvent startEvent = triggerStart.Arming.MethodBased.CallstackStartEvent;
             triggerStart.Arming.MethodBased.Enabled = checkBoxTriggerMethodCall.Checked;
             startEvent.Callstack.ParentMethod.Enabled = checkBoxParentMethodStartEnabled.Checked;
-            startEvent.Callstack.ParentMethod.Name = Keep(startEvent.Callstack.ParentMethod.Name, textBoxParentMethodStart.Text);
-            startEvent.Callstack.Method.Name = Keep(startEvent.Callstack.Method.Name, textBoxMethodCallStart.Text);
-            startEvent.NumberOfCalls = (long)Keep(startEvent.NumberOfCalls, numericUpDownNumberOfCallsStart);
-            startEvent.RecordingStartDelay.Value = Keep(startEvent.RecordingStartDelay.Value, numericUpDownPostDelayStart);
-            startEvent.RecordingStartDelay.Unit = Keep(startEvent.RecordingStartDelay.Unit, comboBoxPostDelayStart);
+            startEvent.Callstack.ParentMethod.Name = textBoxParentMethodStart.Text;
+            startEvent.Callstack.Method.Name = textBoxMethodCallStart.Text;
+            startEvent.NumberOfCalls = (long)numericUpDownNumberOfCallsStart.Value;
+            startEvent.RecordingStartDelay.Value = (double)numericUpDownPostDelayStart.Value;
+            startEvent.RecordingStartDelay.Unit = ParseStartDelayUnit(comboBoxPostDelayStart.Text);
 
             ProjectTargetComputerTargetProcessTriggerStop triggerStop = process.Trigger.Stop;
             ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBasedCallstackStopEvent stopEvent = triggerStop.Disarming.MethodBased.CallstackStopEvent;
             triggerStop.Disarming.Enabled = checkBoxTriggerStopEnabled.Checked;
             stopEvent.Callstack.ParentMethod.Enabled = checkBoxParentMethodStopEnabled.Checked;
-            stopEvent.Callstack.ParentMethod.Name = Keep(stopEvent.Callstack.ParentMethod.Name, textBoxParentMethodStop.Text);
-            stopEvent.Callstack.Method.Name = Keep(stopEvent.Callstack.Method.Name, textBoxMethodCallStop.Text);
-            stopEvent.NumberOfReturns = (long)Keep(stopEvent.NumberOfReturns, numericUpDownNumberOfReturnsStop);
+            stopEvent.Callstack.ParentMethod.Name = textBoxParentMethodStop.Text;
+            stopEvent.Callstack.Method.Name = textBoxMethodCallStop.Text;
+            stopEvent.NumberOfReturns = (long)numericUpDownNumberOfReturnsStop.Value;
             stopEvent.PostRecordingStopOperation.ReactivateStartTrigger.IsCyclic = checkBoxCyclicTrace.Checked;
             triggerStop.RecordingStopDelay.Enabled = checkBoxRecordingStopDelayEnabled.Checked;
-            triggerStop.RecordingStopDelay.Value = Keep(triggerStop.RecordingStopDelay.Value, numericUpDownPostDelayStop);
-            triggerStop.RecordingStopDelay.Unit = Keep(triggerStop.RecordingStopDelay.Unit, comboBoxStopDelay);
+            triggerStop.RecordingStopDelay.Value = (double)numericUpDownPostDelayStop.Value;
+            triggerStop.RecordingStopDelay.Unit = ParseStartDelayUnit(comboBoxStopDelay.Text);
 
             process.Filter.InclusionList.Enabled = checkBoxEnableIncludeList.Checked;
             if (richTextBoxIncludeList.Text != ToLines(process.Filter.InclusionList.ListEntry))
@@ -303,19 +301,19 @@ namespace Shell
             process.ThreadTracing.Kind = checkBoxFocusOnStartTriggerThread.Checked ? ProjectTargetComputerTargetProcessThreadTracingKind.Single : ProjectTargetComputerTargetProcessThreadTracingKind.Multi;
 
             ProjectTargetComputerTargetProcessCallbackAPI api = process.CallbackAPI;
-            api.DllToBeCalled.DllName = Keep(api.DllToBeCalled.DllName, textBoxDllToBeCalled.Text);
+            api.DllToBeCalled.DllName = textBoxDllToBeCalled.Text;
             api.TriggerFunctionCallbacks.StartTriggerCallback.Enabled = checkBoxEnableStartTriggerCallback.Checked;
-            api.TriggerFunctionCallbacks.StartTriggerCallback.Function.Name = Keep(api.TriggerFunctionCallbacks.StartTriggerCallback.Function.Name, textBoxStartTriggerCallback.Text);
+            api.TriggerFunctionCallbacks.StartTriggerCallback.Function.Name = textBoxStartTriggerCallback.Text;
             api.TriggerFunctionCallbacks.StopTriggerCallback.Enabled = checkBoxEnableStopTriggerCallback.Checked;
-            api.TriggerFunctionCallbacks.StopTriggerCallback.Function.Name = Keep(api.TriggerFunctionCallbacks.StopTriggerCallback.Function.Name, textBoxStopTriggerCallback.Text);
+            api.TriggerFunctionCallbacks.StopTriggerCallback.Function.Name = textBoxStopTriggerCallback.Text;
             api.EnterLeaveCallbacks.MethodEnterCallback.Enabled = checkBoxEnableMethodEnterCallback.Checked;
-            api.EnterLeaveCallbacks.MethodEnterCallback.Function.Name = Keep(api.EnterLeaveCallbacks.MethodEnterCallback.Function.Name, textBoxMethodEnterCallback.Text);
+            api.EnterLeaveCallbacks.MethodEnterCallback.Function.Name = textBoxMethodEnterCallback.Text;
             api.EnterLeaveCallbacks.MethodLeaveCallback.Enabled = checkBoxEnableMethodLeaveCallback.Checked;
-            api.EnterLeaveCallbacks.MethodLeaveCallback.Function.Name = Keep(api.EnterLeaveCallbacks.MethodLeaveCallback.Function.Name, textBoxMethodLeaveCallback.Text);
+            api.EnterLeaveCallbacks.MethodLeaveCallback.Function.Name = textBoxMethodLeaveCallback.Text;
             api.TraceFunctionCallbacks.StartTraceCallback.Enabled = checkBoxEnableStartTraceCallback.Checked;
-            api.TraceFunctionCallbacks.StartTraceCallback.Function.Name = Keep(api.TraceFunctionCallbacks.StartTraceCallback.Function.Name, textBoxStartTraceCallback.Text);
+            api.TraceFunctionCallbacks.StartTraceCallback.Function.Name = textBoxStartTraceCallback.Text;
             api.TraceFunctionCallbacks.StopTraceCallback.Enabled = checkBoxEnableStopTraceCallback.Checked;
-            api.TraceFunctionCallbacks.StopTraceCallback.Function.Name = Keep(api.TraceFunctionCallbacks.StopTraceCallback.Function.Name, textBoxStopTraceCallback.Text);
+            api.TraceFunctionCallbacks.StopTraceCallback.Function.Name = textBoxStopTraceCallback.Text;
 
             api.CallbackAPIParameters.AccessArguments.Enabled = checkBoxAccessArguments.Checked;
             api.CallbackAPIParameters.AccessReturnValue.Enabled = checkBoxAccessReturnValue.Checked;
@@ -326,27 +324,12 @@ namespace Shell
             }
 
             ProjectTargetComputerTargetProcessAdvanced advanced = process.Advanced;
-            advanced.GlobalMemorySize = (long)Keep(advanced.GlobalMemorySize, numericUpDownGlobalMemorySize);
+            advanced.GlobalMemorySize = (long)numericUpDownGlobalMemorySize.Value;
             advanced.DisableThreadMonitoring.Enabled = checkBoxDisableThreadNotification.Checked;
             advanced.DisableInlining.Enabled = checkBoxDisableInlining.Checked;
             advanced.TraceUnmanagedCode.Enabled = checkBoxTraceUnmanagedCalls.Checked;
             advanced.UseCallbackReturnValue.Enabled = checkBoxUseCallbackReturnValue.Checked;
             advanced.FilterPermanent.Enabled = checkBoxFilterPermanent.Checked;
-        }
-
-        private static string Keep(string current, string shown)
-        {
-            return shown == (current ?? "") ? current : shown;
-        }
-
-        private static double Keep(double current, NumericUpDown box)
-        {
-            return box.Value == Clamp(box, current) ? current : (double)box.Value;
-        }
-
-        private ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit Keep(ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit current, ComboBox box)
-        {
-            return box.SelectedIndex == UnitIndex(box, current) ? current : ParseStartDelayUnit(box.Text);
         }
 
         /// <summary>
@@ -426,30 +409,18 @@ namespace Shell
             return entries.Count == 0 ? null : (ListEntry[])entries.ToArray(typeof(ListEntry));
         }
 
-        private static decimal Clamp(NumericUpDown box, double value)
-        {
-            return Math.Max(box.Minimum, Math.Min(box.Maximum, (decimal)value));
-        }
-
         private static void SetValue(NumericUpDown box, double value)
         {
-            box.Value = Clamp(box, value);
+            box.Value = (decimal)value;
         }
 
         /// <summary>
-        /// Selects the unit's text ("µsec.", "msec.", "sec.", "min."), or "sec." where the list
-        /// does not hold it.
+        /// Selects the unit's text ("µsec.", "msec.", "sec.", "min.").
         /// </summary>
         private static void SetUnit(ComboBox box, ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit unit)
         {
-            box.SelectedIndex = UnitIndex(box, unit);
-        }
-
-        private static int UnitIndex(ComboBox box, ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit unit)
-        {
             string[] texts = { "µsec.", "msec.", "sec.", "min." };
-            int index = box.Items.IndexOf(texts[(int)unit]);
-            return index >= 0 ? index : box.Items.IndexOf("sec.");
+            box.SelectedIndex = box.Items.IndexOf(texts[(int)unit]);
         }
     }
 }
