@@ -409,18 +409,30 @@ namespace Shell
             return entries.Count == 0 ? null : (ListEntry[])entries.ToArray(typeof(ListEntry));
         }
 
+        private static decimal Clamp(NumericUpDown box, double value)
+        {
+            return Math.Max(box.Minimum, Math.Min(box.Maximum, (decimal)value));
+        }
+
         private static void SetValue(NumericUpDown box, double value)
         {
-            box.Value = (decimal)value;
+            box.Value = Clamp(box, value);
         }
 
         /// <summary>
-        /// Selects the unit's text ("µsec.", "msec.", "sec.", "min.").
+        /// Selects the unit's text ("µsec.", "msec.", "sec.", "min."), or "sec." where the list
+        /// does not hold it.
         /// </summary>
         private static void SetUnit(ComboBox box, ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit unit)
         {
+            box.SelectedIndex = UnitIndex(box, unit);
+        }
+
+        private static int UnitIndex(ComboBox box, ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit unit)
+        {
             string[] texts = { "µsec.", "msec.", "sec.", "min." };
-            box.SelectedIndex = box.Items.IndexOf(texts[(int)unit]);
+            int index = box.Items.IndexOf(texts[(int)unit]);
+            return index >= 0 ? index : box.Items.IndexOf("sec.");
         }
     }
 }
