@@ -9,6 +9,7 @@ using Infralution.Controls.VirtualTree;
 using velnotec.SpeedTrace.TraceAnalyzer;
 using Xunit;
 using static AnalyzerTestData;
+using static TestWindows;
 using AppContext = App.Ui.AppContext;
 
 // The analyzer's (012) Functions, Caller/Callee, Call History and Call Stack History views on the
@@ -207,7 +208,7 @@ public class AnalyzerFunctionViewsTests
             Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, function, "*Work*"));
             // an Included rule takes its matches out of the list (the model's filter, 013)
             Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, included, true));
-            Assert.Equal("Range: [min];[max]", AnalyzerTestData.MessageOf(() => Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, calls, "1-2"))));
+            Assert.Equal("Range: [min];[max]", TestWindows.MessageOf(() => Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, calls, "1-2"))));
             Assert.Equal("*", Cell(grid, rule, "columnFilterNumberOfCalls"));
             Call(functions, "myFilter_SetCellValue", grid, new SetCellValueEventArgs(rule, calls, "1;"));
             Assert.Equal("1;", Cell(grid, rule, "columnFilterNumberOfCalls"));

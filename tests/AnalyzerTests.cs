@@ -39,31 +39,31 @@ public class AnalyzerTests
             AnalyzerTestData.OnWindow(prf, folder, form =>
             {
                 Assert.Equal(3, AppContext.TraceOutput.Methods.Length);
-                SummaryView summary = AnalyzerTestData.Field<SummaryView>(form, "summaryView");
+                SummaryView summary = TestWindows.Field<SummaryView>(form, "summaryView");
                 Assert.False(summary.IsHidden);
 
                 // the Summary shows the rows and values of the loaded model, in milliseconds
-                VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(summary, "virtualTreeSummary");
+                VirtualTree tree = TestWindows.Field<VirtualTree>(summary, "virtualTreeSummary");
                 const string name = "columnCategory", value = "columnVal";
                 Row performance = Child(tree.RootRow, "PerformanceInfo");
                 Row calls = Child(performance, "NumberOfCalls");
                 Assert.Equal(4, calls.NumChildren);
                 CallNode top = (CallNode)calls.ChildRowByIndex(0).Item;
                 Assert.Equal(2u, top.Data.Calls);
-                Assert.Equal(top.Name, AnalyzerTestData.Cell(tree, calls.ChildRowByIndex(0), name));
-                Assert.Equal("2", AnalyzerTestData.Cell(tree, calls.ChildRowByIndex(0), value));
+                Assert.Equal(top.Name, TestWindows.Cell(tree, calls.ChildRowByIndex(0), name));
+                Assert.Equal("2", TestWindows.Cell(tree, calls.ChildRowByIndex(0), value));
                 Row total = Child(performance, "SumTotalTime");
-                Assert.Equal("TestApp.Program.Main()", AnalyzerTestData.Cell(tree, total.ChildRowByIndex(0), name));
-                Assert.Equal("100.00", AnalyzerTestData.Cell(tree, total.ChildRowByIndex(0), value));
+                Assert.Equal("TestApp.Program.Main()", TestWindows.Cell(tree, total.ChildRowByIndex(0), name));
+                Assert.Equal("100.00", TestWindows.Cell(tree, total.ChildRowByIndex(0), value));
                 Row own = Child(performance, "SumOwnTime");
                 CallNode ownTop = (CallNode)own.ChildRowByIndex(0).Item;
-                Assert.Equal((ownTop.Data.OwnTime.Value / 16.0).ToString("N2"), AnalyzerTestData.Cell(tree, own.ChildRowByIndex(0), value));
+                Assert.Equal((ownTop.Data.OwnTime.Value / 16.0).ToString("N2"), TestWindows.Cell(tree, own.ChildRowByIndex(0), value));
                 Row general = Child(tree.RootRow, "GeneralInfo");
                 Row system = Child(general, "System");
-                Assert.Equal("testhost", AnalyzerTestData.Cell(tree, Child(system, "MachineName"), value));
+                Assert.Equal("testhost", TestWindows.Cell(tree, Child(system, "MachineName"), value));
                 Row trace = Child(general, "Trace");
-                Assert.Equal("TestApp.exe", AnalyzerTestData.Cell(tree, Child(trace, "TargetProcess"), value));
-                Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0).AddMilliseconds(100).ToString(), AnalyzerTestData.Cell(tree, Child(trace, "EndTime"), value));
+                Assert.Equal("TestApp.exe", TestWindows.Cell(tree, Child(trace, "TargetProcess"), value));
+                Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0).AddMilliseconds(100).ToString(), TestWindows.Cell(tree, Child(trace, "EndTime"), value));
             });
         }
         finally
@@ -83,7 +83,7 @@ public class AnalyzerTests
             {
                 form.SourceView.Method = AnalyzerTestData.Work;
                 Assert.Equal("Source: AnalyzerTestData.cs", form.SourceView.Text);
-                VirtualTree tree = AnalyzerTestData.Field<VirtualTree>(form.SourceView, "virtualTreeSourceCode");
+                VirtualTree tree = TestWindows.Field<VirtualTree>(form.SourceView, "virtualTreeSourceCode");
                 SourceData source = (SourceData)tree.DataSource;
                 int line = Array.FindIndex(source.Lines, l => l.Contains("return n * 2;")) + 1;
                 Assert.True(line > 1);
@@ -132,15 +132,15 @@ public class AnalyzerTests
             {
                 AnalyzerTestData.EndProgressWindows();
                 SourceView view = form.SourceView;
-                ToolStripMenuItem resolve = AnalyzerTestData.Field<ToolStripMenuItem>(view, "resolveSourceToolStripMenuItem");
+                ToolStripMenuItem resolve = TestWindows.Field<ToolStripMenuItem>(view, "resolveSourceToolStripMenuItem");
                 view.Method = AnalyzerTestData.Work;
                 Assert.Equal("Source: N/A", view.Text);
-                AnalyzerTestData.Answer(resolve.PerformClick, "Skip");
+                TestWindows.Answer(resolve.PerformClick, "Skip");
                 Assert.Equal("Source: N/A", view.Text);
 
-                AnalyzerTestData.Answer(resolve.PerformClick, "Browse", pdb, "Browse", source);
+                TestWindows.Answer(resolve.PerformClick, "Browse", pdb, "Browse", source);
                 Assert.Equal("Source: AnalyzerTestData.cs", view.Text);
-                AnalyzerTestData.Field<ToolStripMenuItem>(view, "copyFilePathToolStripMenuItem").PerformClick();
+                TestWindows.Field<ToolStripMenuItem>(view, "copyFilePathToolStripMenuItem").PerformClick();
                 Assert.Equal(source, Clipboard.GetText());
 
                 // the source folder is kept for the module: the next load asks nothing
@@ -162,13 +162,13 @@ public class AnalyzerTests
         try
         {
             string layout = Path.Combine(folder, "SpeedTrace", "Config", "TraceAnalyzer", "UIConfig", "DockManager.config");
-            AnalyzerTestData.RunUi(() =>
+            TestWindows.RunUi(() =>
             {
                 MainForm form = AnalyzerTestData.Open(null, folder);
                 Assert.Equal(Path.Combine(folder, "SpeedTrace", "Config/TraceAnalyzer/UIConfig"), MainForm.ConfigDir);
                 SourceView source = form.SourceView;
                 Assert.False(source.IsHidden);
-                Assert.False(AnalyzerTestData.Field<SummaryView>(form, "summaryView").IsHidden);
+                Assert.False(TestWindows.Field<SummaryView>(form, "summaryView").IsHidden);
                 source.Hide();
                 form.Close();
             });
@@ -181,7 +181,7 @@ public class AnalyzerTests
             AnalyzerTestData.OnWindow(null, folder, form =>
             {
                 Assert.True(form.SourceView.IsHidden);
-                Assert.False(AnalyzerTestData.Field<SummaryView>(form, "summaryView").IsHidden);
+                Assert.False(TestWindows.Field<SummaryView>(form, "summaryView").IsHidden);
             });
         }
         finally
@@ -225,10 +225,10 @@ public class AnalyzerTests
         string folder = AnalyzerTestData.TempFolder();
         try
         {
-            AnalyzerTestData.RunUi(() =>
+            TestWindows.RunUi(() =>
             {
                 MainForm form = null;
-                Assert.StartsWith("Open ouput failed", AnalyzerTestData.MessageOf(() => form = AnalyzerTestData.Open(Path.Combine(folder, "missing.prf"), folder)));
+                Assert.StartsWith("Open ouput failed", TestWindows.MessageOf(() => form = AnalyzerTestData.Open(Path.Combine(folder, "missing.prf"), folder)));
                 form.Close();
             });
         }

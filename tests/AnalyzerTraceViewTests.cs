@@ -11,6 +11,7 @@ using Infralution.Controls.VirtualTree;
 using velnotec.SpeedTrace.TraceAnalyzer;
 using Xunit;
 using static AnalyzerTestData;
+using static TestWindows;
 using AppContext = App.Ui.AppContext;
 
 // The analyzer's (012) Trace and Call Stacks views on the test trace output of AnalyzerTestData,
@@ -177,7 +178,7 @@ public class AnalyzerTraceViewTests : IDisposable
         dialog.GetType().GetProperty("ItemList").SetValue(dialog, trace.RecentSearchStrings);
         dialog.Show();
         Field<CheckBox>(dialog, "checkBoxUseWholeWorld").Checked = true;
-        Assert.Equal("Search string not found", AnalyzerTestData.MessageOf(() => Field<Button>(dialog, "buttonOK").PerformClick()));
+        Assert.Equal("Search string not found", TestWindows.MessageOf(() => Field<Button>(dialog, "buttonOK").PerformClick()));
         Field<CheckBox>(dialog, "checkBoxUseWholeWorld").Checked = false;
         Field<Button>(dialog, "buttonOK").PerformClick();
         Assert.True(dialog.IsDisposed);
@@ -205,7 +206,7 @@ public class AnalyzerTraceViewTests : IDisposable
         Edit(grid, trace, "FilterGrid_SetCellValue", 0, "Included", true);
         Edit(grid, trace, "FilterGrid_SetCellValue", 1, "filterCallNumber", ";3");
         // a range that is not "[min];[max]" is refused with the model's message
-        Assert.Equal("Range: [min];[max]", AnalyzerTestData.MessageOf(() => Edit(grid, trace, "FilterGrid_SetCellValue", 1, "filterCallNumber", "3")));
+        Assert.Equal("Range: [min];[max]", TestWindows.MessageOf(() => Edit(grid, trace, "FilterGrid_SetCellValue", 1, "filterCallNumber", "3")));
         Assert.Equal(";3", Cell(grid, RowAt(grid, 1), "filterCallNumber"));
         // the first row moves down, then up again
         grid.SelectedRow = RowAt(grid, 0);
@@ -270,11 +271,11 @@ public class AnalyzerTraceViewTests : IDisposable
         Assert.Equal("30.00", Cell(traceTree, RowAt(traceTree, 0, 1), "RelativeTime"));
         Assert.Equal("40.00", Cell(traceTree, RowAt(traceTree, 0, 1), "RelativeEndTime"));
         Select(traceTree, RowAt(traceTree, 0, 0), RowAt(traceTree, 0, 1));
-        Assert.Equal("Time span between call 5 and call 6: 30.00", AnalyzerTestData.MessageOf(() => Click(trace, "calculateTimeSpanMenuItem")));
+        Assert.Equal("Time span between call 5 and call 6: 30.00", TestWindows.MessageOf(() => Click(trace, "calculateTimeSpanMenuItem")));
         // with one call selected the span goes to the next call chosen
         Select(traceTree, RowAt(traceTree, 1));
         Click(trace, "calculateTimeSpanMenuItem");
-        Assert.Equal("Time span between call 2 and call 5: 5.00", AnalyzerTestData.MessageOf(() => Select(traceTree, RowAt(traceTree, 0, 0))));
+        Assert.Equal("Time span between call 2 and call 5: 5.00", TestWindows.MessageOf(() => Select(traceTree, RowAt(traceTree, 0, 0))));
 
         // focus on a branch and leave it
         Select(traceTree, RowAt(traceTree, 1));

@@ -4,12 +4,12 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Timer = System.Windows.Forms.Timer;
 using ipTrackUserInterfacePro.Views;
 using Shell;
 using velnotec.SpeedTrace.Migration;
 using velnotec.SpeedTrace.Migration.TraceOutputV1_1;
 using Xunit;
+using static TestWindows;
 
 /// <summary>
 /// The Archive Explorer's jobs on an output written as the analyzer's tests write one, and the
@@ -17,19 +17,14 @@ using Xunit;
 /// </summary>
 public partial class ShellProjectJobsTests
 {
-    static object Static(string field)
-    {
-        return typeof(MainForm).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-    }
-
     OutputsExplorerView Archive
     {
-        get { return (OutputsExplorerView)Static("m_windowOutputs"); }
+        get { return Field<OutputsExplorerView>(typeof(MainForm), "m_windowOutputs"); }
     }
 
     TreeView ArchiveTree
     {
-        get { return (TreeView)Get(Archive, "treeView1"); }
+        get { return Field<TreeView>(Archive, "treeView1"); }
     }
 
     string[] ArchiveList()
@@ -49,37 +44,6 @@ public partial class ShellProjectJobsTests
         return Messages().Rows.Cast<System.Data.DataRow>().Select(r => r["Description"] + "|" + r["Category"]).ToArray();
     }
 
-    /// <summary>Answers the next file dialog with the file name, as the user types it.</summary>
-    static void AnswerFile(string fileName)
-    {
-        Timer timer = new Timer();
-        timer.Interval = 100;
-        timer.Tick += delegate
-        {
-            foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
-            {
-                ComboBox name = Descendants(open).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
-                Button ok = Descendants(open).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open");
-                if (open.Modal && name != null && ok != null)
-                {
-                    timer.Stop();
-                    name.Text = fileName;
-                    ok.PerformClick();
-                }
-            }
-        };
-        timer.Start();
-    }
-
-    static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
-    {
-        foreach (Control child in control.Controls)
-        {
-            yield return child;
-            foreach (Control d in Descendants(child)) yield return d;
-        }
-    }
-
     /// <summary>Writes an output and opens it with the Archive Explorer's Open button.</summary>
     ArchiveNode OpenOutput(string name)
     {
@@ -91,8 +55,7 @@ public partial class ShellProjectJobsTests
         output.Project.TargetComputer[0].Name = "testhost";
         using (FileStream stream = File.Create(prf))
             new System.Xml.Serialization.XmlSerializer(typeof(TraceOutput)).Serialize(stream, output);
-        AnswerFile(prf);
-        ((ToolStripButton)Get(Archive, "toolStripButtonAddExistingOutput")).PerformClick();
+        Answer(() => Field<ToolStripButton>(Archive, "toolStripButtonAddExistingOutput").PerformClick(), prf);
         Pump();
         ArchiveNode node = ArchiveTree.Nodes.OfType<ArchiveNode>().Last();
         ArchiveTree.SelectedNode = node;
@@ -111,8 +74,7 @@ public partial class ShellProjectJobsTests
             Assert.Equal("testhost", node.Configuration.Project.TargetComputer[0].Name);
 
             string copy = Path.Combine(root, "copy.prf");
-            AnswerFile(copy);
-            Call(Archive, "saveAsToolStripMenuItem_Click", null, EventArgs.Empty);
+            Answer(() => Call(Archive, "saveAsToolStripMenuItem_Click", null, EventArgs.Empty), copy);
             Assert.Equal(File.ReadAllBytes(prf + ".rawdata"), File.ReadAllBytes(copy + ".rawdata"));
             Assert.Equal(File.ReadAllText(prf), File.ReadAllText(copy));
 
@@ -138,19 +100,16 @@ public partial class ShellProjectJobsTests
         shell.Run(delegate
         {
             OpenOutput("kept.prf");
-            Answer(DialogResult.Yes);
-            Call(Archive, "excludeToolStripMenuItem_Click", null, EventArgs.Empty);
+            Answer(() => Call(Archive, "excludeToolStripMenuItem_Click", null, EventArgs.Empty), "Yes");
             Assert.Empty(ArchiveList());
             Assert.True(File.Exists(Path.Combine(root, "kept.prf")));
             Assert.Empty(StoredArchiveList());
 
             string deleted = Path.Combine(root, "deleted.prf");
             OpenOutput("deleted.prf");
-            Answer(DialogResult.No);
-            ((ToolStripButton)Get(Archive, "toolStripButtonRemoveOutput")).PerformClick();
+            Answer(() => Field<ToolStripButton>(Archive, "toolStripButtonRemoveOutput").PerformClick(), "No");
             Assert.Equal(new[] { deleted }, ArchiveList());
-            Answer(DialogResult.Yes);
-            ((ToolStripButton)Get(Archive, "toolStripButtonRemoveOutput")).PerformClick();
+            Answer(() => Field<ToolStripButton>(Archive, "toolStripButtonRemoveOutput").PerformClick(), "Yes");
             Assert.Empty(ArchiveList());
             Assert.False(File.Exists(deleted) || File.Exists(deleted + ".rawdata"));
             Assert.Empty(StoredArchiveList());
@@ -169,7 +128,7 @@ public partial class ShellProjectJobsTests
             Assert.NotNull(window);
             Assert.Equal("Properties of props.prf", window.Text);
             Assert.True(window.PropertyPages.ReadOnly);
-            Assert.Equal("testhost", ((TextBox)Get(window.PropertyPages, "textBoxComputer")).Text);
+            Assert.Equal("testhost", Field<TextBox>(window.PropertyPages, "textBoxComputer").Text);
             window.Close();
         });
     }
@@ -188,7 +147,7 @@ public partial class ShellProjectJobsTests
             shell.Run(delegate
             {
                 node = OpenOutput("profile.prf");
-                ((ToolStripButton)Get(Archive, "toolStripButtonShowProfileOnly")).PerformClick();
+                Field<ToolStripButton>(Archive, "toolStripButtonShowProfileOnly").PerformClick();
             });
             Assert.Equal(node.GetFullPath(), App.Ui.AppContext.FileName);
             Assert.False(App.Ui.AppContext.GetTrace);
@@ -224,7 +183,7 @@ public partial class ShellProjectJobsTests
             // the property pages, open beside, can only be closed on a project with a process
             computer.TargetProcess = processes;
             Assert.Equal("Activating the project failed|Error", MessageTexts().Last());
-            Assert.False(((ToolStripButton)Get(workspace, "toolStripButtonActivateProject")).Checked);
+            Assert.False(Field<ToolStripButton>(workspace, "toolStripButtonActivateProject").Checked);
         });
     }
 
@@ -243,7 +202,7 @@ public partial class ShellProjectJobsTests
                 Assert.Contains("The trace server does not answer|Error", MessageTexts());
                 Assert.Contains("Activating the project failed|Error", MessageTexts());
                 Pump();
-                ListViewItem row = ((ListView)((StatesView)Static("m_windowStates")).Controls[0]).Items.Cast<ListViewItem>()
+                ListViewItem row = ((ListView)(Field<StatesView>(typeof(MainForm), "m_windowStates")).Controls[0]).Items.Cast<ListViewItem>()
                     .Last(i => i.Tag == node);
                 Assert.Equal("The trace server does not answer", row.SubItems[3].Text);
             });

@@ -5,7 +5,6 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Timer = System.Windows.Forms.Timer;
 using Infralution.Controls.VirtualTree;
 using ipTrackUserInterfacePro.Views;
 using ProjectStorage;
@@ -13,6 +12,7 @@ using Shell;
 using velnotec.SpeedTrace.Migration;
 using velnotec.SpeedTrace.Migration.TraceOutputV1_1;
 using Xunit;
+using static TestWindows;
 
 /// <summary>
 /// One shell for the tests, as the program runs it: its main window on a thread of its own
@@ -21,14 +21,22 @@ using Xunit;
 public class ShellFixture : IDisposable
 {
     public static readonly string BinDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-    public readonly string LogDir = Path.Combine(Path.GetTempPath(), "shelljobs-log-" + Guid.NewGuid().ToString("N"));
+    public readonly string LogDir;
     public MainForm Form;
     public WorkspaceExplorerView Workspace;
     readonly Thread thread;
+    readonly bool temporary;
     Control invoker;
 
-    public ShellFixture()
+    public ShellFixture() : this(null)
     {
+    }
+
+    /// <summary>The shell with its log, storage and saved layout in the folder (null: a new one).</summary>
+    internal ShellFixture(string folder)
+    {
+        temporary = folder == null;
+        LogDir = folder ?? Path.Combine(Path.GetTempPath(), "shelljobs-log-" + Guid.NewGuid().ToString("N"));
         // the shell's trace log lies under the folder its .config names (bin/Shell.exe.config):
         // here a test folder, set in Mono's cached configuration of the test domain
         object configSystem = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -45,11 +53,12 @@ public class ShellFixture : IDisposable
             Form = new MainForm();
             // the templates and messages are shipped beside the shell
             MainForm.AppDir = BinDir;
-            object messagesView = typeof(MainForm).GetField("m_windowMessage", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            ((Localization.Localizer)ShellProjectJobsTests.Get(messagesView, "m_messages")).MessageDir = Path.Combine(Path.Combine(BinDir, "Config"), "Messages");
+            MainForm.DefaultConfigDir = Path.Combine(Path.Combine(BinDir, "Config"), "Defaults");
+            MainForm.ConfigDir = Path.Combine(LogDir, "Config");
+            TestWindows.Field<Localization.Localizer>(TestWindows.Field<object>(typeof(MainForm), "m_windowMessage"), "m_messages").MessageDir = Path.Combine(Path.Combine(BinDir, "Config"), "Messages");
             Form.Show();
             ShellProjectJobsTests.Pump();
-            Workspace = (WorkspaceExplorerView)ShellProjectJobsTests.Get(Form, "m_windowWorkspace");
+            Workspace = TestWindows.Field<WorkspaceExplorerView>(Form, "m_windowWorkspace");
             ready.Set();
             Application.Run();
         });
@@ -80,15 +89,83 @@ public class ShellFixture : IDisposable
         }
     }
 
+    /// <summary>Closes the main window as the user does, answering what it asks in order.</summary>
+    public void Close(params string[] answers)
+    {
+        Exception error = null;
+        IAsyncResult closed = invoker.BeginInvoke((MethodInvoker)delegate
+        {
+            try
+            {
+                TestWindows.Answer(Form.Close, answers);
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+        });
+        Assert.True(closed.AsyncWaitHandle.WaitOne(30000), "main window closed");
+        if (error != null)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+        }
+    }
+
     public void Dispose()
     {
-        invoker.Invoke((MethodInvoker)delegate
+        // a closed main window may have ended the loop already (the analyzer's Application.Exit)
+        invoker.BeginInvoke((MethodInvoker)delegate
         {
             Form.Dispose();
             Application.ExitThread();
         });
         thread.Join(10000);
-        Directory.Delete(LogDir, true);
+        if (temporary)
+            Directory.Delete(LogDir, true);
+    }
+
+    /// <summary>
+    /// Runs the body (a static method) at a new start of the shell: in an application domain of
+    /// its own, whose statics, the shell's windows among them, start fresh; the body reads its
+    /// arguments with Arguments.
+    /// </summary>
+    public static void InNewStart(CrossAppDomainDelegate body, params string[] arguments)
+    {
+        AppDomainSetup setup = new AppDomainSetup();
+        setup.ApplicationBase = BinDir;
+        setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+        AppDomain domain = AppDomain.CreateDomain("Shell", null, setup);
+        domain.SetData("arguments", arguments);
+        try
+        {
+            ((Start)domain.CreateInstanceAndUnwrap(typeof(Start).Assembly.FullName, typeof(Start).FullName)).Run(body);
+        }
+        finally
+        {
+            AppDomain.Unload(domain);
+        }
+    }
+
+    public static string[] Arguments
+    {
+        get { return (string[])AppDomain.CurrentDomain.GetData("arguments"); }
+    }
+
+    // runs a body in its domain, handing on what fails there as text: xunit's exceptions do not
+    // cross domains
+    class Start : MarshalByRefObject
+    {
+        public void Run(CrossAppDomainDelegate body)
+        {
+            try
+            {
+                body();
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.ToString());
+            }
+        }
     }
 }
 
@@ -124,7 +201,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
     {
         shell.Run(delegate
         {
-            foreach (object document in ((WeifenLuo.WinFormsUI.DockPanel)Get(form, "m_dockManager")).Documents)
+            foreach (object document in Field<WeifenLuo.WinFormsUI.DockPanel>(form, "m_dockManager").Documents)
             {
                 if (document is PropertyPagesView)
                 {
@@ -143,11 +220,6 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
         }
     }
 
-    internal static object Get(object target, string field)
-    {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-    }
-
     static object Call(object target, string method, params object[] args)
     {
         foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
@@ -162,7 +234,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
 
     TreeNode[] Projects()
     {
-        TreeNode rootNode = (TreeNode)Get(workspace, "workspaceRootNode");
+        TreeNode rootNode = Field<TreeNode>(workspace, "workspaceRootNode");
         ArrayList nodes = new ArrayList(rootNode.Nodes);
         return (TreeNode[])nodes.ToArray(typeof(TreeNode));
     }
@@ -170,28 +242,8 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
     ProjectNode Select(int index)
     {
         ProjectNode node = (ProjectNode)Projects()[index];
-        ((TreeView)Get(workspace, "treeView1")).SelectedNode = node;
+        Field<TreeView>(workspace, "treeView1").SelectedNode = node;
         return node;
-    }
-
-    /// <summary>Answers the next message box with the given button as soon as it shows.</summary>
-    static void Answer(DialogResult answer)
-    {
-        Timer timer = new Timer();
-        timer.Interval = 50;
-        timer.Tick += delegate
-        {
-            foreach (Form open in Application.OpenForms)
-            {
-                if (open.Modal && open.GetType().Name.Contains("MessageBox"))
-                {
-                    timer.Stop();
-                    open.DialogResult = answer;
-                    return;
-                }
-            }
-        };
-        timer.Start();
     }
 
     static Project Template(string name)
@@ -233,7 +285,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
                 Assert.NotEqual(Template(templates[i]).GUID, node.Configuration.Project.GUID);
                 Assert.False(File.Exists(node.GetConfigPath()));
             }
-            Assert.Equal("Workspace (3 projects)", ((TreeNode)Get(workspace, "workspaceRootNode")).Text);
+            Assert.Equal("Workspace (3 projects)", Field<TreeNode>(workspace, "workspaceRootNode").Text);
         });
     }
 
@@ -283,7 +335,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
             // Rename opens the label editor; the new name is typed and the edit ended
             Call(workspace, "renameWorkspaceMenuItem_Click", null, EventArgs.Empty);
             Pump();
-            TreeView tree = (TreeView)Get(workspace, "treeView1");
+            TreeView tree = Field<TreeView>(workspace, "treeView1");
             foreach (Control editor in tree.Controls)
             {
                 if (editor is TextBox)
@@ -310,8 +362,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
         {
             ProjectNode node = NewSavedProject();
             string file = node.GetConfigPath();
-            Answer(DialogResult.Yes);
-            Call(workspace, "excludeSelectedNode");
+            Answer(() => Call(workspace, "excludeSelectedNode"), "Yes");
 
             Assert.Empty(Projects());
             Assert.True(File.Exists(file));
@@ -334,8 +385,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
             NewSavedProject();
             // the shell's trace log, where it writes the exceptions it catches
             File.WriteAllText(Path.Combine(shell.LogDir, "Config.ini"), "SpeedTrace=true\n");
-            Answer(DialogResult.Yes);
-            Call(workspace, "excludeSelectedNode");
+            Answer(() => Call(workspace, "excludeSelectedNode"), "Yes");
             Select(0);
             Pump();
             Assert.False(form.FindProjectView(kept.Configuration.Project).IsHidden);
@@ -349,12 +399,10 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
         shell.Run(delegate
         {
             ProjectNode node = NewSavedProject();
-            Answer(DialogResult.No);
-            Call(workspace, "removeSelectedNode");
+            Answer(() => Call(workspace, "removeSelectedNode"), "No");
             Assert.Single(Projects());
 
-            Answer(DialogResult.Yes);
-            Call(workspace, "removeSelectedNode");
+            Answer(() => Call(workspace, "removeSelectedNode"), "Yes");
             Assert.Empty(Projects());
             Assert.False(File.Exists(node.GetConfigPath()));
         });
@@ -391,8 +439,8 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
             Assert.NotNull(view);
             Assert.False(view.Text.EndsWith("*"));
 
-            ((TextBox)Get(view, "textBoxComputer")).Text = "buildhost";
-            ((NumericUpDown)Get(view, "numericUpDownNumberOfCallsStart")).Value = 7;
+            Field<TextBox>(view, "textBoxComputer").Text = "buildhost";
+            Field<NumericUpDown>(view, "numericUpDownNumberOfCallsStart").Value = 7;
             Call(view, "ControlValidated", null, EventArgs.Empty);
             Assert.EndsWith("*", view.Text);
             Assert.EndsWith("*", node.Text);
@@ -413,8 +461,8 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
             ProjectNode node = NewSavedProject();
             Call(workspace, "propertiesWorkspaceMenuItem_Click", null, EventArgs.Empty);
             PropertyPagesView view = form.FindProjectView(node.Configuration.Project);
-            ((ComboBox)Get(view, "comboBoxStartDelay")).SelectedItem = "sec.";
-            ((NumericUpDown)Get(view, "numericUpDownGlobalMemorySize")).Value = 50000;
+            Field<ComboBox>(view, "comboBoxStartDelay").SelectedItem = "sec.";
+            Field<NumericUpDown>(view, "numericUpDownGlobalMemorySize").Value = 50000;
             Call(view, "ControlValidated", null, EventArgs.Empty);
 
             Assert.True((bool)Call(workspace, "saveProject", node));
@@ -437,7 +485,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
             browser.Show();
             Pump();
 
-            VirtualTree tree = (VirtualTree)Get(browser, "virtualTree");
+            VirtualTree tree = Field<VirtualTree>(browser, "virtualTree");
             Row module = tree.RootRow.ChildRowByIndex(0);
             Row ns = Child(module, "ProjectStorage");
             Row type = Child(ns, typeof(StoragePaths));
@@ -450,7 +498,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
             Call(browser, "virtualTree_DoubleClick", null, EventArgs.Empty);
             Assert.Equal("ProjectStorage.StoragePaths.get_ProjectDir", picked);
 
-            ((ToolStripTextBox)Get(browser, "toolStripFilter")).Text = "ToSeconds";
+            Field<ToolStripTextBox>(browser, "toolStripFilter").Text = "ToSeconds";
             tree.UpdateRows();
             Assert.Single(tree.RootRow.ChildRowByIndex(0).ChildItems);
             Row only = tree.RootRow.ChildRowByIndex(0).ChildRowByIndex(0);
@@ -473,33 +521,47 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
         {
             ProjectNode node = NewSavedProject();
             PropertyPagesView view = form.OpenProjectView(node.Configuration.Project);
-            ((TextBox)Get(view, "textBoxDllToBeCalled")).Text = "libm.so.6";
-            ((CheckBox)Get(view, "checkBoxEnableStartTriggerCallback")).Checked = true;
-            ((TextBox)Get(view, "textBoxStartTriggerCallback")).Text = "cos";
-            ((CheckBox)Get(view, "checkBoxEnableStopTriggerCallback")).Checked = true;
-            ((TextBox)Get(view, "textBoxStopTriggerCallback")).Text = "NoSuchCallback";
+            Field<TextBox>(view, "textBoxDllToBeCalled").Text = "libm.so.6";
+            Field<CheckBox>(view, "checkBoxEnableStartTriggerCallback").Checked = true;
+            Field<TextBox>(view, "textBoxStartTriggerCallback").Text = "cos";
+            Field<CheckBox>(view, "checkBoxEnableStopTriggerCallback").Checked = true;
+            Field<TextBox>(view, "textBoxStopTriggerCallback").Text = "NoSuchCallback";
             Pump();
             DataTable messages = Messages();
             messages.Clear();
 
-            ((TabControl)Get(view, "tabControlConfiguration")).SelectedTab = (TabPage)Get(view, "tabPageCallbackAPI");
+            Field<TabControl>(view, "tabControlConfiguration").SelectedTab = Field<TabPage>(view, "tabPageCallbackAPI");
             Pump();
-            ((Button)Get(view, "buttonCallbackTest")).PerformClick();
+            Field<Button>(view, "buttonCallbackTest").PerformClick();
             Pump();
             Assert.Equal(new[] { "Info", "Error" }, Categories(messages));
             Assert.False(view.ValidateCallbackApi(false));
 
-            ((TextBox)Get(view, "textBoxStopTriggerCallback")).Text = "sin";
+            Field<TextBox>(view, "textBoxStopTriggerCallback").Text = "sin";
             Assert.True(view.ValidateCallbackApi(false));
-            ((TextBox)Get(view, "textBoxDllToBeCalled")).Text = Path.Combine(root, "missing.so");
+            Field<TextBox>(view, "textBoxDllToBeCalled").Text = Path.Combine(root, "missing.so");
             Assert.False(view.ValidateCallbackApi(false));
+        });
+    }
+
+    [Fact]
+    public void MessagesWindowShowsTranslatedErrorsAndStatusAndClearsAll()
+    {
+        shell.Run(delegate
+        {
+            Messages().Clear();
+            MainForm.AddMessage("ERR_FIL_NFD", "a.xpt");
+            MainForm.AddStatusMessage("MSG_CNF_NEW", "b.xpt");
+            MainForm.AddMessage("no code {0}", "c");
+            Assert.Equal(new[] { "File a.xpt not found|Error", "Project b.xpt created|Info", "no code c|Error" }, MessageTexts());
+            Field<ToolStripMenuItem>(Field<object>(typeof(MainForm), "m_windowMessage"), "clearAllToolStripMenuItem").PerformClick();
+            Assert.Empty(MessageTexts());
         });
     }
 
     static DataTable Messages()
     {
-        object window = typeof(MainForm).GetField("m_windowMessage", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-        DataGrid grid = (DataGrid)Get(window, "Messages");
+        DataGrid grid = Field<DataGrid>(Field<object>(typeof(MainForm), "m_windowMessage"), "Messages");
         return ((DataView)grid.DataSource).Table;
     }
 
