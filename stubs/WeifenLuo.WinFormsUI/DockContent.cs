@@ -24,6 +24,14 @@ namespace WeifenLuo.WinFormsUI
             AutoScale = false;
         }
 
+        internal void DestroyWindows()
+        {
+            if (IsHandleCreated)
+            {
+                DestroyHandle();
+            }
+        }
+
         public DockContentHandler DockHandler
         {
             get { return m_dockHandler; }

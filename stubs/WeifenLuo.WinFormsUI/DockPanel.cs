@@ -99,6 +99,28 @@ namespace WeifenLuo.WinFormsUI
             AddArea(DockState.DockLeft, DockStyle.Left);
         }
 
+        /// <summary>
+        /// The contents go with the panel, hidden ones too, which lie in none of its windows; the
+        /// windows of a content that outlives its Dispose end here, as they end with their thread
+        /// on Windows.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                foreach (IDockContent content in new ArrayList(m_contents))
+                {
+                    content.DockHandler.Form.Dispose();
+                    DockContent form = content as DockContent;
+                    if (form != null)
+                    {
+                        form.DestroyWindows();
+                    }
+                }
+            }
+            base.Dispose(disposing);
+        }
+
         public DockContentCollection Contents
         {
             get { return m_contents; }

@@ -1156,6 +1156,16 @@ namespace Infralution.Controls.VirtualTree
 			}
 		}
 
+		/// <summary>The tooltip's timers go with the tree.</summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				toolTip.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
