@@ -57,7 +57,7 @@ public class AnalyzerTraceViewTests : IDisposable
     {
         Application.DoEvents();
         // the main window's progress window is a window of its own
-        Form progress = (Form)typeof(MainForm).GetField("progressForm", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Form progress = Field<Form>(typeof(MainForm), "progressForm");
         if (progress != null && progress.IsHandleCreated)
             progress.Invoke(new MethodInvoker(progress.Close));
         form.Dispose();

@@ -441,6 +441,9 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
 
             Field<TextBox>(view, "textBoxComputer").Text = "buildhost";
             Field<NumericUpDown>(view, "numericUpDownNumberOfCallsStart").Value = 7;
+            // a unit and a buffer size the pages show are what the file holds
+            Field<ComboBox>(view, "comboBoxStartDelay").SelectedItem = "sec.";
+            Field<NumericUpDown>(view, "numericUpDownGlobalMemorySize").Value = 50000;
             Call(view, "ControlValidated", null, EventArgs.Empty);
             Assert.EndsWith("*", view.Text);
             Assert.EndsWith("*", node.Text);
@@ -450,25 +453,8 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
             Project saved = ProjectMigration.fromXml(node.GetConfigPath());
             Assert.Equal("buildhost", saved.TargetComputer[0].Name);
             Assert.Equal(7, saved.TargetComputer[0].TargetProcess[0].Trigger.Start.Arming.MethodBased.CallstackStartEvent.NumberOfCalls);
-        });
-    }
-
-    [Fact]
-    public void AUnitAndABufferSizeChosenOnThePagesAreWhatSaveWrites()
-    {
-        shell.Run(delegate
-        {
-            ProjectNode node = NewSavedProject();
-            Call(workspace, "propertiesWorkspaceMenuItem_Click", null, EventArgs.Empty);
-            PropertyPagesView view = form.FindProjectView(node.Configuration.Project);
-            Field<ComboBox>(view, "comboBoxStartDelay").SelectedItem = "sec.";
-            Field<NumericUpDown>(view, "numericUpDownGlobalMemorySize").Value = 50000;
-            Call(view, "ControlValidated", null, EventArgs.Empty);
-
-            Assert.True((bool)Call(workspace, "saveProject", node));
-            ProjectTargetComputerTargetProcess saved = ProjectMigration.fromXml(node.GetConfigPath()).TargetComputer[0].TargetProcess[0];
-            Assert.Equal(ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Seconds, saved.Trigger.Start.WakeupTime.Unit);
-            Assert.Equal(50000, saved.Advanced.GlobalMemorySize);
+            Assert.Equal(ProjectTargetComputerTargetProcessTriggerStartArmingMethodBasedCallstackStartEventRecordingStartDelayUnit.Seconds, saved.TargetComputer[0].TargetProcess[0].Trigger.Start.WakeupTime.Unit);
+            Assert.Equal(50000, saved.TargetComputer[0].TargetProcess[0].Advanced.GlobalMemorySize);
         });
     }
 

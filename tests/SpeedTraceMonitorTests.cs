@@ -95,8 +95,7 @@ public class SpeedTraceMonitorTests
         public bool Stop()
         {
             TracePipeServer.StopServer();
-            Func<string, Thread> thread = name => (Thread)typeof(TracePipeServer)
-                .GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Func<string, Thread> thread = name => TestWindows.Field<Thread>(typeof(TracePipeServer), name);
             return !thread("ReadPipeThread").IsAlive && !thread("ReadSharedMemoryThread").IsAlive;
         }
     }
