@@ -8,8 +8,9 @@ export MONO_IOMAP=all MONO_WINFORMS_XIM_STYLE=disabled
 xunit="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 # Mono's X11 layer now and then crashes a process whose windows live on several threads, so each
 # class that opens windows runs in a process of its own, and a run that dies before the runner's
-# summary (a crash, not a failed test) is tried once more. Each runner is a process group of its
-# own, which is ended with all that the run started (the trace server, tracedproc, Xvfb).
+# summary (a crash, not a failed test) is tried again, twice at most. Each runner is a process
+# group of its own, which is ended with all that the run started (the trace server, tracedproc,
+# Xvfb).
 log="$(mktemp)"
 once() {
 	setsid xvfb-run -a mono "$xunit" bin/tests.dll -noshadow -parallel none "$@" > "$log" 2>&1 &
@@ -19,7 +20,14 @@ once() {
 	cat "$log"
 	return $rc
 }
-run() { once "$@" || { grep -q "TEST EXECUTION SUMMARY" "$log" && return 1; echo "runner crashed; once more"; sleep 3; once "$@"; }; }
+run() {
+	for try in 1 2 3; do
+		once "$@" && return 0
+		grep -q "TEST EXECUTION SUMMARY" "$log" && return 1
+		echo "runner crashed; once more"; sleep 3
+	done
+	return 1
+}
 [ $# -gt 0 ] && { run "$@"; exit; }
 windows="AnalyzerTests AnalyzerTraceViewTests AnalyzerFunctionViewsTests ShellTests ShellTraceTests ShellProjectJobsTests"
 run $(for c in $windows; do echo -noclass $c; done)
