@@ -32,7 +32,7 @@ public class ShellFixture : IDisposable
     {
     }
 
-    /// <summary>The shell with its log, storage and saved layout in the folder (null: a new one).</summary>
+    /// <summary>The shell with its log and saved layout in the folder (null: a new one).</summary>
     internal ShellFixture(string folder)
     {
         temporary = folder == null;
@@ -44,7 +44,6 @@ public class ShellFixture : IDisposable
         config.AppSettings.Settings.Remove("velnotec.SystemBase.Tracer.home");
         config.AppSettings.Settings.Add("velnotec.SystemBase.Tracer.home", LogDir);
         Directory.CreateDirectory(LogDir);
-        StoragePaths.StorageDirectoryRoot = LogDir;
         ManualResetEvent ready = new ManualResetEvent(false);
         thread = new Thread(delegate()
         {
@@ -146,6 +145,16 @@ public class ShellFixture : IDisposable
         }
     }
 
+    /// <summary>
+    /// Takes away the projects, the workspace and the outputs, which lie beside the running
+    /// program (here the test runner).
+    /// </summary>
+    public static void ClearStorage()
+    {
+        Directory.Delete(StoragePaths.ConfigDir, true);
+        Directory.Delete(StoragePaths.OutputDir, true);
+    }
+
     public static string[] Arguments
     {
         get { return (string[])AppDomain.CurrentDomain.GetData("arguments"); }
@@ -176,7 +185,7 @@ public class ShellWindowsCollection
 
 /// <summary>
 /// The project jobs of the shell, run through its main window as the program joins it (under
-/// xvfb); each test works on a fresh storage folder, the workspace read anew from it.
+/// xvfb); each test starts without projects, workspace and outputs, the workspace read anew.
 /// </summary>
 [Collection("Shell windows")]
 public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDisposable
@@ -193,7 +202,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
         form = shell.Form;
         workspace = shell.Workspace;
         Directory.CreateDirectory(root);
-        StoragePaths.StorageDirectoryRoot = root;
+        ShellFixture.ClearStorage();
         shell.Run(delegate { Call(workspace, "buildWorkspaceTree"); });
     }
 

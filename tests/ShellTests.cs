@@ -11,7 +11,7 @@ using Xunit;
 using static TestWindows;
 
 // The shell's main window (005) started anew (ShellFixture.InNewStart) where a job spans two
-// starts of the program, with its storage in the test's folder. Run under xvfb.
+// starts of the program, with its log and layout in the test's folder. Run under xvfb.
 public abstract class ShellStarts : IDisposable
 {
     protected readonly string root = Path.Combine(Path.GetTempPath(), "ShellTests_" + Guid.NewGuid().ToString("N"));
@@ -118,6 +118,7 @@ public class ShellTraceTests : ShellStarts
     [Fact]
     public void AProjectIsActivatedRecordedAndItsOutputShownInTheAnalyzer()
     {
+        ShellFixture.ClearStorage();
         int clientPort = FreePort(), serverPort = FreePort();
         string folder = Path.Combine(root, "server");
         Directory.CreateDirectory(folder);

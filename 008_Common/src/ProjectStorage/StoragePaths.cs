@@ -62,12 +62,11 @@ namespace ProjectStorage
             }
         }
         /// <summary>
-        /// The folder under which Config and Outputs lie; the executable's folder unless set.
+        /// The folder under which Config and Outputs lie: the executable's folder.
         /// </summary>
         public static string StorageDirectoryRoot
         {
             get;
-            set;
         } = ConfigDefaultDir;
         public static string TemporaryOutputDir
         {
