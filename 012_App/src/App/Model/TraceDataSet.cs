@@ -60,8 +60,9 @@ namespace C
 
         /// <summary>
         /// applies the filter rules to the function rows as the call graph does: the first active
-        /// rule that matches the row (name, calls, total time, thread and module) decides, a row matched by an "excluded" rule stays and
-        /// one matched by an "included" rule is filtered out; a row no rule matches stays
+        /// rule that matches the row (name, calls, total time, thread and module) decides, a row
+        /// matched by an "excluded" rule stays and one matched by an "included" rule is filtered
+        /// out; a row no rule matches stays
         /// </summary>
         public void FilterFunctionCallTree(bool applyFilter)
         {
