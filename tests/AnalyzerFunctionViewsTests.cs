@@ -192,6 +192,12 @@ public class AnalyzerFunctionViewsTests
             Assert.False(functions.MarkFirst("main", true, false, false));
             Assert.True(functions.MarkAll("Fib", true, false, false));
             Assert.Equal(1, Field<ArrayList>(functions, "bookmarkTable").Count);
+            // Find Next and Find Previous with another text search it from the selected row on
+            Assert.True(functions.MarkNext("Work", false, false, false));
+            Assert.Equal(AnalyzerTestData.Work, ((CallNode)tree.SelectedItem).Data.FunctionId);
+            Assert.False(functions.MarkNext("Work", false, false, false));
+            Assert.True(functions.MarkPrevious("main", false, false, false));
+            Assert.Same(first, tree.SelectedItem);
         });
     }
 

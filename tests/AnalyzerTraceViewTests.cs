@@ -406,6 +406,9 @@ public class AnalyzerTraceViewTests : IDisposable
         sum.SortDirection = System.ComponentModel.ListSortDirection.Ascending;
         stackTree.SortColumn = sum;
         Assert.Equal(2u, ((CallNode)RowAt(stackTree, 0).Item).Data.ThreadKey);
+        // the sort holds when an output is opened again
+        Assert.Equal(0, AppContext.Run(new string[] { AppContext.FileName }, false));
+        Assert.Equal(2u, ((CallNode)RowAt(stackTree, 0).Item).Data.ThreadKey);
 
         // customize, then back to the default layout
         Click(trace, "customizeDataColumnsMenuItem");

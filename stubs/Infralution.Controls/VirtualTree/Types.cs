@@ -84,12 +84,21 @@ namespace Infralution.Controls.VirtualTree
 	public class Column
 	{
 		private int width = 100;
+		private bool active = true;
+		internal VirtualTree Tree;
 
 		public string Name { get; set; }
 		public string Caption { get; set; }
 		public string ToolTip { get; set; }
 		public Icon Icon { get; set; }
-		public bool Active { get; set; } = true;
+
+		// a column shown or hidden is drawn at once
+		public bool Active
+		{
+			get { return active; }
+			set { active = value; Tree?.Invalidate(); }
+		}
+
 		public bool Movable { get; set; } = true;
 		public bool Resizable { get; set; } = true;
 		public bool Sortable { get; set; } = true;
@@ -134,6 +143,7 @@ namespace Infralution.Controls.VirtualTree
 
 		public void Add(Column column)
 		{
+			column.Tree = tree;
 			list.Add(column);
 			tree.Invalidate();
 		}

@@ -10,6 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -1262,6 +1263,39 @@ namespace Infralution.Controls.VirtualTree
 			{
 				ContextMenuStrip.Show(this, p);
 			}
+		}
+
+		// a command key runs the item with that shortcut in the menu that the selected row would
+		// show (the GetContextMenu answer, else ContextMenu), as a click on the shown menu would:
+		// the menu's Popup first, then the item if it is enabled
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			GetContextMenuEventArgs args = new GetContextMenuEventArgs(SelectedRow, ContextMenu);
+			GetContextMenu?.Invoke(this, args);
+			MenuItem item = args.ContextMenu == null ? null : ShortcutItem(args.ContextMenu.MenuItems, (Shortcut)keyData);
+			if (item != null)
+			{
+				typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(args.ContextMenu, new object[] { EventArgs.Empty });
+				if (item.Enabled)
+				{
+					item.PerformClick();
+					return true;
+				}
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		private static MenuItem ShortcutItem(Menu.MenuItemCollection items, Shortcut key)
+		{
+			foreach (MenuItem item in items)
+			{
+				MenuItem found = item.Shortcut == key ? item : ShortcutItem(item.MenuItems, key);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		protected override void WndProc(ref Message m)

@@ -306,9 +306,11 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             functionRecord = null;
             recordIndex = null;
             runtimeProfileCollection = new RuntimeProfileCollection();
-            // New comparers mean the sort state of the callers and callees starts over.
+            // The new comparers follow the sort the callers' and callees' grids show.
             parentsComparer = new RowsSortComparer();
             childrenComparer = new RowsSortComparer();
+            treeParents_SortColumnChanged(this, EventArgs.Empty);
+            treeChildren_SortColumnChanged(this, EventArgs.Empty);
             this.treeFunction.DataSource = null;
             this.treeParents.DataSource = null;
             this.treeChildren.DataSource = null;

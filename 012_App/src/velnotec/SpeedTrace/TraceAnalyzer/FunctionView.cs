@@ -1977,16 +1977,40 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 
         public bool MarkNext(string target, bool ignoreCase, bool partialSearch, bool backwardSearch)
         {
-            if (oclFunctionList == null || !oclFunctionList.MoveNext())
-                return false;
-            myFunctionTree.SelectedItem = oclFunctionList.Current;
-            return true;
+            return MarkFollowing(target, ignoreCase, partialSearch, backwardSearch, true);
         }
 
         public bool MarkPrevious(string target, bool ignoreCase, bool partialSearch, bool backwardSearch)
         {
-            if (oclFunctionList == null || !oclFunctionList.MovePrevious())
+            return MarkFollowing(target, ignoreCase, partialSearch, backwardSearch, false);
+        }
+
+        // the next (or previous) match of the last search; another text or option is searched anew
+        // from the selected row on: the first match at or after it (Find Previous: at or before it),
+        // else round the list's end
+        private bool MarkFollowing(string target, bool matchCase, bool exactMatch, bool backwardSearch, bool forward)
+        {
+            string pattern = exactMatch ? target : TraceView.WrapWithWildcards(target);
+            if (oclFunctionList != null && pattern == m_strMarkWhat && matchCase == _IsCaseComparison && exactMatch == _IsPartialComparison && backwardSearch == _IsBackwardSearch)
+            {
+                if (!(forward ? oclFunctionList.MoveNext() : oclFunctionList.MovePrevious()))
+                    return false;
+                myFunctionTree.SelectedItem = oclFunctionList.Current;
+                return true;
+            }
+            IList rows = (myFunctionTree.RootRow == null) ? null : myFunctionTree.RootRow.ChildItems;
+            int selected = (rows == null) ? -1 : rows.IndexOf(myFunctionTree.SelectedItem);
+            if (!MarkFirst(target, matchCase, exactMatch, backwardSearch))
                 return false;
+            // MarkFirst stands on the first match; the loop runs from the other end so the nearest wins
+            int way = (forward != backwardSearch) ? 1 : -1, pick = forward ? 0 : oclFunctionList.Count - 1;
+            for (int i = forward ? oclFunctionList.Count - 1 : 0; i >= 0 && i < oclFunctionList.Count; i += forward ? -1 : 1)
+            {
+                if (selected >= 0 && way * (rows.IndexOf(oclFunctionList[i]) - selected) >= 0)
+                    pick = i;
+            }
+            while (pick-- > 0)
+                oclFunctionList.MoveNext();
             myFunctionTree.SelectedItem = oclFunctionList.Current;
             return true;
         }

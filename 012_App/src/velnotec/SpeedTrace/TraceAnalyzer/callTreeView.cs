@@ -1186,6 +1186,7 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             historyDataSource.Clear();
             lastTimeSaveUISettingsPath = null;
             callTreeModel = new App.ComApi.ColumnComparer();
+            this_SortColumnChanged(this, EventArgs.Empty);
             parseTimeStack.Clear();
             callStackSource = null;
             sortedRequestDataSource.Clear();
