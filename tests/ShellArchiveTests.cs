@@ -44,14 +44,18 @@ public partial class ShellProjectJobsTests
         return Messages().Rows.Cast<System.Data.DataRow>().Select(r => r["Description"] + "|" + r["Category"]).ToArray();
     }
 
-    /// <summary>Writes an output and opens it with the Archive Explorer's Open button.</summary>
-    ArchiveNode OpenOutput(string name)
+    /// <summary>
+    /// Writes an output and opens it with the Archive Explorer's Open button; without shellProject
+    /// its project is the analyzer tests' own, whose callback settings hold only their parameters.
+    /// </summary>
+    ArchiveNode OpenOutput(string name, bool shellProject = true)
     {
         Call(Archive, "InitializeOutputs");
         string prf = AnalyzerTestData.Write(root, name, AnalyzerTestData.Words());
         // recorded with a project as the shell makes them
         TraceOutput output = TraceOutputMigration.fromXml(prf);
-        output.Project = Template("GenericDefault.xpt");
+        if (shellProject)
+            output.Project = Template("GenericDefault.xpt");
         output.Project.TargetComputer[0].Name = "testhost";
         using (FileStream stream = File.Create(prf))
             new System.Xml.Serialization.XmlSerializer(typeof(TraceOutput)).Serialize(stream, output);
@@ -130,6 +134,14 @@ public partial class ShellProjectJobsTests
             Assert.True(window.PropertyPages.ReadOnly);
             Assert.Equal("testhost", Field<TextBox>(window.PropertyPages, "textBoxComputer").Text);
             window.Close();
+
+            node = OpenOutput("bare.prf", false);
+            Call(Archive, "propertiesToolStripMenuItem_Click", null, EventArgs.Empty);
+            Pump();
+            window = form.ActivateDocument(node.GUID);
+            Assert.Equal("", Field<TextBox>(window.PropertyPages, "textBoxDllToBeCalled").Text);
+            window.Close();
+            Assert.True(window.IsDisposed);
         });
     }
 

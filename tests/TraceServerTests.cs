@@ -139,7 +139,7 @@ public class TraceServerTests
 
     // Error paths: a command for another project than the one the server holds; a traced process
     // that exits while recording is reported detached and takes no start, and what it recorded
-    // is still counted for the transfer.
+    // is still counted for the transfer; the next configuration waits for the next process.
     [Fact]
     public void CommandsForUnknownProjectsAndTracedProcessesThatExitAreAnswered()
     {
@@ -160,6 +160,11 @@ public class TraceServerTests
             Assert.Equal(new object[] { Msg.EnumState.Detached, "Start failed" }, new object[] { start.RemoteServerState, start.Message });
             // ten calls: an enter of 4 words and an exit of 3 each
             Assert.Equal(70u, ((UDP_LinesAndBlockSize)server.Command(Msg.s_FetchAmountOfLines)).NTraceDataLines);
+            // a new configuration waits for a new process
+            server.Configure();
+            Assert.Equal(Msg.EnumState.NotStarted, ((UDP_RSState)server.Command(Msg.s_RequestState)).RemoteServerState);
+            Process second = server.Launch();
+            Assert.True(server.WaitForState(second, Msg.EnumState.Attached, Wait));
         }
     }
 }

@@ -39,7 +39,7 @@ namespace SpeedTraceMonitor
 		private static string configName;
 		/// <summary>The config name announced by s_Configname whose configuration is awaited.</summary>
 		private static string requestedConfigName;
-		/// <summary>The traced process last reported by the TracePipeServer.</summary>
+		/// <summary>The traced process last reported by the TracePipeServer, until a configuration follows its detach.</summary>
 		private static TraceProcess traced;
 
 		// the data of the last recording, read at s_FetchAmountOfLines
@@ -146,6 +146,9 @@ namespace SpeedTraceMonitor
 						{
 							TracePipeServer.ApplicationData = document;
 							configName = requestedConfigName;
+							// a process that has detached is gone: the server waits for the next one
+							if ( traced != null && traced.State == TraceProcess.CollectorState.Detached )
+								traced = null;
 							reply = Msg.s_ConfigOK;
 						}
 					}

@@ -362,13 +362,17 @@ namespace Shell
             ee.Callstack = Ensure(ee.Callstack);
             if (ee.PostRecordingStopOperation == null) ee.PostRecordingStopOperation = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBasedCallstackStopEventPostRecordingStopOperation();
             if (ee.PostRecordingStopOperation.ReactivateStartTrigger == null) ee.PostRecordingStopOperation.ReactivateStartTrigger = new ProjectTargetComputerTargetProcessTriggerStopDisarmingMethodBasedCallstackStopEventPostRecordingStopOperationReactivateStartTrigger();
-            if (p.CallbackAPI == null || p.Advanced == null)
-            {
-                // a new project document holds every callback and advanced setting
-                ProjectTargetComputerTargetProcess defaults = new ProjectDocument().Project.TargetComputer[0].TargetProcess[0];
-                if (p.CallbackAPI == null) p.CallbackAPI = defaults.CallbackAPI;
-                if (p.Advanced == null) p.Advanced = defaults.Advanced;
-            }
+            // a new project document holds every callback and advanced setting
+            ProjectTargetComputerTargetProcess defaults = new ProjectDocument().Project.TargetComputer[0].TargetProcess[0];
+            if (p.CallbackAPI == null) p.CallbackAPI = defaults.CallbackAPI;
+            if (p.Advanced == null) p.Advanced = defaults.Advanced;
+            ProjectTargetComputerTargetProcessCallbackAPI api = p.CallbackAPI;
+            if (api.DllToBeCalled == null) api.DllToBeCalled = defaults.CallbackAPI.DllToBeCalled;
+            if (api.TriggerFunctionCallbacks == null) api.TriggerFunctionCallbacks = defaults.CallbackAPI.TriggerFunctionCallbacks;
+            if (api.EnterLeaveCallbacks == null) api.EnterLeaveCallbacks = defaults.CallbackAPI.EnterLeaveCallbacks;
+            if (api.TraceFunctionCallbacks == null) api.TraceFunctionCallbacks = defaults.CallbackAPI.TraceFunctionCallbacks;
+            if (api.CallbackAPIParameters == null) api.CallbackAPIParameters = defaults.CallbackAPI.CallbackAPIParameters;
+            if (api.CallbackAPIParameters.MaxTraceStringLength == null) api.CallbackAPIParameters.MaxTraceStringLength = defaults.CallbackAPI.CallbackAPIParameters.MaxTraceStringLength;
             if (p.Advanced.DisableThreadMonitoring == null) p.Advanced.DisableThreadMonitoring = new ProjectTargetComputerTargetProcessAdvancedDisableThreadMonitoring();
         }
 

@@ -3079,7 +3079,7 @@ namespace Shell
         /// </summary>
         private void ValidateStartCommandArguments(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            string toolTipText = projectConfig.TargetComputer[0].TargetProcess[0].StartCommand.ArgumentToolTip;
+            string toolTipText = projectConfig.TargetComputer[0].TargetProcess[0].StartCommand?.ArgumentToolTip;
             if (toolTipText != null)
             {
                 if (textBoxStartCommandArguments.Text.Trim().Length == 0)
