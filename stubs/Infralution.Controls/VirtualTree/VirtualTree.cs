@@ -1253,11 +1253,10 @@ namespace Infralution.Controls.VirtualTree
 				headerContextMenu.Show(this, p);
 				return;
 			}
-			GetContextMenuEventArgs args = new GetContextMenuEventArgs(RowAt(p.Y), ContextMenu);
-			GetContextMenu?.Invoke(this, args);
-			if (args.ContextMenu != null)
+			ContextMenu menu = RowMenu(RowAt(p.Y));
+			if (menu != null)
 			{
-				args.ContextMenu.Show(this, p);
+				menu.Show(this, p);
 			}
 			else if (ContextMenuStrip != null)
 			{
@@ -1270,12 +1269,11 @@ namespace Infralution.Controls.VirtualTree
 		// the menu's Popup first, then the item if it is enabled
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			GetContextMenuEventArgs args = new GetContextMenuEventArgs(SelectedRow, ContextMenu);
-			GetContextMenu?.Invoke(this, args);
-			MenuItem item = args.ContextMenu == null ? null : ShortcutItem(args.ContextMenu.MenuItems, (Shortcut)keyData);
+			ContextMenu menu = RowMenu(SelectedRow);
+			MenuItem item = menu == null ? null : ShortcutItem(menu.MenuItems, (Shortcut)keyData);
 			if (item != null)
 			{
-				typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(args.ContextMenu, new object[] { EventArgs.Empty });
+				typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { EventArgs.Empty });
 				if (item.Enabled)
 				{
 					item.PerformClick();
@@ -1283,6 +1281,14 @@ namespace Infralution.Controls.VirtualTree
 				}
 			}
 			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		// the menu a row shows: the GetContextMenu answer, else ContextMenu
+		private ContextMenu RowMenu(Row row)
+		{
+			GetContextMenuEventArgs args = new GetContextMenuEventArgs(row, ContextMenu);
+			GetContextMenu?.Invoke(this, args);
+			return args.ContextMenu;
 		}
 
 		private static MenuItem ShortcutItem(Menu.MenuItemCollection items, Shortcut key)

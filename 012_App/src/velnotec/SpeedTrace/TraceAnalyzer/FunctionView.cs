@@ -2002,12 +2002,17 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
             int selected = (rows == null) ? -1 : rows.IndexOf(myFunctionTree.SelectedItem);
             if (!MarkFirst(target, matchCase, exactMatch, backwardSearch))
                 return false;
-            // MarkFirst stands on the first match; the loop runs from the other end so the nearest wins
-            int way = (forward != backwardSearch) ? 1 : -1, pick = forward ? 0 : oclFunctionList.Count - 1;
-            for (int i = forward ? oclFunctionList.Count - 1 : 0; i >= 0 && i < oclFunctionList.Count; i += forward ? -1 : 1)
+            // MarkFirst stands on the first match; the nearest match the search's way from the
+            // selected row is picked (Find Previous looks from the list's end)
+            int count = oclFunctionList.Count, way = (forward != backwardSearch) ? 1 : -1, pick = forward ? 0 : count - 1;
+            for (int step = 0; step < count; step++)
             {
-                if (selected >= 0 && way * (rows.IndexOf(oclFunctionList[i]) - selected) >= 0)
+                int i = forward ? step : count - 1 - step;
+                if (selected < 0 || way * (rows.IndexOf(oclFunctionList[i]) - selected) >= 0)
+                {
                     pick = i;
+                    break;
+                }
             }
             while (pick-- > 0)
                 oclFunctionList.MoveNext();
