@@ -67,6 +67,15 @@ public class AnalyzerTraceViewTests : IDisposable
         Directory.Delete(folder, true);
     }
 
+    // the item of the main window's menu by the texts of its path, null if there is none
+    static MenuItem MenuOf(Form form, params string[] path)
+    {
+        Menu menu = form.Menu;
+        foreach (string text in path)
+            menu = menu?.MenuItems.Cast<MenuItem>().FirstOrDefault(i => i.Text == text);
+        return (MenuItem)menu;
+    }
+
     // clicks a menu item or button of a view
     static void Click(object view, string name)
     {
@@ -395,8 +404,13 @@ public class AnalyzerTraceViewTests : IDisposable
         Assert.Equal("Program.Work [" + typeof(AnalyzerTestData).Assembly.Location + "]", Cell(traceTree, RowAt(traceTree, 0, 0), "Function"));
         Assert.Equal("Program.Main", Cell(stackTree, RowAt(stackTree, 0), "columnFunctionName"));
 
-        // sorting: the Trace view only when allowed, by the clicked column
-        Click(trace, "allowSortingMenuItem");
+        // sorting: the Trace view only when allowed (in the main window's menu while the view is
+        // the active one), by the clicked column
+        trace.Activate();
+        Application.DoEvents();
+        MenuItem allowSorting = MenuOf(form, "&Tools", "&Options", "Allow Data &Sorting");
+        allowSorting.PerformClick();
+        Assert.True(allowSorting.Checked);
         Assert.True(Col(traceTree, "Total").Sortable);
         Column total = Col(traceTree, "Total");
         total.SortDirection = System.ComponentModel.ListSortDirection.Ascending;
@@ -414,10 +428,20 @@ public class AnalyzerTraceViewTests : IDisposable
         Click(trace, "customizeDataColumnsMenuItem");
         Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is ColumnCustomizeForm);
         Col(traceTree, "ID").Active = true;
-        Click(trace, "resetLayoutMenuItem");
+        trace.Activate();
+        Application.DoEvents();
+        MenuOf(form, "&View", "&Trace", "&Reset to Default Layout").PerformClick();
         Assert.False(Col(traceTree, "ID").Active);
         Col(stackTree, "columnModulePath").Active = true;
         Click(stacks, "itemResetToDefaults");
         Assert.False(Col(stackTree, "columnModulePath").Active);
+
+        // another active view: its own items in the menu, the Trace view's gone
+        Field<FunctionView>(form, "functionView").Activate();
+        Application.DoEvents();
+        Assert.Null(MenuOf(form, "&Tools"));
+        Assert.Null(MenuOf(form, "&View", "&Trace"));
+        Assert.NotNull(MenuOf(form, "&View", "&Functions", "&Reset to Default Settings"));
+        Assert.NotNull(MenuOf(form, "&View", "Show &Trace"));
     }
 }

@@ -2,7 +2,8 @@
 // collection, written from the callers in the shell and the analyzer over plain Windows Forms.
 // Documents show as tabs in the middle, the other contents as tabs in areas docked left, right,
 // top or bottom (sized by splitters), floating ones in small owned windows; hidden ones are not
-// shown. The layout is saved to and read back from XML.
+// shown. The layout is saved to and read back from XML. In the DockingMdi style, on a form that is
+// an MDI container, the chosen document's menu items join the form's menu as an MDI child's do.
 namespace WeifenLuo.WinFormsUI
 {
     using System;
@@ -10,6 +11,7 @@ namespace WeifenLuo.WinFormsUI
     using System.Collections.Generic;
     using System.Drawing;
     using System.Globalization;
+    using System.Reflection;
     using System.Text;
     using System.Windows.Forms;
     using System.Xml;
@@ -50,6 +52,21 @@ namespace WeifenLuo.WinFormsUI
         private IDockContent m_activeAutoHideContent;
         private TabControl m_documentTabs;
         private Dictionary<DockState, DockArea> m_areas = new Dictionary<DockState, DockArea>();
+        private Form m_mergedDocument;
+        private List<MergedItem> m_mergedItems = new List<MergedItem>();
+
+        /// <summary>
+        /// An item of a document's menu moved into the form's menu (from Parent at Index), or one
+        /// whose sub-items joined the form's item Target, which then pops up with it (Relay).
+        /// </summary>
+        private class MergedItem
+        {
+            public MenuItem Item;
+            public Menu Parent;
+            public int Index;
+            public MenuItem Target;
+            public EventHandler Relay;
+        }
 
         /// <summary>One side area: a panel of tabs with the splitter that sizes it.</summary>
         private class DockArea
@@ -90,6 +107,7 @@ namespace WeifenLuo.WinFormsUI
         {
             m_documentTabs = new TabControl();
             m_documentTabs.Dock = DockStyle.Fill;
+            m_documentTabs.SelectedIndexChanged += delegate { MergeMenu(); };
             Controls.Add(m_documentTabs);
             // Added in reverse docking order: left and right take the full height, top and bottom
             // the width between them, the documents what is left.
@@ -388,6 +406,101 @@ namespace WeifenLuo.WinFormsUI
                 area.Panel.Visible = visible;
                 area.Splitter.Visible = visible;
             }
+            MergeMenu();
+        }
+
+        /// <summary>
+        /// Shows the menu of the chosen document merged into the form's: its items, the items
+        /// themselves so that they keep the state the views give them, are placed by MergeOrder,
+        /// and one that merges its items into the form's item of the same order adds its sub-items
+        /// to that item. The items go back when another document is chosen, or none.
+        /// </summary>
+        private void MergeMenu()
+        {
+            Form form = FindForm();
+            Form document = null;
+            foreach (IDockContent content in m_contents)
+            {
+                if (content.DockHandler.Pane != null && content.DockHandler.Pane == m_documentTabs.SelectedTab)
+                {
+                    document = content.DockHandler.Form;
+                }
+            }
+            if (form == null || !form.IsMdiContainer || m_documentStyle != DocumentStyles.DockingMdi || form.Menu == null)
+            {
+                document = null;
+            }
+            if (document == m_mergedDocument)
+            {
+                return;
+            }
+            UnmergeMenu();
+            if (document != null && document.Menu != null)
+            {
+                m_mergedDocument = document;
+                MergeItems(form.Menu, document.Menu);
+            }
+        }
+
+        private void MergeItems(Menu target, Menu source)
+        {
+            foreach (MenuItem item in new ArrayList(source.MenuItems))
+            {
+                MenuItem match = null;
+                foreach (MenuItem candidate in target.MenuItems)
+                {
+                    if (match == null && candidate.MergeOrder == item.MergeOrder && candidate.MergeType == MenuMerge.MergeItems && item.MergeType == MenuMerge.MergeItems)
+                    {
+                        match = candidate;
+                    }
+                }
+                MergedItem merged = new MergedItem();
+                merged.Item = item;
+                if (match != null)
+                {
+                    MenuItem popupItem = item;
+                    merged.Target = match;
+                    merged.Relay = delegate(object sender, EventArgs e)
+                    {
+                        typeof(MenuItem).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(popupItem, new object[] { e });
+                    };
+                    match.Popup += merged.Relay;
+                    m_mergedItems.Add(merged);
+                    MergeItems(match, item);
+                    continue;
+                }
+                int index = 0;
+                while (index < target.MenuItems.Count && target.MenuItems[index].MergeOrder <= item.MergeOrder)
+                {
+                    index++;
+                }
+                merged.Parent = source;
+                merged.Index = item.Index;
+                m_mergedItems.Add(merged);
+                source.MenuItems.Remove(item);
+                target.MenuItems.Add(index, item);
+            }
+        }
+
+        /// <summary>Gives the merged document's menu its items back, in their places.</summary>
+        private void UnmergeMenu()
+        {
+            for (int i = m_mergedItems.Count - 1; i >= 0; i--)
+            {
+                MergedItem merged = m_mergedItems[i];
+                if (merged.Relay != null)
+                {
+                    merged.Target.Popup -= merged.Relay;
+                }
+                else if (merged.Item.Parent != null)
+                {
+                    // (an item of a form's menu that was disposed has no parent)
+                    merged.Item.Parent.MenuItems.Remove(merged.Item);
+                    merged.Parent.MenuItems.Add(merged.Index, merged.Item);
+                }
+            }
+            m_mergedItems.Clear();
+            m_mergedDocument = null;
         }
 
         /// <summary>Puts the content's form inside its host as a borderless child.</summary>
