@@ -197,6 +197,7 @@ namespace WeifenLuo.WinFormsUI
             m_contents.Remove(content);
             handler.Attach(null);
             UpdateAreas();
+            MergeMenu();
         }
 
         /// <summary>Writes each content's persist string, dock state and hidden flag.</summary>
@@ -321,6 +322,7 @@ namespace WeifenLuo.WinFormsUI
                 }
             }
             UpdateAreas();
+            MergeMenu();
         }
 
         /// <summary>Brings a shown content forward and gives it the focus.</summary>
@@ -406,7 +408,6 @@ namespace WeifenLuo.WinFormsUI
                 area.Panel.Visible = visible;
                 area.Splitter.Visible = visible;
             }
-            MergeMenu();
         }
 
         /// <summary>
@@ -449,9 +450,10 @@ namespace WeifenLuo.WinFormsUI
                 MenuItem match = null;
                 foreach (MenuItem candidate in target.MenuItems)
                 {
-                    if (match == null && candidate.MergeOrder == item.MergeOrder && candidate.MergeType == MenuMerge.MergeItems && item.MergeType == MenuMerge.MergeItems)
+                    if (candidate.MergeOrder == item.MergeOrder && candidate.MergeType == MenuMerge.MergeItems && item.MergeType == MenuMerge.MergeItems)
                     {
                         match = candidate;
+                        break;
                     }
                 }
                 MergedItem merged = new MergedItem();
