@@ -30,7 +30,7 @@ namespace MethodTools
             if (groupNode == null)
             {
                 groupNode = new TypeNode(meth.ModuleName);
-                dicFirstLevelGroupNodes[meth.ModuleName] = groupNode;
+                dicFirstLevelGroupNodes[meth.ModuleName == null ? "" : meth.ModuleName] = groupNode;
                 ALLChildren.Add(groupNode);
             }
             groupNode.AddMethod(meth);
