@@ -344,8 +344,10 @@ namespace Shell
 				// cursor to normal
 				this.Cursor = System.Windows.Forms.Cursors.Arrow;
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
+				this.Cursor = System.Windows.Forms.Cursors.Arrow;
+				MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -378,8 +380,9 @@ namespace Shell
 
 				this.virtualTree.RootRow.CollapseChildren(false);
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
+				MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
