@@ -1369,9 +1369,9 @@ namespace ipTrackUserInterfacePro.Views
                             ProjectNode checkedNode = treeNode as ProjectNode;
                             if (checkedNode != null && checkedNode.ConfigFilename == dialog.ProjectList.CheckedItems[i].ToString())
                             {
-                                // Because of short-circuiting, once one save has failed, later
-                                // checked projects are not saved.
-                                result = result && saveProject(checkedNode);
+                                // The save runs first, so later checked projects are still
+                                // saved after an earlier save has failed.
+                                result = saveProject(checkedNode) && result;
                                 break;
                             }
                         }
@@ -2600,14 +2600,11 @@ namespace ipTrackUserInterfacePro.Views
                                 Project project = projectsByNode[projectNode];
                                 PropertyPagesView view = MainForm.Instance.FindProjectView(project);
                                 ensureExtension(ref label, ".xpt");
+                                string oldFilename = projectNode.ConfigFilename;
                                 projectNode.ConfigFilename = label;
-                                if (isUniqueConfigFilename(projectNode, label))
+                                if (isUniqueConfigFilename(projectNode, label) && (label == oldFilename || !File.Exists(projectNode.Path + label)))
                                 {
                                     projectNode.ConfigFilename = label;
-                                    if (File.Exists(projectNode.Path + label))
-                                    {
-                                        File.Delete(projectNode.Path + label);
-                                    }
                                     e.Node.EndEdit(false);
                                 }
                                 else
@@ -2744,7 +2741,7 @@ namespace ipTrackUserInterfacePro.Views
                         }
                         if (node.ConfigurationOriginal == null || node.Configuration.Serialize() != node.ConfigurationOriginal.Serialize())
                         {
-                            result = result && saveProject(node);
+                            result = saveProject(node) && result;
                         }
                         // Outputs are removed while iterating, so the loop runs backwards.
                         for (int i = node.Nodes.Count - 1; i >= 0; i--)
