@@ -36,6 +36,7 @@ namespace App.Udp
 		Hashtable MessageIdByThreadID = new Hashtable();	// list of Messageids by Thread Id
 		Hashtable ReceivedMessages = new Hashtable();		// stores the received Messages by message-id
 		Hashtable TimeOutList = new Hashtable();			// hash-list that stores timeout by message-id
+		Hashtable RemoteEPByMessageID = new Hashtable();	// endpoint of each sent message by message-id
 
 		private void CommClasses_ApplicationExit(object sender, EventArgs e)
 		{
@@ -122,7 +123,7 @@ namespace App.Udp
 		{
 			int messageID = CreateMessageID();
 			//register waitevent
-			this.RemoteEP = EP	;		// remember endpoint of this message (before Send_Message()!!!) we need this to find blockingObject!
+			lock (RemoteEPByMessageID) RemoteEPByMessageID[messageID] = EP;		// remember endpoint of this message (before Send_Message()!!!) we need this to find blockingObject!
 										// otherwise there may exist a race condition!
 			bool fAnswerReceived = false;
 
@@ -164,6 +165,7 @@ namespace App.Udp
 					ex = e;
 				}
 			}
+			lock (RemoteEPByMessageID) RemoteEPByMessageID.Remove(messageID);
 			if (ex != null)
 			{
 				ReceivedObject = null;
@@ -317,6 +319,7 @@ namespace App.Udp
 			private static int HEADER_SIZE_CombinedMessage = 8;
 
 			internal UdpMessenger owner;
+			internal IPEndPoint senderEndPoint;
 
 			public object Type
 			{
@@ -344,12 +347,12 @@ namespace App.Udp
 
 			public void Reply(object MessageObject)
 			{
-				owner.SendAck(MessageObject, this.messageID);
+				owner.Send_Message(senderEndPoint, -this.messageID, MessageObject);
 			}
 
 			public void ReplyWithId(object MessageObject, int messageID)
 			{
-				owner.SendAck(MessageObject, messageID);
+				owner.Send_Message(senderEndPoint, -messageID, MessageObject);
 			}
 
 			internal static void SerializePayload(object message) 
@@ -493,7 +496,7 @@ namespace App.Udp
 				foreach(int threadID in MessageIdByThreadID.Keys)
 				{
 					messageID = (int) MessageIdByThreadID[threadID];
-					if (this.receivedEndPoint.Equals(RemoteEP) && messageID == -inAnswerMessageID)
+					if (this.receivedEndPoint.Equals(RemoteEPByMessageID[messageID]) && messageID == -inAnswerMessageID)
 					{
 						FoundBlockingObject = WaitForAnswer(messageID);
 						break;
@@ -540,7 +543,7 @@ namespace App.Udp
 					else
 					{
 						Trace.WriteLine(this.TracePrefix + ose.ToString());
-						try{CommClasses_Closing(false);} catch (Exception) { }
+						try{gs.Close();} catch (Exception) { }
 						this.InitSocket(cMyPort);
 						System.Threading.Thread.Sleep(100);
 					}
@@ -583,7 +586,7 @@ namespace App.Udp
 						{
 							lock (TimeOutList)
 							{
-								SendTimeOutOK = TimeOutList.ContainsKey(messageID);
+								SendTimeOutOK = TimeOutList.ContainsKey(TimeOutKey(messageID));
 							}
 						}
 
@@ -609,6 +612,7 @@ namespace App.Udp
 						eventParam.payloadStream.Write(ReceiveBuff, 0, length);
 						eventParam.MessageID = messageID;		//enthält die ID der Nachricht, also entweder broadcast oder Answer-ID!
 						eventParam.owner = this;
+						eventParam.senderEndPoint = (IPEndPoint)RemoteEP;
 						// decide: callback events or show that the message is received to blocking thread.
 						if (RxData != null)
 							RxData.BeginInvoke(this, eventParam, new AsyncCallback(DispatcherCallback), null);//does actually trigger the callback-func!!!;
@@ -627,13 +631,18 @@ namespace App.Udp
 
 			lock (TimeOutList)	
 			{
-				if (TimeOutList.ContainsKey(messageID) == false)	// wird hier nicht überschrieben 
+				if (TimeOutList.ContainsKey(TimeOutKey(messageID)) == false)	// wird hier nicht überschrieben 
 				{
 					DateTime timeOut_keeper = System.DateTime.Now;
 					timeOut_keeper.AddMilliseconds(2 * TimeToLive);
-					TimeOutList.Add(messageID, System.DateTime.Now.AddMilliseconds(TimeToLive));
+					TimeOutList.Add(TimeOutKey(messageID), System.DateTime.Now.AddMilliseconds(TimeToLive));
 				}
 			}
+		}
+
+		private object TimeOutKey(int messageID)
+		{	// message-ids are unique per sender only
+			return this.receivedEndPoint.ToString() + "#" + messageID;
 		}
 	}
 }
