@@ -544,6 +544,36 @@ namespace ProcessMonitor
             return false;
          }
 
+         if (myTransferSpeed != p.myTransferSpeed)
+         {
+            diffItem = "TraceTransferSpeed";
+            return false;
+         }
+
+         if (myMemoryUnits != p.myMemoryUnits)
+         {
+            diffItem = "MemoryUnits";
+            return false;
+         }
+
+         if (myFilterListMode != p.myFilterListMode)
+         {
+            diffItem = "FilterListMode";
+            return false;
+         }
+
+         if (TriggerStartTime != p.TriggerStartTime)
+         {
+            diffItem = "TriggerStartTime";
+            return false;
+         }
+
+         if (TriggerStopTime != p.TriggerStopTime)
+         {
+            diffItem = "TriggerStopTime";
+            return false;
+         }
+
          // The lists are compared only when both are non-null. If either is null, the list counts
          // as equal. Order matters: the same strings in a different order are a difference.
          if (this.FilterIncludeList != null && p.FilterIncludeList != null)
@@ -709,7 +739,7 @@ namespace ProcessMonitor
          // 10000 is only the initial capacity. StringBuilder grows past it when the filter lists
          // or ExtraLines are long.
          StringBuilder Result = new StringBuilder(10000);
-         Result.Append("CareForProcessName ");Result.Append(CareForProcessNameValue);Result.Append(ProcessNameValue);Result.Append(Environment.NewLine);
+         Result.Append("CareForProcessName ");Result.Append(CareForProcessNameValue);Result.Append(Environment.NewLine);
          // When CareForProcessName is false, the key is still written but with an empty value.
          Result.Append("ProcessName ");if (CareForProcessNameValue) Result.Append(ProcessNameValue);Result.Append(Environment.NewLine);
          Result.Append("Arguments ");Result.Append(ArgumentsValue);Result.Append(Environment.NewLine);
