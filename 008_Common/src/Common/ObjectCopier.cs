@@ -74,9 +74,10 @@ namespace Common
             object obj3;
             object obj4;
             this.depth++;
-            // Copies public and private instance fields, but only those declared on or visible
-            // through the runtime type; a cyclic object graph recurses without end.
-            foreach (FieldInfo info in source.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            // Copies public and private instance fields declared on the runtime type and its base
+            // types; a cyclic object graph recurses without end.
+            for (Type type = source.GetType(); type != null; type = type.BaseType)
+            foreach (FieldInfo info in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (this.NeedsDeepCopy(info))
                 {
