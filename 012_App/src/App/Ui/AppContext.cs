@@ -14,6 +14,7 @@ namespace App.Ui
 	public class AppContext
 	{
         private static bool OpenTraceInProgress = false;
+        private static readonly object runLock = new object();
         private static SourceFileManager sourceManager = null;
         private static String fileName = null;
         private static bool getTrace = true;
@@ -146,14 +147,17 @@ namespace App.Ui
 
                 // If a main form already exists, the file is loaded into it. While a load is
                 // running, the call returns -1.
-                if (AppContext.FormMain != null)
+                if (AppContext.FormMain != null || OpenTraceInProgress)
                 {
                     try//just in case,so no lock up
                     {
-                        if (OpenTraceInProgress)//lock thread
-                            return -1;
+                        lock (runLock)
+                        {
+                            if (OpenTraceInProgress)//lock thread
+                                return -1;
 
-                        OpenTraceInProgress = true;
+                            OpenTraceInProgress = true;
+                        }
 
                         AppContext.FormMain.LoadTraceFile(AppContext.FileName);
                     }
@@ -170,11 +174,19 @@ namespace App.Ui
                 }
 
                 // With no form yet, a new STA thread hosts it and Run returns 0 at once.
-                GlobalNewFormMain = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(AppContext.RunForm));
+                lock (runLock)
+                {
+                    if (OpenTraceInProgress || AppContext.FormMain != null)
+                        return -1;
 
-                GlobalNewFormMain.SetApartmentState(System.Threading.ApartmentState.STA);//STA must be set
+                    OpenTraceInProgress = true;
 
-                GlobalNewFormMain.Start();
+                    GlobalNewFormMain = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(AppContext.RunForm));
+
+                    GlobalNewFormMain.SetApartmentState(System.Threading.ApartmentState.STA);//STA must be set
+
+                    GlobalNewFormMain.Start();
+                }
 
 			}
 			catch(Exception e)
