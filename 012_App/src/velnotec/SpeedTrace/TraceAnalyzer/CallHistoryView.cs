@@ -101,9 +101,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		/// <param name="disposing">true if managed resources should be disposed; otherwise, false</param>
 		protected override void Dispose(bool disposing)
 		{
-			// When disposing is true the method returns before base.Dispose, so the base class
-			// cleanup runs only on the finalizer path.
-			if (disposing) return;
+			// When disposing is true the components container is disposed as well, and the base
+			// class cleanup always runs.
+			if (disposing && components != null) components.Dispose();
 			base.Dispose(disposing);
 		}
 		private System.ComponentModel.IContainer components;
