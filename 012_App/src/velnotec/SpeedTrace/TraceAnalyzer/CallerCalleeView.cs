@@ -289,7 +289,8 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         protected override void Dispose (bool disposing) 
         {
             if ( disposing ) 
-                return;
+                if (components != null)
+                    components.Dispose();
             base.Dispose( disposing );
         }
 
@@ -1605,9 +1606,12 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         //
         private void myResetToDefault_Click(object sender, EventArgs e)
         {
-            // Only a click whose sender is one of the three tables is handled. Any other sender
-            // returns without a change.
-            VirtualTree tree = sender as VirtualTree;
+            // Only a click on the Reset to Defaults item of one of the three tables is handled.
+            // Any other sender returns without a change.
+            VirtualTree tree = (sender == (object)treeChildren.ContextMenuResetToDefaults) ? (VirtualTree)treeChildren
+                : (sender == (object)treeParents.ContextMenuResetToDefaults) ? (VirtualTree)treeParents
+                : (sender == (object)treeFunction.ContextMenuResetToDefaults) ? (VirtualTree)treeFunction
+                : null;
             if (tree == null)
                 return;
 
