@@ -133,7 +133,10 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
 		{
 			if( disposing )
 			{
-				return;
+				if (components != null)
+				{
+					components.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
