@@ -138,7 +138,10 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         {
             if (disposing)
             {
-                return;
+                if (components != null)
+                {
+                    components.Dispose();
+                }
             }
             base.Dispose(disposing);
         }
