@@ -222,8 +222,11 @@ public partial class CallTreeNode {
 			return parentNode;
 		}
 		// Moves the node under the new parent and keeps nodeCount in step. A null value throws,
-		// and setting the same parent again adds this node a second time.
+		// and setting the same parent again changes nothing.
 		set {
+			if(value != null && parentNode == value) {
+				return;
+			}
 			if(parentNode != null && parentNode != value) {
 				parentNode.Children.Remove(this);
 				nodeCount -= 1;
