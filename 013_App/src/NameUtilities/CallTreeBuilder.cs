@@ -384,6 +384,7 @@ namespace NameUtilities
                 ThreadsLinks.Clear();
                 bSorted_start_offset = sample.Timestamp;
             }
+            aSorted_start_offset = sample.Timestamp;
 
             // Call graph nodes are merged by thread and function, so repeated calls of a function
             // from the same parent share one node.
