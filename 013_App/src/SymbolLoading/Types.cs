@@ -873,17 +873,17 @@ namespace App.Sorting
                 {
                     StringlenEncoding = 4;
                     if(StringlenEncoding == 2)
-                        stringLenInBytes = BitConverter.ToUInt16(bytearr, maxtolook);
+                        stringLenInBytes = BitConverter.ToUInt16(bytearr, n + maxtolook);
                     else
                     {
                         StringlenEncoding = 4;
                         // The truncated form reads the full length as a four-byte integer stored
                         // just after the cut-off text.
-                        stringLenInBytes = BitConverter.ToInt32(bytearr, maxtolook);
+                        stringLenInBytes = BitConverter.ToInt32(bytearr, n + maxtolook);
                     }
 
-                    // Reads from n, but the length field above is read at maxtolook and not n +
-                    // maxtolook; the two positions match only when n is 0.
+                    // Reads from n; the length field above is read at n + maxtolook, just after
+                    // the shown text.
                     String ret = Encoding.Unicode.GetString(bytearr,n, maxtolook);
 
                     String Tmp_String = string.Format("<len={0}>", stringLenInBytes);
