@@ -355,6 +355,14 @@ public class AnalyzerFunctionViewsTests
             functions.ProcessUnitChange(0, "");
             Assert.Equal("SUM Total Time", Col(tree, "columnSumTotalTime").Caption);
             Assert.Equal("30.00 ms", Cell(tree, RowOf(tree, FunctionRow(AnalyzerTestData.Work)), "columnSumTotalTime"));
+
+            // a table's Reset To Default gives that table alone its default columns
+            Column child = Col(Tree(callerCallee, "treeChildren"), "columnFunctionNameOfChild");
+            Column parent = Col(Tree(callerCallee, "treeParents"), "columnFunctionNameOfParent");
+            child.Width = parent.Width = 50;
+            Tree(callerCallee, "treeChildren").ContextMenuResetToDefaults.PerformClick();
+            Assert.Equal(400, child.Width);
+            Assert.Equal(50, parent.Width);
         });
     }
 }

@@ -114,6 +114,9 @@ public class AppModelTests
         int position = 0;
         Assert.Equal("<len=2>{AB 01}", ArrayDecoder.ReadBoundedBytes(new byte[] { 2, 0, 0xAB, 1, 7 }, ref position));
         Assert.Equal(4, position);
+        // a cut text's length follows it, also where the text is not the record's first value
+        position = 2;
+        Assert.Equal("<len=8>{A...}", ArrayDecoder.ReadUnicodeString(new byte[] { 9, 9, 0x41, 0, 8, 0, 0, 0, 0, 0 }, ref position, 1));
     }
 
     [Fact]
@@ -149,6 +152,17 @@ public class AppModelTests
         Assert.Equal(28, workCalls.Data.OwnTime.Value);
         CallNode otherThread = (CallNode)graphRoot.Children[new MethodKey(2, Main)];
         Assert.Equal(20 - 1, otherThread.Data.MethodTime.Value);
+
+        // a new section ends the calls still open at the time of the last sample before it
+        CallTreeBuilder sections = new CallTreeBuilder();
+        sections.Add(Sample(0, 1, Main));
+        sections.Add(Sample(10, 1, Work));
+        SampleEvent next = Sample(50, 1, Main);
+        next.SectionIndex = 1;
+        sections.Add(next);
+        SessionData split = sections.Finish();
+        Assert.Equal(10, Child(split.CallTreeNode, 0).nodeData.EndTicks);
+        Assert.Equal(10 - 2 - 1, ((CallNode)split.CallTree.Children[new MethodKey(1, Main)]).Data.MethodTime.Value);
     }
 
     static FilterList<FilterEntry> Filters(params FilterEntry[] entries)

@@ -22,6 +22,7 @@ public class ProfilerSettingsTests
     public void ToConfigStringWritesOneKeyValueLinePerSettingInSeconds()
     {
         string[] lines = Sample().ToConfigString().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+        Assert.Contains("CareForProcessName True", lines);
         Assert.Contains("ProcessName notepad", lines);
         Assert.Contains("TriggerStartStartDelay 1.5", lines);
         Assert.Contains("TriggerStartMethodCall Main", lines);

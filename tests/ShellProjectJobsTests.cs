@@ -341,19 +341,7 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
         {
             ProjectNode node = NewSavedProject();
             string oldFile = node.GetConfigPath();
-            // Rename opens the label editor; the new name is typed and the edit ended
-            Call(workspace, "renameWorkspaceMenuItem_Click", null, EventArgs.Empty);
-            Pump();
-            TreeView tree = Field<TreeView>(workspace, "treeView1");
-            foreach (Control editor in tree.Controls)
-            {
-                if (editor is TextBox)
-                {
-                    editor.Text = "renamed";
-                }
-            }
-            node.EndEdit(false);
-            Pump();
+            Rename(node, "renamed");
 
             Assert.Equal("renamed.xpt*", node.Text);
             Assert.Equal(node.Path + "renamed.xpt", node.Configuration.Project.Name);
@@ -361,7 +349,28 @@ public partial class ShellProjectJobsTests : IClassFixture<ShellFixture>, IDispo
             Assert.Equal("renamed.xpt", node.Text);
             Assert.Equal(node.Configuration.Project.GUID, ProjectMigration.fromXml(node.Path + "renamed.xpt").GUID);
             Assert.True(File.Exists(oldFile));
+
+            // the name of a file that is there is refused and the file kept
+            Assert.Equal("Name must be singular", MessageOf(() => Rename(node, Path.GetFileNameWithoutExtension(oldFile))));
+            Assert.True(File.Exists(oldFile));
+            Assert.NotEqual(Path.GetFileName(oldFile) + "*", node.Text);
         });
+    }
+
+    void Rename(ProjectNode node, string name)
+    {
+        // Rename opens the label editor; the new name is typed and the edit ended
+        Call(workspace, "renameWorkspaceMenuItem_Click", null, EventArgs.Empty);
+        Pump();
+        foreach (Control editor in Field<TreeView>(workspace, "treeView1").Controls)
+        {
+            if (editor is TextBox)
+            {
+                editor.Text = name;
+            }
+        }
+        node.EndEdit(false);
+        Pump();
     }
 
     [Fact]
