@@ -93,7 +93,7 @@ namespace Shell
 		/// The picked row's name goes to PathCallback and the browser closes: from the trigger
 		/// pages only a method can be picked, from the filter pages a namespace or type as well.
 		/// </summary>
-		private void virtualTree_DoubleClick(object u, System.EventArgs v)
+		private void virtualTree_DoubleClick(object sender, System.EventArgs e)
 		{
 			object item = virtualTree.SelectedItem;
 			Row row = virtualTree.SelectedRow;

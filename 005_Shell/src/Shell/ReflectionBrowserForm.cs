@@ -69,21 +69,21 @@ namespace Shell
 		/// Pressing Return runs the same code as the Apply button. Sender and args are passed as
 		/// null, so filterApply_Click must never read them.
 		/// </summary>
-		private void FilterKeyDown(object u, System.Windows.Forms.KeyEventArgs v)
+		private void FilterKeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			if (v.KeyCode == System.Windows.Forms.Keys.Return)
+			if (e.KeyCode == System.Windows.Forms.Keys.Return)
 			{
 				this.filterApply_Click(null, null);
 			}
 		}
 
-		protected override void Dispose( bool u )
+		protected override void Dispose( bool disposing )
 		{
-			if( u && components != null )
+			if( disposing && components != null )
 			{
 				components.Dispose();
 			}
-			base.Dispose( u );
+			base.Dispose( disposing );
 		}
 
 		#region Vom Windows Form Designer generierter Code
@@ -91,7 +91,7 @@ namespace Shell
 		private void InitializeComponent()
 		{
 			components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager u = new System.ComponentModel.ComponentResourceManager(typeof(ReflectionBrowserForm));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ReflectionBrowserForm));
 			columnModules = new Infralution.Controls.VirtualTree.Column();
 			columnNamespaces = new Infralution.Controls.VirtualTree.Column();
 			columnTypes = new Infralution.Controls.VirtualTree.Column();
@@ -290,7 +290,7 @@ namespace Shell
 			this.ClientSize = new System.Drawing.Size(736, 273);
 			this.Controls.Add(this.toolStrip);
 			this.Controls.Add(this.virtualTree);
-			this.Icon = ((System.Drawing.Icon)(u.GetObject("$this.Icon")));
+			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 			this.Menu = this.mainMenu;
 			this.Name = "FormReflex_VirtualTree";
 			this.Text = "Reflection-Browser";
@@ -304,7 +304,7 @@ namespace Shell
 		}
 		#endregion
 
-		private void ReflectionBrowserForm_Load(object u, System.EventArgs v)
+		private void ReflectionBrowserForm_Load(object sender, System.EventArgs e)
 		{
 			// The path held in AssemblyString when the form loads is the one opened, so callers
 			// set it before showing the form.
@@ -313,28 +313,28 @@ namespace Shell
 			toolStripFilter.Control.MinimumSize = new System.Drawing.Size(400, 0);
 		}
 
-		private void virtualTree_CellDoubleClick(object u, System.EventArgs v)
+		private void virtualTree_CellDoubleClick(object sender, System.EventArgs e)
 		{
 		}
 
-		private void virtualTree_CellClick(object u, System.EventArgs v)
+		private void virtualTree_CellClick(object sender, System.EventArgs e)
 		{
 		}
 
-		private void menuLoadReferenced_Click(object u, System.EventArgs v)
+		private void menuLoadReferenced_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
 				// clear assemblies cache
 				loadedAssemblies.Clear();
 				// attach
-				System.Reflection.Assembly x =
+				System.Reflection.Assembly assembly =
 					System.Reflection.Assembly.LoadFrom(this.assemblyString);		
 				// cursor to wait
 				this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
 				// The list is passed by ref, so the callee may replace the instance this field
 				// refers to.
-				this.AddReferencedAssemblies(x, ref this.loadedAssemblies);
+				this.AddReferencedAssemblies(assembly, ref this.loadedAssemblies);
 				this.virtualTree.UpdateRows();
 
 				// The tree is rebound to assemblyItems and then fully collapsed, so the user
@@ -351,7 +351,7 @@ namespace Shell
 			}
 		}
 
-		private void menuLoadAssembly_Click(object u, System.EventArgs v)
+		private void menuLoadAssembly_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -361,22 +361,22 @@ namespace Shell
 				// browser empty.
 				assemblyItems.Clear();
 
-				System.Windows.Forms.OpenFileDialog y = 
+				System.Windows.Forms.OpenFileDialog dialog = 
 					new System.Windows.Forms.OpenFileDialog();
-				y.RestoreDirectory = true;
-				y.Filter = "DLL files (*.dll)|*.dll|EXE files (*.exe)|*.exe|All Files (*.*)|*.*";
-				y.FileName = "";
-				y.CheckFileExists = true;
-				y.CheckPathExists = true;
+				dialog.RestoreDirectory = true;
+				dialog.Filter = "DLL files (*.dll)|*.dll|EXE files (*.exe)|*.exe|All Files (*.*)|*.*";
+				dialog.FileName = "";
+				dialog.CheckFileExists = true;
+				dialog.CheckPathExists = true;
 
 				// Any result other than OK, including closing the dialog, returns here without
 				// loading anything.
-				if (y.ShowDialog() != DialogResult.OK)
+				if (dialog.ShowDialog() != DialogResult.OK)
 				{
 					return;
 				}				
 
-				this.LoadAssembly(y.FileName);		
+				this.LoadAssembly(dialog.FileName);		
 
 				this.virtualTree.RootRow.CollapseChildren(false);
 			}
@@ -386,7 +386,7 @@ namespace Shell
 			}
 		}
 
-		private void contextMenuTrigger_Popup(object u, System.EventArgs v)
+		private void contextMenuTrigger_Popup(object sender, System.EventArgs e)
 		{
 		}
 
@@ -394,16 +394,16 @@ namespace Shell
 		/// This shares the double-click path, so choosing the menu item and double-clicking a row
 		/// act the same.
 		/// </summary>
-		private void menuAsTrigger_Click(object u, System.EventArgs v)
+		private void menuAsTrigger_Click(object sender, System.EventArgs e)
 		{
-			this.virtualTree_DoubleClick(u, v);
+			this.virtualTree_DoubleClick(sender, e);
 		}
 
-		private void menuProperties_Click(object u, System.EventArgs v)
+		private void menuProperties_Click(object sender, System.EventArgs e)
 		{
 		}
 
-		private void virtualTree_ContextMenuChanged(object u, System.EventArgs v)
+		private void virtualTree_ContextMenuChanged(object sender, System.EventArgs e)
 		{
 		}
 
@@ -411,35 +411,35 @@ namespace Shell
 		/// Trigger takes precedence. When both FromTrigger and FromFilter are set, the trigger menu
 		/// is shown, and with neither set the default menu is used.
 		/// </summary>
-		private void virtualTree_GetContextMenu(object u, Infralution.Controls.VirtualTree.GetContextMenuEventArgs v)
+		private void virtualTree_GetContextMenu(object sender, Infralution.Controls.VirtualTree.GetContextMenuEventArgs e)
 		{
 			if (this.fromTrigger == true)
 			{
-				v.ContextMenu = this.contextMenuTrigger;
+				e.ContextMenu = this.contextMenuTrigger;
 				return;
 			}
 
 			if (this.fromFilter == true)
 			{
-				v.ContextMenu = this.contextMenuFilter;
+				e.ContextMenu = this.contextMenuFilter;
 				return;
 			}
 
-			v.ContextMenu = this.contextMenuDefault;
+			e.ContextMenu = this.contextMenuDefault;
 		}
 
 		/// <summary>
 		/// Same as menuAsTrigger_Click; the double-click handler does the work.
 		/// </summary>
-		private void menuAsFilter_Click(object u, System.EventArgs v)
+		private void menuAsFilter_Click(object sender, System.EventArgs e)
 		{
-			this.virtualTree_DoubleClick(u, v);
+			this.virtualTree_DoubleClick(sender, e);
 		}
 
 		/// <summary>
 		/// Filtering the objects by the treepath.
 		/// </summary>
-		private void filterApply_Click(object u, System.EventArgs v)
+		private void filterApply_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -449,13 +449,13 @@ namespace Shell
 				this.virtualTree.UpdateRows();
 				// Text made only of whitespace counts as no filter, so rows are collapsed instead
 				// of expanded.
-				string y = this.toolStripFilter.Text.Trim();
-				if (y.Length == 0)
+				string filter = this.toolStripFilter.Text.Trim();
+				if (filter.Length == 0)
 				{
-					y = null;
+					filter = null;
 				}
 
-				if (y != null)
+				if (filter != null)
 				{
 					// Every level is expanded recursively so that all matching rows become
 					// visible. This can take a while on large assemblies, which is why the wait

@@ -42,13 +42,13 @@ namespace Shell
 			InitializeComponent();
 		}
 
-		protected override void Dispose( bool u )
+		protected override void Dispose( bool disposing )
 		{
-			if( u && components != null )
+			if( disposing && components != null )
 			{
 				components.Dispose();
 			}
-			base.Dispose( u );
+			base.Dispose( disposing );
 		}
 
 		#region Vom Windows Form Designer generierter Code
@@ -113,19 +113,19 @@ namespace Shell
 			set
 			{
 				// SetText must be called from the form's thread
-				SetLabelTextDelegate y = new SetLabelTextDelegate(this.SetLabelText);
+				SetLabelTextDelegate handler = new SetLabelTextDelegate(this.SetLabelText);
 				// BeginInvoke posts asynchronously and needs the window handle to exist. Setting
 				// this before the form has a handle throws.
-				this.BeginInvoke(y, this.labelInfo, value);
+				this.BeginInvoke(handler, this.labelInfo, value);
 			}	
 			get{ return this.labelInfo.Text; }
 		}
 
-		private delegate void SetLabelTextDelegate(Label x, object u);
-		private void SetLabelText(System.Windows.Forms.Label u, object v)
+		private delegate void SetLabelTextDelegate(Label label, object text);
+		private void SetLabelText(System.Windows.Forms.Label label, object text)
 		{
 			// The value is converted with ToString, so passing null throws on the UI thread.
-			u.Text = v.ToString();
+			label.Text = text.ToString();
 		}
 
 		public int Step
@@ -143,14 +143,14 @@ namespace Shell
 
 		public void RequestProgressStep()
 		{
-			EventHandler y = new EventHandler(this.PerformProgressStep);
+			EventHandler handler = new EventHandler(this.PerformProgressStep);
 			// The two null entries fill EventHandler's sender and args; PerformProgressStep
 			// ignores both.
-			object[] x = new object[2];
-			this.BeginInvoke(y, x);
+			object[] args = new object[2];
+			this.BeginInvoke(handler, args);
 		}
 
-		private void PerformProgressStep(object u, System.EventArgs v)
+		private void PerformProgressStep(object sender, System.EventArgs e)
 		{
 			// Advances the bar by Step, and the value never goes past Maximum.
 			this.progressBar.PerformStep();
@@ -165,22 +165,22 @@ namespace Shell
 		public void RequestClose()
 		{	
 
-			EventHandler y
+			EventHandler handler
 				= new EventHandler(this.CloseForm);
-			object[] x = new object[2];
-			this.BeginInvoke(y, x);
+			object[] args = new object[2];
+			this.BeginInvoke(handler, args);
 		}
 
-		public void CloseForm(object u, System.EventArgs v)
+		public void CloseForm(object sender, System.EventArgs e)
 		{
 			this.Close();
 		}
 
-		private void ProgressForm_Load(object u, System.EventArgs v)
+		private void ProgressForm_Load(object sender, System.EventArgs e)
 		{
 		}
 
-		private void buttonAbort_Click(object u, System.EventArgs v)
+		private void buttonAbort_Click(object sender, System.EventArgs e)
 		{
 			// "abort" is the only reason string this form ever sends.
 			if (this.abortHandler != null)
@@ -193,7 +193,7 @@ namespace Shell
 		/// Closing the window also raises the abort request, including a close caused by
 		/// RequestClose, so subscribers must tolerate abort after a normal finish.
 		/// </summary>
-		private void ProgressForm_Closed(object u, System.EventArgs v)
+		private void ProgressForm_Closed(object sender, System.EventArgs e)
 		{
 			if (this.abortHandler != null)
 			{
@@ -234,7 +234,7 @@ namespace Shell
 		UDP_Protocol,
 	}
 
-	public delegate void AbortRequestHandler(object u, string v);
+	public delegate void AbortRequestHandler(object sender, string reason);
 	/// <summary>
 	/// Determines the state of the buffer reception of methodcalls on the server.
 	/// Internal use only.
@@ -255,9 +255,9 @@ namespace Shell
 	/// <summary>
 	/// delegate for shutdown callback routine.
 	/// </summary>
-	public delegate void TraceLineHandler(string u, string v, uint w);
+	public delegate void TraceLineHandler(string configFilename, string traceData, uint recordCount);
 	/// <summary>
 	/// delegate for disconnect callback routine.
 	/// </summary>
-	public delegate void StateChangedHandler(object u, velnotec.ipTrace.RemoteObject.Msg.EnumState v);
+	public delegate void StateChangedHandler(object sender, velnotec.ipTrace.RemoteObject.Msg.EnumState state);
 }//end namespace

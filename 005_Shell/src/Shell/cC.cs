@@ -25,11 +25,11 @@ namespace Shell
 	/// <summary>
 	/// Type definition for delegate callback routine ConnectionChanged.
 	/// </summary>
-	public delegate void MessageHandler (object u, string v);
+	public delegate void MessageHandler (object sender, string message);
 	/// <summary>
 	/// Type of delegate callback routine for changes of filterlist.
 	/// </summary>
-	public delegate void AssemblyPathHandler (string v);
+	public delegate void AssemblyPathHandler (string path);
 
 
 }//end namespace

@@ -7,17 +7,17 @@ namespace App.Ui
 {
 	public class ToStringConverter : TypeConverter
 	{
-		public override bool CanConvertTo(ITypeDescriptorContext i, Type j)
+		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
 		{
-			return base.CanConvertTo(i, j);
+			return base.CanConvertTo(context, destinationType);
 		}
-		public override object ConvertTo(ITypeDescriptorContext i, CultureInfo j, object k, Type l)
+		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 		{
 			// Only IDisplayable values become strings; any other value or target type yields null
 			// rather than deferring to the base converter.
-			if (l == typeof(string) && k is IDisplayable)
+			if (destinationType == typeof(string) && value is IDisplayable)
 			{
-				return ((IDisplayable)k).ToDisplayString();
+				return ((IDisplayable)value).ToDisplayString();
 			}
 			else
 				return null;
