@@ -1608,9 +1608,9 @@ namespace velnotec.SpeedTrace.TraceAnalyzer
         {
             // Only a click on the Reset to Defaults item of one of the three tables is handled.
             // Any other sender returns without a change.
-            VirtualTree tree = (sender == (object)treeChildren.ContextMenuResetToDefaults) ? (VirtualTree)treeChildren
-                : (sender == (object)treeParents.ContextMenuResetToDefaults) ? (VirtualTree)treeParents
-                : (sender == (object)treeFunction.ContextMenuResetToDefaults) ? (VirtualTree)treeFunction
+            VirtualTree tree = sender == treeChildren.ContextMenuResetToDefaults ? treeChildren
+                : sender == treeParents.ContextMenuResetToDefaults ? treeParents
+                : sender == treeFunction.ContextMenuResetToDefaults ? treeFunction
                 : null;
             if (tree == null)
                 return;
