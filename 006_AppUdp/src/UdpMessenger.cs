@@ -25,7 +25,6 @@ namespace App.Udp
 		private ArrayList el_MyBroadcastAddress = new ArrayList();
 		Hashtable el_RegisteredTypes = new Hashtable();				// registrations (callbacks)
 		Hashtable el_RegisteredTypesDetailled = new Hashtable();
-		IPEndPoint RemoteEP;
 		IPEndPoint receivedEndPoint = null;
 		bool fRunning = false;					// thread receiving udp messages
 		// --- ------ broadcast lists ----------------
