@@ -71,8 +71,8 @@ namespace Common
 
         private void CopyFields(object target, object source)
         {
-            object obj3;
-            object obj4;
+            object value;
+            object copy;
             this.depth++;
             // Copies public and private instance fields declared on the runtime type and its base
             // types; a cyclic object graph recurses without end.
@@ -81,13 +81,13 @@ namespace Common
             {
                 if (this.NeedsDeepCopy(info))
                 {
-                    obj3 = info.GetValue(source);
+                    value = info.GetValue(source);
                     // Null references stay at the target's constructor default rather than being
                     // set to null.
-                    if (obj3 != null)
+                    if (value != null)
                     {
-                        obj4 = this.Copy(obj3);
-                        info.SetValue(target, obj4);
+                        copy = this.Copy(value);
+                        info.SetValue(target, copy);
                     }
                 }
                 else
@@ -99,16 +99,16 @@ namespace Common
 
         private void CopyProperties(object target, object source)
         {
-            object obj3;
-            object obj4;
+            object value;
+            object copy;
             foreach (PropertyInfo info in source.GetType().GetProperties())
             {
                 if (this.NeedsDeepCopy(info))
                 {
-                    obj3 = info.GetValue(source, null);
+                    value = info.GetValue(source, null);
                     // Unlike the field path, null values are passed to Copy here and would throw.
-                    obj4 = this.Copy(obj3);
-                    info.SetValue(target, obj4, null);
+                    copy = this.Copy(value);
+                    info.SetValue(target, copy, null);
                 }
                 else
                 {

@@ -16,8 +16,7 @@ namespace Serialization
                 XmlSerializer serializer = new XmlSerializer(obj.GetType());
                 serializer.Serialize(writer, obj);
                 writer.Position = 0L;
-                object obj2 = serializer.Deserialize(writer);
-                return obj2;
+                return serializer.Deserialize(writer);
             }
     }
 }
