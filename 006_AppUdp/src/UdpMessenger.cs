@@ -179,9 +179,9 @@ namespace App.Udp
 			return true;
 		}
 
-		internal void SendAck(object MessageObject, int messageID)
+		internal void SendAck(IPEndPoint EP, object MessageObject, int messageID)
 		{
-			Send_Message(receivedEndPoint, -messageID, MessageObject);
+			Send_Message(EP, -messageID, MessageObject);
 		}
 
 		private void Send_Message(IPEndPoint EP, int messageID, object MessageObject)
@@ -346,12 +346,12 @@ namespace App.Udp
 
 			public void Reply(object MessageObject)
 			{
-				owner.Send_Message(senderEndPoint, -this.messageID, MessageObject);
+				owner.SendAck(senderEndPoint, MessageObject, this.messageID);
 			}
 
 			public void ReplyWithId(object MessageObject, int messageID)
 			{
-				owner.Send_Message(senderEndPoint, -messageID, MessageObject);
+				owner.SendAck(senderEndPoint, MessageObject, messageID);
 			}
 
 			internal static void SerializePayload(object message) 
