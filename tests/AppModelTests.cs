@@ -163,6 +163,19 @@ public class AppModelTests
         SessionData split = sections.Finish();
         Assert.Equal(10, Child(split.CallTreeNode, 0).nodeData.EndTicks);
         Assert.Equal(10 - 2 - 1, ((CallNode)split.CallTree.Children[new MethodKey(1, Main)]).Data.MethodTime.Value);
+
+        // Main calling itself directly and through Work: the totals, refreshed as after a load,
+        // mark both inner calls recursive
+        CallTreeBuilder recursion = new CallTreeBuilder();
+        uint[] functions = { Main, Work, Main, 0, 0, Main, 0, 0 };
+        for (int i = 0; i < functions.Length; i++)
+            recursion.Add(Sample(10 * i, 1, functions[i]));
+        CallNode recursionRoot = recursion.Finish().CallTree;
+        recursionRoot.RefreshTotals();
+        CallNode outer = (CallNode)recursionRoot.Children[new MethodKey(1, Main)];
+        Assert.False(outer.IsRecursiveCall);
+        Assert.True(((CallNode)outer.Children[new MethodKey(1, Main)]).IsRecursiveCall);
+        Assert.True(((CallNode)((CallNode)outer.Children[new MethodKey(1, Work)]).Children[new MethodKey(1, Main)]).IsRecursiveCall);
     }
 
     static FilterList<FilterEntry> Filters(params FilterEntry[] entries)

@@ -983,8 +983,9 @@ namespace CallTracing
             if (ebi == null)
             {
                 // The id is taken off the path before every return so sibling branches are judged
-                // independently; a recursive node's removal also drops the outer node's entry.
-                el.Remove(Data.FunctionId);
+                // independently; only the node that put it there takes it off.
+                if (!isRecursiveCall)
+                    el.Remove(Data.FunctionId);
                 return iev;
             }
                 
@@ -1041,7 +1042,8 @@ namespace CallTracing
             if (IsBookMarked)
                 HitCount--;
 
-            el.Remove(Data.FunctionId);
+            if (!isRecursiveCall)
+                el.Remove(Data.FunctionId);
             return iev;
         }
 
