@@ -274,6 +274,33 @@ public class SpeedTraceMonitorTests
         }
     }
 
+    [DllImport("libc")] static extern int socket(int domain, int type, int protocol);
+    [DllImport("libc")] static extern int connect(int socket, byte[] address, int length);
+    [DllImport("libc")] static extern int close(int socket);
+
+    [Fact]
+    public void AConnectionThatSendsNothingIsDroppedAndTheNextProcessIsServed()
+    {
+        using (var session = new Session(true))
+        {
+            Process first = session.Launch();
+            Assert.True(session.Host.WaitFor(first.Id + " Attached", Wait));
+            Session.End(first);
+            Assert.True(session.Host.WaitFor(first.Id + " Detached", Wait));
+
+            // the server's pipe (the collector stand-in's abstract Unix socket): connect, then close
+            byte[] address = new byte[] { 1, 0, 0 }.Concat(System.Text.Encoding.ASCII.GetBytes(@"\\.\pipe\ipTraceRS")).ToArray();
+            int pipe = socket(1, 1, 0);
+            Assert.Equal(0, connect(pipe, address, address.Length));
+            close(pipe);
+
+            Process second = session.Launch();
+            Assert.True(session.Host.WaitFor(second.Id + " Attached", Wait));
+            Assert.Contains("ANSWER ShMem" + TracedName + second.Id + "_1,", string.Join("\n", Session.End(second)));
+            Assert.DoesNotContain(session.Host.Events(), e => e.StartsWith("error"));
+        }
+    }
+
     [Fact]
     public void ARefusedAllocationIsReportedAndTheNextProcessIsServed()
     {

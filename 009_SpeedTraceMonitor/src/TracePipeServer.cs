@@ -271,10 +271,15 @@ namespace SpeedTraceMonitor
 					ok = ReadPipeMessage(ref tracingInfo);
 					if ( ok == false || tracingInfo.ProcessId == -1 )
 					{
-						// A message naming the pipe itself with ID -1 ends the loop; other failed
-						// reads still go on to process the message.
+						// A message naming the pipe itself with ID -1 ends the loop; a failed read
+						// drops the connection and waits for the next one.
 						if ( tracingInfo.ProcessName == PipeName && tracingInfo.ProcessId == -1 )
 							break;
+						if ( ok == false )
+						{
+							DisconnectPipe();
+							continue;
+						}
 					}
 					// Select configuration for this connected collector
                     ProjectTargetComputerTargetProcess conf = null;
