@@ -89,10 +89,10 @@ namespace ComInterop
             {
 
                 // Retries through the internal GetMethodBase with the same handle.
-                RuntimeMethodHandle handle = module.ModuleHandle.ResolveMethodHandle(token);
-                objMethod = getMethodBase.Invoke(getMethodBase, new object[] { handle });
                 try
                 {
+                    RuntimeMethodHandle handle = module.ModuleHandle.ResolveMethodHandle(token);
+                    objMethod = getMethodBase.Invoke(getMethodBase, new object[] { handle });
                     MethodBase mb = (System.Reflection.MethodBase)objMethod;
                     string strout = new Model.MethodRecord(mb).AsCSharpText;
                     return strout;
