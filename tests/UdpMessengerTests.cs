@@ -30,6 +30,10 @@ public class UdpMessengerTests
             object answer;
             Assert.True(client.SendAndWait(Local(serverPort), "ping", out answer, 3000));
             Assert.Equal("pong:ping", answer);
+
+            // a reply of a type that is not registered, nor of a registered type's assembly, is not read
+            server.RegisterHandler(typeof(string[]), (m, e) => e.Reply(new System.Version(1, 2)));
+            Assert.ThrowsAny<System.Runtime.Serialization.SerializationException>(() => client.SendAndWait(Local(serverPort), new[] { "version" }, out answer, 3000));
         }
         finally { server.Close(); client.Close(); }
     }

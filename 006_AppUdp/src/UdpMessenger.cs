@@ -7,6 +7,7 @@ using System.Threading;
 using System.Collections;
 using System.Windows.Forms;
 using System.Diagnostics;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace App.Udp
@@ -247,6 +248,7 @@ namespace App.Udp
 						throw new Exception("Type-Registration ambigous");
 
 				el_RegisteredTypes[message_type] = TypeCallback;
+				el_RegisteredTypesDetailled[message_type] = TypeToRegister;
 			}
 		}
 
@@ -255,6 +257,7 @@ namespace App.Udp
 			lock (el_RegisteredTypes)
 			{
 				el_RegisteredTypes.Remove(TypeToUnregister.ToString().GetHashCode());
+				el_RegisteredTypesDetailled.Remove(TypeToUnregister.ToString().GetHashCode());
 			}
 		}		
 
@@ -333,7 +336,7 @@ namespace App.Udp
 					if (Message != null) return Message;
 
 					byte[] gl_buffi = payloadStream.GetBuffer();
-					this.Message = gl_ByteArray_To_Object(gl_buffi,gl_buffi.Length);
+					this.Message = gl_ByteArray_To_Object(gl_buffi,gl_buffi.Length, owner);
 					return Message;
 				}
 			}
@@ -370,15 +373,43 @@ namespace App.Udp
 			{
 			}
 
-			private static object gl_ByteArray_To_Object(byte[] theByteArray_MessageData, int length) 
+			private static object gl_ByteArray_To_Object(byte[] theByteArray_MessageData, int length, UdpMessenger owner) 
 			{
 				MemoryStream memStream_gl_MessageData = new MemoryStream(); 
 				memStream_gl_MessageData.Write(theByteArray_MessageData, 0, length); 
 				memStream_gl_MessageData.Flush(); 
 			
 				BinaryFormatter binFormatter_gl_MessageData = new BinaryFormatter();
+				binFormatter_gl_MessageData.Binder = new RegisteredTypesBinder(owner);
 				memStream_gl_MessageData.Position = ReceivedMessage.HEADER_SIZE_CombinedMessage;
 				return binFormatter_gl_MessageData.Deserialize(memStream_gl_MessageData);
+			}
+		}
+
+		/// <summary>
+		/// Lets a datagram hold only the registered types and the other types of their assemblies;
+		/// of the core library only the registered types themselves.
+		/// </summary>
+		private class RegisteredTypesBinder : SerializationBinder
+		{
+			private UdpMessenger owner;
+
+			public RegisteredTypesBinder(UdpMessenger owner)
+			{
+				this.owner = owner;
+			}
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				lock (owner.el_RegisteredTypes)
+				{
+					foreach (Type registered in owner.el_RegisteredTypesDetailled.Values)
+					{
+						if (registered.Assembly.FullName == assemblyName && (registered.FullName == typeName || registered.Assembly != typeof(object).Assembly))
+							return registered.Assembly.GetType(typeName, true);
+					}
+				}
+				throw new SerializationException("Type not registered: " + typeName);
 			}
 		}
 
